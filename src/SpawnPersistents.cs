@@ -1,0 +1,41 @@
+using UnityEngine;
+
+public class SpawnPersistents : MonoBehaviour {
+
+    /// <summary>
+    /// Static, so only the first instance across all scene loads spawns; later ones remove
+    /// themselves.
+    /// </summary>
+    static bool spawned = false;
+    public Transform optionalTrans;
+
+    void Awake()
+    {
+        if (spawned == true)
+        {
+            Destroy(this);
+            return;
+        }
+
+        spawned = true;
+
+
+        GameObject persistent;
+
+        if (optionalTrans != null)
+        {
+            persistent = optionalTrans.gameObject;
+        }
+        else
+        {
+            persistent = (GameObject)Resources.Load("Persistents", typeof(GameObject));
+        }
+
+        GameObject persistent1 = (GameObject)Instantiate(persistent);
+
+        // Named after the scene it was first created in.
+        persistent1.name = "Persistents" + Application.loadedLevelName;
+        DontDestroyOnLoad(persistent1);
+        Destroy(this);
+    }
+}
