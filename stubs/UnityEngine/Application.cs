@@ -1,0 +1,123 @@
+// Stand-in for the Unity engine: the application, its platform (set by the start) and scene loading.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+	public static class Application
+	{
+		public delegate void LogCallback (string condition, string stackTrace, LogType type);
+
+		static LogCallback logCallback;
+		static RuntimePlatform currentPlatform = RuntimePlatform.LinuxPlayer;
+
+		// The start may set any platform, so each platform's branches can run.
+		public static RuntimePlatform platform
+		{
+			get { return currentPlatform; }
+			set { currentPlatform = value; }
+		}
+
+		internal static void Reset ()
+		{
+			logCallback = null;
+		}
+
+		public static bool isEditor
+		{
+			get { return platform == RuntimePlatform.OSXEditor || platform == RuntimePlatform.WindowsEditor; }
+		}
+
+		public static bool isWebPlayer
+		{
+			get { return platform == RuntimePlatform.OSXWebPlayer || platform == RuntimePlatform.WindowsWebPlayer; }
+		}
+
+		public static bool isPlaying { get { return true; } }
+
+		public static bool isLoadingLevel { get { return false; } }
+
+		public static int loadedLevel { get { return Engine.loadedLevel; } }
+
+		public static string loadedLevelName { get { return Engine.SceneName (Engine.loadedLevel); } }
+
+		public static int levelCount { get { return Engine.SceneCount; } }
+
+		public static string absoluteURL { get { return ""; } }
+
+		public static string srcValue { get { return ""; } }
+
+		public static string dataPath { get { return AppContext.BaseDirectory; } }
+
+		public static string persistentDataPath { get { return Path.GetDirectoryName (Path.GetFullPath (PlayerPrefs.Path)); } }
+
+		public static string bundleIdentifier { get { return "com.example.game"; } }
+
+		public static string unityVersion { get { return "4.3.4f1"; } }
+
+		public static int targetFrameRate { get; set; }
+
+		public static bool runInBackground { get; set; }
+
+		public static NetworkReachability internetReachability
+		{
+			get { return NetworkReachability.ReachableViaLocalAreaNetwork; }
+		}
+
+		public static void LoadLevel (int index)
+		{
+			Engine.LoadLevel (index);
+		}
+
+		public static void LoadLevel (string name)
+		{
+			Engine.LoadLevel (Engine.SceneIndex (name));
+		}
+
+		public static bool CanStreamedLevelBeLoaded (int index) { return true; }
+
+		public static bool CanStreamedLevelBeLoaded (string name) { return true; }
+
+		public static float GetStreamProgressForLevel (int index) { return 1; }
+
+		public static float GetStreamProgressForLevel (string name) { return 1; }
+
+		public static void OpenURL (string url)
+		{
+			Debug.Log ("OpenURL " + url);
+		}
+
+		public static void ExternalEval (string script)
+		{
+			Debug.Log ("ExternalEval " + script);
+		}
+
+		public static void ExternalCall (string functionName, params object[] args)
+		{
+			Debug.Log ("ExternalCall " + functionName);
+		}
+
+		public static void Quit ()
+		{
+			Engine.Quit ();
+		}
+
+		public static void CaptureScreenshot (string filename, int superSize = 0)
+		{
+			// No renderer: the file holds a blank picture of the screen's size.
+			File.WriteAllText (filename, "screenshot " + Screen.width * Math.Max (1, superSize) + "x" + Screen.height * Math.Max (1, superSize) + "\n");
+			Debug.Log ("CaptureScreenshot " + filename);
+		}
+
+		public static void RegisterLogCallback (LogCallback handler)
+		{
+			logCallback = handler;
+		}
+
+		internal static void Logged (string text, LogType type)
+		{
+			if (logCallback != null)
+				logCallback (text, "", type);
+		}
+	}
+}

@@ -1,0 +1,126 @@
+// Stand-in for the Unity engine: input, set by the start between frames.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public static class Input
+	{
+		static HashSet<KeyCode> held = new HashSet<KeyCode> ();
+		static HashSet<KeyCode> heldLastFrame = new HashSet<KeyCode> ();
+		static HashSet<KeyCode> down = new HashSet<KeyCode> ();
+		static HashSet<KeyCode> up = new HashSet<KeyCode> ();
+		static Dictionary<string, float> axes = new Dictionary<string, float> ();
+		static Vector3 mouse;
+		static Touch[] currentTouches = new Touch[0];
+
+		internal static void Reset ()
+		{
+			held.Clear ();
+			heldLastFrame.Clear ();
+			down.Clear ();
+			up.Clear ();
+			axes.Clear ();
+			mouse = Vector3.zero;
+			currentTouches = new Touch[0];
+		}
+
+		internal static void BeginFrame ()
+		{
+			down = new HashSet<KeyCode> (held);
+			down.ExceptWith (heldLastFrame);
+			up = new HashSet<KeyCode> (heldLastFrame);
+			up.ExceptWith (held);
+			heldLastFrame = new HashSet<KeyCode> (held);
+		}
+
+		// The start's controls.
+		public static void SetKey (KeyCode key, bool pressed)
+		{
+			if (pressed)
+				held.Add (key);
+			else
+				held.Remove (key);
+		}
+
+		public static void SetAxis (string axis, float value)
+		{
+			axes [axis] = Mathf.Clamp (value, -1, 1);
+		}
+
+		public static void SetMousePosition (Vector3 position)
+		{
+			mouse = position;
+		}
+
+		public static void SetTouches (Touch[] touches)
+		{
+			currentTouches = touches;
+		}
+
+		public static bool GetKey (KeyCode key) { return held.Contains (key); }
+
+		public static bool GetKeyDown (KeyCode key) { return down.Contains (key); }
+
+		public static bool GetKeyUp (KeyCode key) { return up.Contains (key); }
+
+		public static bool GetKey (string name) { return GetKey (KeyFromName (name)); }
+
+		public static bool GetKeyDown (string name) { return GetKeyDown (KeyFromName (name)); }
+
+		public static bool GetKeyUp (string name) { return GetKeyUp (KeyFromName (name)); }
+
+		static KeyCode KeyFromName (string name)
+		{
+			string n = name.Replace (" ", "");
+			if (n.Length == 1 && char.IsDigit (n [0]))
+				n = "Alpha" + n;
+			KeyCode key;
+			return Enum.TryParse (n, true, out key) ? key : KeyCode.None;
+		}
+
+		public static bool GetMouseButton (int button) { return GetKey (KeyCode.Mouse0 + button); }
+
+		public static bool GetMouseButtonDown (int button) { return GetKeyDown (KeyCode.Mouse0 + button); }
+
+		public static bool GetMouseButtonUp (int button) { return GetKeyUp (KeyCode.Mouse0 + button); }
+
+		public static bool anyKey { get { return held.Count > 0; } }
+
+		public static bool anyKeyDown { get { return down.Count > 0; } }
+
+		public static Vector3 mousePosition { get { return mouse; } }
+
+		public static Touch[] touches { get { return currentTouches; } }
+
+		public static int touchCount { get { return currentTouches.Length; } }
+
+		public static Touch GetTouch (int index) { return currentTouches [index]; }
+
+		public static Vector3 acceleration { get { return Vector3.zero; } }
+
+		public static bool multiTouchEnabled { get; set; }
+
+		// Set axes win; otherwise Unity's default keys drive them.
+		public static float GetAxisRaw (string axis)
+		{
+			float value;
+			if (axes.TryGetValue (axis, out value) && value != 0)
+				return value;
+			if (axis == "Horizontal")
+				return (GetKey (KeyCode.RightArrow) || GetKey (KeyCode.D) ? 1 : 0) - (GetKey (KeyCode.LeftArrow) || GetKey (KeyCode.A) ? 1 : 0);
+			if (axis == "Vertical")
+				return (GetKey (KeyCode.UpArrow) || GetKey (KeyCode.W) ? 1 : 0) - (GetKey (KeyCode.DownArrow) || GetKey (KeyCode.S) ? 1 : 0);
+			return 0;
+		}
+
+		public static float GetAxis (string axis)
+		{
+			return GetAxisRaw (axis);
+		}
+
+		public static bool GetButton (string button) { return false; }
+
+		public static bool GetButtonDown (string button) { return false; }
+	}
+}

@@ -1,0 +1,394 @@
+// Stand-in for the Unity engine: the least physics that lets a car drive: rigidbodies integrated each
+// fixed step, raycasts and trigger messages between axis-aligned boxes, no collision response.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum ForceMode
+	{
+		Force = 0,
+		Impulse = 1,
+		VelocityChange = 2,
+		Acceleration = 5
+	}
+
+	public class Rigidbody : Component
+	{
+		public Vector3 velocity;
+		public Vector3 angularVelocity;
+		public float mass = 1;
+		public float drag;
+		public float angularDrag = 0.05f;
+		public float maxAngularVelocity = 7;
+		public bool useGravity = true;
+		public bool isKinematic;
+		public bool freezeRotation;
+		public bool detectCollisions = true;
+		public Vector3 centerOfMass;
+		[NonSerialized] Vector3 inertia;
+		[NonSerialized] Vector3 force, torque;
+		[NonSerialized] bool sleeping;
+
+		// Per local axis; by default the mass on each.
+		public Vector3 inertiaTensor
+		{
+			get { return inertia == Vector3.zero ? new Vector3 (mass, mass, mass) : inertia; }
+			set { inertia = value; }
+		}
+
+		public Vector3 position
+		{
+			get { return transform.position; }
+			set { transform.position = value; }
+		}
+
+		public Quaternion rotation
+		{
+			get { return transform.rotation; }
+			set { transform.rotation = value; }
+		}
+
+		public Vector3 worldCenterOfMass
+		{
+			get { return transform.position + transform.rotation * centerOfMass; }
+		}
+
+		public void AddForce (Vector3 f, ForceMode mode = ForceMode.Force)
+		{
+			sleeping = false;
+			switch (mode) {
+			case ForceMode.Force:
+				force += f;
+				break;
+			case ForceMode.Acceleration:
+				force += f * mass;
+				break;
+			case ForceMode.Impulse:
+				velocity += f / mass;
+				break;
+			default:
+				velocity += f;
+				break;
+			}
+		}
+
+		public void AddForce (float x, float y, float z, ForceMode mode = ForceMode.Force)
+		{
+			AddForce (new Vector3 (x, y, z), mode);
+		}
+
+		public void AddRelativeForce (Vector3 f, ForceMode mode = ForceMode.Force)
+		{
+			AddForce (transform.TransformDirection (f), mode);
+		}
+
+		public void AddTorque (Vector3 t, ForceMode mode = ForceMode.Force)
+		{
+			sleeping = false;
+			switch (mode) {
+			case ForceMode.Force:
+				torque += t;
+				break;
+			case ForceMode.Acceleration:
+				torque += ApplyInertia (t, false);
+				break;
+			case ForceMode.Impulse:
+				angularVelocity += ApplyInertia (t, true);
+				break;
+			default:
+				angularVelocity += t;
+				break;
+			}
+		}
+
+		public void AddRelativeTorque (Vector3 t, ForceMode mode = ForceMode.Force)
+		{
+			AddTorque (transform.TransformDirection (t), mode);
+		}
+
+		public void AddForceAtPosition (Vector3 f, Vector3 point, ForceMode mode = ForceMode.Force)
+		{
+			AddForce (f, mode);
+			AddTorque (Vector3.Cross (point - worldCenterOfMass, f), mode);
+		}
+
+		public Vector3 GetPointVelocity (Vector3 point)
+		{
+			return velocity + Vector3.Cross (angularVelocity, point - worldCenterOfMass);
+		}
+
+		public Vector3 GetRelativePointVelocity (Vector3 relativePoint)
+		{
+			return GetPointVelocity (transform.TransformPoint (relativePoint));
+		}
+
+		public void MovePosition (Vector3 p) { transform.position = p; }
+
+		public void MoveRotation (Quaternion r) { transform.rotation = r; }
+
+		public void Sleep ()
+		{
+			sleeping = true;
+			velocity = angularVelocity = Vector3.zero;
+		}
+
+		public void WakeUp () { sleeping = false; }
+
+		public bool IsSleeping () { return sleeping; }
+
+		// Torque to angular acceleration (divide) or back (multiply), about the local axes.
+		Vector3 ApplyInertia (Vector3 worldTorque, bool divide)
+		{
+			Quaternion rot = transform.rotation;
+			Vector3 local = Quaternion.Inverse (rot) * worldTorque;
+			Vector3 i = inertiaTensor;
+			local = divide ? new Vector3 (local.x / i.x, local.y / i.y, local.z / i.z) : Vector3.Scale (local, i);
+			return rot * local;
+		}
+
+		internal void Integrate (float dt)
+		{
+			if (isKinematic || sleeping) {
+				force = torque = Vector3.zero;
+				return;
+			}
+			velocity += (force / mass + (useGravity ? Physics.gravity : Vector3.zero)) * dt;
+			velocity *= Mathf.Clamp01 (1 - drag * dt);
+			if (!freezeRotation) {
+				angularVelocity += ApplyInertia (torque, true) * dt;
+				angularVelocity *= Mathf.Clamp01 (1 - angularDrag * dt);
+				if (angularVelocity.magnitude > maxAngularVelocity)
+					angularVelocity = angularVelocity.normalized * maxAngularVelocity;
+			} else
+				angularVelocity = Vector3.zero;
+			force = torque = Vector3.zero;
+			Vector3 com = worldCenterOfMass + velocity * dt;
+			float angle = angularVelocity.magnitude * dt * Mathf.Rad2Deg;
+			Quaternion rot = transform.rotation;
+			if (angle > 0)
+				rot = Quaternion.AngleAxis (angle, angularVelocity.normalized) * rot;
+			transform.rotation = rot;
+			transform.position = com - rot * centerOfMass;
+		}
+	}
+
+	public class Collider : Component
+	{
+		public bool isTrigger;
+		[NonSerialized] bool enabledFlag = true;
+
+		public bool enabled
+		{
+			get { return enabledFlag; }
+			set { enabledFlag = value; }
+		}
+
+		public virtual Bounds bounds
+		{
+			get { return new Bounds (transform.position, Vector3.zero); }
+		}
+
+		public Rigidbody attachedRigidbody
+		{
+			get { return gameObject.GetComponentInParent<Rigidbody> (); }
+		}
+
+		internal bool Usable
+		{
+			get { return enabledFlag && !destroyed && gameObject.activeInHierarchy; }
+		}
+	}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 center;
+		public Vector3 size = Vector3.one;
+
+		// The world box that holds the transformed box.
+		public override Bounds bounds
+		{
+			get
+			{
+				Transform t = transform;
+				Bounds b = new Bounds (t.TransformPoint (center), Vector3.zero);
+				for (int i = 0; i < 8; i++) {
+					Vector3 corner = new Vector3 ((i & 1) == 0 ? -0.5f : 0.5f, (i & 2) == 0 ? -0.5f : 0.5f, (i & 4) == 0 ? -0.5f : 0.5f);
+					b.Encapsulate (t.TransformPoint (center + Vector3.Scale (corner, size)));
+				}
+				return b;
+			}
+		}
+	}
+
+	public class Collision
+	{
+		public Collider collider;
+		public GameObject gameObject { get { return collider == null ? null : collider.gameObject; } }
+		public Transform transform { get { return collider == null ? null : collider.transform; } }
+		public Vector3 relativeVelocity;
+		public ContactPoint[] contacts = new ContactPoint[0];
+	}
+
+	public struct ContactPoint
+	{
+		public Vector3 point;
+		public Vector3 normal;
+	}
+
+	public struct RaycastHit
+	{
+		public Vector3 point;
+		public Vector3 normal;
+		public float distance;
+		public Collider collider;
+
+		public Transform transform { get { return collider == null ? null : collider.transform; } }
+
+		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
+	}
+
+	public static class Physics
+	{
+		public const int IgnoreRaycastLayer = 1 << 2;
+		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
+		public const int AllLayers = ~0;
+		public static Vector3 gravity = new Vector3 (0, -9.81f, 0);
+		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)> ();
+
+		internal static void Reset ()
+		{
+			touching.Clear ();
+			gravity = new Vector3 (0, -9.81f, 0);
+		}
+
+		static List<Collider> Colliders ()
+		{
+			List<Collider> list = new List<Collider> ();
+			foreach (Collider c in Object.FindObjectsOfType (typeof(Collider)))
+				if (c.Usable)
+					list.Add (c);
+			return list;
+		}
+
+		public static bool Raycast (Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+		{
+			hitInfo = new RaycastHit ();
+			bool hit = false;
+			Vector3 dir = direction.normalized;
+			foreach (Collider c in Colliders ()) {
+				if (c.isTrigger || (layerMask & (1 << c.gameObject.layer)) == 0)
+					continue;
+				float t;
+				Vector3 normal;
+				if (RayBox (origin, dir, c.bounds, out t, out normal) && t <= distance && (!hit || t < hitInfo.distance)) {
+					hit = true;
+					hitInfo = new RaycastHit { point = origin + dir * t, normal = normal, distance = t, collider = c };
+				}
+			}
+			return hit;
+		}
+
+		public static bool Raycast (Vector3 origin, Vector3 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+		{
+			RaycastHit hit;
+			return Raycast (origin, direction, out hit, distance, layerMask);
+		}
+
+		public static bool Raycast (Ray ray, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+		{
+			return Raycast (ray.origin, ray.direction, out hitInfo, distance, layerMask);
+		}
+
+		public static bool Raycast (Ray ray, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+		{
+			RaycastHit hit;
+			return Raycast (ray.origin, ray.direction, out hit, distance, layerMask);
+		}
+
+		// Slab test; a ray that starts inside a box does not hit it.
+		static bool RayBox (Vector3 o, Vector3 d, Bounds b, out float t, out Vector3 normal)
+		{
+			float tMin = float.NegativeInfinity, tMax = float.PositiveInfinity;
+			normal = Vector3.zero;
+			Vector3 min = b.min, max = b.max;
+			for (int axis = 0; axis < 3; axis++) {
+				if (Mathf.Abs (d [axis]) < 1e-8f) {
+					if (o [axis] < min [axis] || o [axis] > max [axis]) {
+						t = 0;
+						return false;
+					}
+					continue;
+				}
+				float t1 = (min [axis] - o [axis]) / d [axis], t2 = (max [axis] - o [axis]) / d [axis];
+				float sign = -1;
+				if (t1 > t2) {
+					float swap = t1;
+					t1 = t2;
+					t2 = swap;
+					sign = 1;
+				}
+				if (t1 > tMin) {
+					tMin = t1;
+					normal = Vector3.zero;
+					normal [axis] = sign;
+				}
+				tMax = Mathf.Min (tMax, t2);
+			}
+			t = tMin;
+			return tMin <= tMax && tMin >= 0;
+		}
+
+		internal static void Simulate (float dt)
+		{
+			foreach (Rigidbody body in Object.FindObjectsOfType (typeof(Rigidbody)))
+				body.Integrate (dt);
+			UpdateTriggers ();
+		}
+
+		// Overlapping boxes, one a trigger and one on a rigidbody, get the trigger messages.
+		static void UpdateTriggers ()
+		{
+			List<Collider> all = Colliders ();
+			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)> ();
+			foreach (Collider moving in all) {
+				if (moving.attachedRigidbody == null)
+					continue;
+				Bounds mb = moving.bounds;
+				foreach (Collider other in all) {
+					if (other == moving || !(other.isTrigger || moving.isTrigger))
+						continue;
+					if (other.attachedRigidbody != null && other.attachedRigidbody == moving.attachedRigidbody)
+						continue;
+					if (other.attachedRigidbody != null && now.Contains ((other, moving)))
+						continue;
+					if (mb.Intersects (other.bounds))
+						now.Add ((moving, other));
+				}
+			}
+			foreach ((Collider, Collider) pair in now)
+				Notify (pair, touching.Contains (pair) ? "OnTriggerStay" : "OnTriggerEnter");
+			foreach ((Collider, Collider) pair in touching)
+				if (!now.Contains (pair))
+					Notify (pair, "OnTriggerExit");
+			touching = now;
+		}
+
+		static void Notify ((Collider, Collider) pair, string message)
+		{
+			Collider a = pair.Item1, b = pair.Item2;
+			Deliver (a, b, message);
+			Deliver (b, a, message);
+		}
+
+		static void Deliver (Collider self, Collider other, string message)
+		{
+			if (self.destroyed || self.gameObject == null)
+				return;
+			Messages.Send (self.gameObject, message, other, true);
+			Rigidbody body = self.attachedRigidbody;
+			if (body != null && body.gameObject != self.gameObject)
+				Messages.Send (body.gameObject, message, other, true);
+		}
+	}
+}

@@ -1,0 +1,309 @@
+// Stand-in for the Unity engine: Quaternion, rotations (angles in degrees, Euler order Z, X, Y)
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+	public struct Quaternion
+	{
+		public const float kEpsilon = 1e-6f;
+		public float x;
+		public float y;
+		public float z;
+		public float w;
+
+		public Quaternion(float x, float y, float z, float w)
+		{
+			this.x = x;
+			this.y = y;
+			this.z = z;
+			this.w = w;
+		}
+
+		public float this[int index]
+		{
+			get
+			{
+				switch (index)
+				{
+					case 0: return x;
+					case 1: return y;
+					case 2: return z;
+					case 3: return w;
+					default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
+				}
+			}
+			set
+			{
+				switch (index)
+				{
+					case 0: x = value; break;
+					case 1: y = value; break;
+					case 2: z = value; break;
+					case 3: w = value; break;
+					default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
+				}
+			}
+		}
+
+		public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
+
+		public void Set(float newX, float newY, float newZ, float newW)
+		{
+			x = newX;
+			y = newY;
+			z = newZ;
+			w = newW;
+		}
+
+		public static Quaternion operator *(Quaternion lhs, Quaternion rhs)
+		{
+			return new Quaternion(
+				lhs.w * rhs.x + lhs.x * rhs.w + lhs.y * rhs.z - lhs.z * rhs.y,
+				lhs.w * rhs.y + lhs.y * rhs.w + lhs.z * rhs.x - lhs.x * rhs.z,
+				lhs.w * rhs.z + lhs.z * rhs.w + lhs.x * rhs.y - lhs.y * rhs.x,
+				lhs.w * rhs.w - lhs.x * rhs.x - lhs.y * rhs.y - lhs.z * rhs.z);
+		}
+
+		public static Vector3 operator *(Quaternion q, Vector3 p)
+		{
+			float x2 = q.x * 2f, y2 = q.y * 2f, z2 = q.z * 2f;
+			float xx = q.x * x2, yy = q.y * y2, zz = q.z * z2;
+			float xy = q.x * y2, xz = q.x * z2, yz = q.y * z2;
+			float wx = q.w * x2, wy = q.w * y2, wz = q.w * z2;
+			return new Vector3(
+				(1f - (yy + zz)) * p.x + (xy - wz) * p.y + (xz + wy) * p.z,
+				(xy + wz) * p.x + (1f - (xx + zz)) * p.y + (yz - wx) * p.z,
+				(xz - wy) * p.x + (yz + wx) * p.y + (1f - (xx + yy)) * p.z);
+		}
+
+		public static bool operator ==(Quaternion lhs, Quaternion rhs) { return Dot(lhs, rhs) > 1f - kEpsilon; }
+		public static bool operator !=(Quaternion lhs, Quaternion rhs) { return !(lhs == rhs); }
+
+		public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
+
+		public static float Angle(Quaternion a, Quaternion b)
+		{
+			float dot = Math.Min(Math.Abs(Dot(a, b)), 1f);
+			return dot > 1f - kEpsilon ? 0f : (float)Math.Acos(dot) * 2f * Mathf.Rad2Deg;
+		}
+
+		public static Quaternion AngleAxis(float angle, Vector3 axis)
+		{
+			float mag = axis.magnitude;
+			if (mag < Vector3.kEpsilon)
+				return identity;
+			double half = angle * Mathf.Deg2Rad * 0.5;
+			float s = (float)Math.Sin(half) / mag;
+			return new Quaternion(axis.x * s, axis.y * s, axis.z * s, (float)Math.Cos(half));
+		}
+
+		public void ToAngleAxis(out float angle, out Vector3 axis)
+		{
+			Quaternion q = Normalize(this);
+			if (q.w < 0f)
+				q = new Quaternion(-q.x, -q.y, -q.z, -q.w);
+			angle = 2f * (float)Math.Acos(Math.Min(q.w, 1f)) * Mathf.Rad2Deg;
+			axis = new Vector3(q.x, q.y, q.z);
+			axis = axis.sqrMagnitude > 1e-12f ? axis.normalized : Vector3.right;
+		}
+
+		/// <summary>Rotates z degrees around Z, then x around X, then y around Y.</summary>
+		public static Quaternion Euler(float x, float y, float z)
+		{
+			return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
+		}
+
+		public static Quaternion Euler(Vector3 euler) { return Euler(euler.x, euler.y, euler.z); }
+
+		public Vector3 eulerAngles
+		{
+			get
+			{
+				// Rotation matrix entries of R = Ry * Rx * Rz.
+				float m12 = 2f * (y * z - w * x);
+				float ex = (float)Math.Asin(Mathf.Clamp(-m12, -1f, 1f)), ey, ez;
+				if (Math.Abs(m12) < 0.999999f)
+				{
+					ey = (float)Math.Atan2(2f * (x * z + w * y), 1f - 2f * (x * x + y * y));
+					ez = (float)Math.Atan2(2f * (x * y + w * z), 1f - 2f * (x * x + z * z));
+				}
+				else
+				{
+					ey = (float)Math.Atan2(-2f * (x * z - w * y), 1f - 2f * (y * y + z * z));
+					ez = 0f;
+				}
+				return new Vector3(Wrap360(ex * Mathf.Rad2Deg), Wrap360(ey * Mathf.Rad2Deg), Wrap360(ez * Mathf.Rad2Deg));
+			}
+			set
+			{
+				this = Euler(value);
+			}
+		}
+
+		static float Wrap360(float a)
+		{
+			a %= 360f;
+			if (a < 0f)
+				a += 360f;
+			return a >= 360f ? 0f : a;
+		}
+
+		public static Quaternion LookRotation(Vector3 forward)
+		{
+			return LookRotation(forward, Vector3.up);
+		}
+
+		public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
+		{
+			if (forward.sqrMagnitude < Vector3.kEpsilon * Vector3.kEpsilon)
+			{
+				Debug.Log("Look rotation viewing vector is zero");
+				return identity;
+			}
+			Vector3 f = forward.normalized;
+			Vector3 r = Vector3.Cross(upwards, f);
+			if (r.sqrMagnitude < 1e-10f)
+				return FromToRotation(Vector3.forward, f);
+			r.Normalize();
+			Vector3 u = Vector3.Cross(f, r);
+			return FromBasis(r, u, f);
+		}
+
+		public void SetLookRotation(Vector3 view) { this = LookRotation(view); }
+		public void SetLookRotation(Vector3 view, Vector3 up) { this = LookRotation(view, up); }
+
+		// Quaternion of the rotation matrix whose columns are r, u, f.
+		static Quaternion FromBasis(Vector3 r, Vector3 u, Vector3 f)
+		{
+			float m00 = r.x, m10 = r.y, m20 = r.z;
+			float m01 = u.x, m11 = u.y, m21 = u.z;
+			float m02 = f.x, m12 = f.y, m22 = f.z;
+			float trace = m00 + m11 + m22;
+			Quaternion q;
+			if (trace > 0f)
+			{
+				float s = (float)Math.Sqrt(trace + 1f) * 2f;
+				q = new Quaternion((m21 - m12) / s, (m02 - m20) / s, (m10 - m01) / s, 0.25f * s);
+			}
+			else if (m00 > m11 && m00 > m22)
+			{
+				float s = (float)Math.Sqrt(1f + m00 - m11 - m22) * 2f;
+				q = new Quaternion(0.25f * s, (m01 + m10) / s, (m02 + m20) / s, (m21 - m12) / s);
+			}
+			else if (m11 > m22)
+			{
+				float s = (float)Math.Sqrt(1f + m11 - m00 - m22) * 2f;
+				q = new Quaternion((m01 + m10) / s, 0.25f * s, (m12 + m21) / s, (m02 - m20) / s);
+			}
+			else
+			{
+				float s = (float)Math.Sqrt(1f + m22 - m00 - m11) * 2f;
+				q = new Quaternion((m02 + m20) / s, (m12 + m21) / s, 0.25f * s, (m10 - m01) / s);
+			}
+			return Normalize(q);
+		}
+
+		internal static Quaternion FromMatrix(Matrix4x4 m)
+		{
+			Vector3 r = new Vector3(m.m00, m.m10, m.m20).normalized;
+			Vector3 u = new Vector3(m.m01, m.m11, m.m21).normalized;
+			Vector3 f = new Vector3(m.m02, m.m12, m.m22).normalized;
+			return FromBasis(r, u, f);
+		}
+
+		public static Quaternion FromToRotation(Vector3 fromDirection, Vector3 toDirection)
+		{
+			Vector3 a = fromDirection.normalized, b = toDirection.normalized;
+			if (a.sqrMagnitude == 0f || b.sqrMagnitude == 0f)
+				return identity;
+			float dot = Vector3.Dot(a, b);
+			if (dot < -0.999999f)
+			{
+				Vector3 axis = Vector3.Cross(Vector3.right, a);
+				if (axis.sqrMagnitude < 1e-6f)
+					axis = Vector3.Cross(Vector3.up, a);
+				return AngleAxis(180f, axis);
+			}
+			Vector3 c = Vector3.Cross(a, b);
+			return Normalize(new Quaternion(c.x, c.y, c.z, 1f + dot));
+		}
+
+		public void SetFromToRotation(Vector3 fromDirection, Vector3 toDirection) { this = FromToRotation(fromDirection, toDirection); }
+
+		public static Quaternion Inverse(Quaternion rotation)
+		{
+			float n = Dot(rotation, rotation);
+			if (n == 0f)
+				return rotation;
+			return new Quaternion(-rotation.x / n, -rotation.y / n, -rotation.z / n, rotation.w / n);
+		}
+
+		public static Quaternion Normalize(Quaternion q)
+		{
+			float mag = (float)Math.Sqrt(Dot(q, q));
+			if (mag < Mathf.Epsilon)
+				return identity;
+			return new Quaternion(q.x / mag, q.y / mag, q.z / mag, q.w / mag);
+		}
+
+		public void Normalize() { this = Normalize(this); }
+		public Quaternion normalized { get { return Normalize(this); } }
+
+		public static Quaternion Lerp(Quaternion a, Quaternion b, float t) { return LerpUnclamped(a, b, Mathf.Clamp01(t)); }
+
+		public static Quaternion LerpUnclamped(Quaternion a, Quaternion b, float t)
+		{
+			if (Dot(a, b) < 0f)
+				b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
+			return Normalize(new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
+		}
+
+		public static Quaternion Slerp(Quaternion a, Quaternion b, float t) { return SlerpUnclamped(a, b, Mathf.Clamp01(t)); }
+
+		public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
+		{
+			a = Normalize(a);
+			b = Normalize(b);
+			double dot = Dot(a, b);
+			if (dot < 0.0)
+			{
+				b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
+				dot = -dot;
+			}
+			if (dot > 0.9995)
+				return LerpUnclamped(a, b, t);
+			double theta = Math.Acos(Math.Min(dot, 1.0));
+			double sin = Math.Sin(theta);
+			float wa = (float)(Math.Sin((1.0 - t) * theta) / sin);
+			float wb = (float)(Math.Sin(t * theta) / sin);
+			return Normalize(new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb));
+		}
+
+		public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
+		{
+			float angle = Angle(from, to);
+			if (angle == 0f)
+				return to;
+			return SlerpUnclamped(from, to, Math.Min(1f, maxDegreesDelta / angle));
+		}
+
+		public override bool Equals(object other)
+		{
+			if (!(other is Quaternion))
+				return false;
+			Quaternion q = (Quaternion)other;
+			return x.Equals(q.x) && y.Equals(q.y) && z.Equals(q.z) && w.Equals(q.w);
+		}
+
+		public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode() << 2 ^ z.GetHashCode() >> 2 ^ w.GetHashCode() >> 1; }
+
+		public override string ToString() { return ToString("F1"); }
+
+		public string ToString(string format)
+		{
+			CultureInfo c = CultureInfo.InvariantCulture;
+			return "(" + x.ToString(format, c) + ", " + y.ToString(format, c) + ", " + z.ToString(format, c) + ", " + w.ToString(format, c) + ")";
+		}
+	}
+}

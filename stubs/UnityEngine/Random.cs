@@ -1,0 +1,89 @@
+// Stand-in for the Unity engine: Random, one shared generator reseeded by seed
+using System;
+
+namespace UnityEngine
+{
+	public static class Random
+	{
+		static int s_Seed = Environment.TickCount;
+		static System.Random s_Rng = new System.Random(s_Seed);
+
+		public static int seed
+		{
+			get { return s_Seed; }
+			set
+			{
+				s_Seed = value;
+				s_Rng = new System.Random(value);
+			}
+		}
+
+		/// <summary>0..1, both ends included.</summary>
+		public static float value { get { return (float)(s_Rng.Next() / (double)(int.MaxValue - 1)); } }
+
+		/// <summary>min..max, both ends included.</summary>
+		public static float Range(float min, float max) { return min + (max - min) * value; }
+
+		/// <summary>min..max-1; min when equal; when max is less than min, max+1..min.</summary>
+		public static int Range(int min, int max)
+		{
+			if (min == max)
+				return min;
+			if (min < max)
+				return (int)(min + (long)(s_Rng.NextDouble() * ((long)max - min)));
+			return (int)(min - (long)(s_Rng.NextDouble() * ((long)min - max)));
+		}
+
+		public static Vector3 insideUnitSphere
+		{
+			get
+			{
+				while (true)
+				{
+					Vector3 v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
+					if (v.sqrMagnitude <= 1f)
+						return v;
+				}
+			}
+		}
+
+		public static Vector3 onUnitSphere
+		{
+			get
+			{
+				while (true)
+				{
+					Vector3 v = insideUnitSphere;
+					if (v.sqrMagnitude > 1e-4f)
+						return v.normalized;
+				}
+			}
+		}
+
+		public static Vector2 insideUnitCircle
+		{
+			get
+			{
+				while (true)
+				{
+					Vector2 v = new Vector2(Range(-1f, 1f), Range(-1f, 1f));
+					if (v.sqrMagnitude <= 1f)
+						return v;
+				}
+			}
+		}
+
+		/// <summary>A uniformly distributed rotation.</summary>
+		public static Quaternion rotation
+		{
+			get
+			{
+				double u1 = s_Rng.NextDouble(), u2 = s_Rng.NextDouble() * 2.0 * Math.PI, u3 = s_Rng.NextDouble() * 2.0 * Math.PI;
+				double a = Math.Sqrt(1.0 - u1), b = Math.Sqrt(u1);
+				return new Quaternion((float)(a * Math.Sin(u2)), (float)(a * Math.Cos(u2)), (float)(b * Math.Sin(u3)), (float)(b * Math.Cos(u3)));
+			}
+		}
+
+		public static Quaternion rotationUniform { get { return rotation; } }
+	}
+}

@@ -1,0 +1,54 @@
+// Stand-in for the Unity engine: Resources.Load serves the start's prefabs and text files under a Resources folder.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+	public class TextAsset : Object
+	{
+		public string text { get; internal set; }
+
+		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes (text); } }
+	}
+
+	public static class Resources
+	{
+		static readonly string[] extensions = { ".txt", ".json", ".xml", ".bytes", ".csv" };
+
+		public static Object Load (string path)
+		{
+			GameObject prefab = Engine.LoadPrefab (path);
+			if (prefab != null)
+				return prefab;
+			foreach (string ext in extensions) {
+				string file = Path.Combine (AppContext.BaseDirectory, "Resources", path + ext);
+				if (File.Exists (file))
+					return new TextAsset { text = File.ReadAllText (file), name = Path.GetFileName (path) };
+			}
+			return null;
+		}
+
+		public static Object Load (string path, Type type)
+		{
+			Object found = Load (path);
+			return found != null && type.IsInstanceOfType (found) ? found : null;
+		}
+
+		public static T Load<T> (string path) where T : Object
+		{
+			return Load (path) as T;
+		}
+
+		public static AsyncOperation UnloadUnusedAssets ()
+		{
+			return new AsyncOperation ();
+		}
+	}
+
+	public class AsyncOperation : YieldInstruction
+	{
+		public bool isDone { get { return true; } }
+
+		public float progress { get { return 1; } }
+	}
+}
