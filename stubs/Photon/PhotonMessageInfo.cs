@@ -1,0 +1,69 @@
+// Stand-in for the Photon multiplayer client: RPC message info and the view serialization stream
+using System.Collections.Generic;
+using UnityEngine;
+
+public class PhotonMessageInfo
+{
+	public PhotonPlayer sender;
+	public PhotonView photonView;
+	public readonly double timestamp;
+
+	public PhotonMessageInfo(PhotonPlayer sender, double timestamp, PhotonView view)
+	{
+		this.sender = sender;
+		this.timestamp = timestamp;
+		photonView = view;
+	}
+}
+
+public class PhotonStream
+{
+	readonly bool write;
+	readonly List<object> data;
+	int readIndex;
+
+	public PhotonStream(bool write, object[] incomingData)
+	{
+		this.write = write;
+		data = incomingData == null ? new List<object>() : new List<object>(incomingData);
+	}
+
+	public bool isWriting
+	{
+		get { return write; }
+	}
+
+	public bool isReading
+	{
+		get { return !write; }
+	}
+
+	public void SendNext(object obj)
+	{
+		if (!write)
+		{
+			Debug.LogError("Error: you cannot write/send to a stream that is in 'reading' mode");
+			return;
+		}
+		data.Add(obj);
+	}
+
+	public object ReceiveNext()
+	{
+		if (write)
+		{
+			Debug.LogError("Error: you cannot read this stream that you are writing!");
+			return null;
+		}
+		return data[readIndex++];
+	}
+
+	// Writes the value when writing; when reading, replaces it with the next value of the stream.
+	public void Serialize<T>(ref T value)
+	{
+		if (write)
+			data.Add(value);
+		else if (readIndex < data.Count)
+			value = (T)data[readIndex++];
+	}
+}
