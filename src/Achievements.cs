@@ -146,7 +146,7 @@ public class Achievements : MonoBehaviour
     {
         CheckAchievement(Achievement.WIN_10_EVENTS, totalWins >= 10);
         CheckAchievement(Achievement.WIN_50_EVENTS, totalWins >= 50);
-        CheckAchievement(Achievement.WIN_10_EVENTS, totalWins >= 100);
+        CheckAchievement(Achievement.WIN_100_EVENTS, totalWins >= 100);
     }
 
     public void CheckMaxedOutCars()

@@ -70,7 +70,7 @@ public class AudioManager : MonoBehaviour
         return object_audio;
     }
 
-    public AudioSource PlaySound(string clipName, Transform parentObj, bool looping, float volume, bool autoDestroy, float pitch)
+    public AudioSource PlaySound(string clipName, Transform parentObj, bool looping, float volume, bool autoDestroy, float pitch = 1f)
     {
         return PlaySound(GetClip(clipName), parentObj, looping, volume, autoDestroy, pitch);
     }

@@ -34,7 +34,7 @@ public class CarInfo
         get {
         // New means still locked, still flagged, within the player's level, a normal unlock and
         // not locked on this platform.
-        return !unlocked && wasJustUnlocked && this.levelNeeded <= PlayerManager.SP.GetPlayerLevel() && !(specialUnlockType != CarSpecialUnlockType.Normal) && (lockedOnWeb == false || !Application.isWebPlayer);}
+        return !unlocked && wasJustUnlocked && this.levelNeeded <= PlayerManager.SP.GetPlayerLevel() && !(specialUnlockType != CarSpecialUnlockType.none) && (lockedOnWeb == false || !Application.isWebPlayer);}
 		//1 Car is not unlocked
 		//2 It was just unlocked, and thus is still new.
 		//3 You have enough level to unlock it

@@ -201,7 +201,7 @@ public class LevelSelectGUI : MonoBehaviour
             int cG = p <= 0.5f ? (int)(p * 2 * 255) : 255;
             if (p > 0.5f)
             {
-                completionRingsFound.color = new Color((float)cR, (float)cG, 0, (float)255);
+                completionRingsFound.color = new Color(cR / 255f, cG / 255f, 0, 1);
             }
 
             //Events
@@ -213,7 +213,7 @@ public class LevelSelectGUI : MonoBehaviour
             cG = p <= 0.5f ? (int)(p * 2 * 255) : 255;
             if (p > 0.5f)
             {
-                completionEvents.color = new Color((float)cR, (float)cG, 0, (float)255);
+                completionEvents.color = new Color(cR / 255f, cG / 255f, 0, 1);
             }
 
             //Score
@@ -225,7 +225,7 @@ public class LevelSelectGUI : MonoBehaviour
             cG = p <= 0.5f ? (int)(p * 2 * 255) : 255;
             if (p > 0.5f)
             {
-                completionScore.color = new Color((float)cR, (float)cG, 0, (float)255);
+                completionScore.color = new Color(cR / 255f, cG / 255f, 0, 1);
             }
 
             // Only levels 0 to 2 show the "complete this" text.

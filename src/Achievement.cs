@@ -1,0 +1,36 @@
+/// <summary>
+/// Every achievement, numbered from 0 without gaps: Achievements counts them and MainMenu walks
+/// them by index, and the Google Play list matches them by position.
+/// </summary>
+public enum Achievement
+{
+	AIRTIME_6_SEC,
+	SPIN_1080,
+	DRIFT_500M,
+	TRIPLE_FRONTFLIP,
+	TRIPLE_BACKFLIP,
+	FRONT_AND_BACKFLIP,
+	HIGH_COMBO_SCORE,
+	WIN_10_EVENTS,
+	WIN_50_EVENTS,
+	WIN_100_EVENTS,
+	FULLY_LEVEL_CAR,
+	FULLY_LEVEL_5_CARS,
+	FULLY_LEVEL_10_CARS,
+	FULLY_LEVEL_20_CARS,
+	FULLY_LEVEL_30_CARS,
+	COLLECT_5_CARS,
+	COLLECT_10_CARS,
+	COLLECT_20_CARS,
+	COLLECT_30_CARS,
+	GET_SPECIAL_CARS,
+	COMPLETED_LEVEL_1,
+	COMPLETED_LEVEL_2,
+	COMPLETED_LEVEL_3,
+	COMPLETED_LEVEL_4,
+	FIND_THE_GAP,
+	FIND_ALL_GAPS,
+	LEFT_LEVEL,
+	HONK_100_TIMES,
+	SHOT_PLAYER
+}

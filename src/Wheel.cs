@@ -1,0 +1,87 @@
+using UnityEngine;
+
+/// <summary>
+/// One wheel of a car, on a child object of it. A ray cast down the car's up axis from the wheel's
+/// rest point finds the ground; a spring and damper there push the car up. The wheel object itself
+/// is moved to the contact, turned by the steering (wheelTurnAngle) and rolled.
+/// </summary>
+public class Wheel : MonoBehaviour
+{
+	public float radius = 0.4f;
+	public float suspensionLength = 0.5f;
+	// Per wheel, in m/s² per metre of compression and per m/s of compression speed (times the
+	// car's mass). With four wheels the car sits about 0.12 m into the travel.
+	public float suspensionSpring = 20;
+	public float suspensionDamper = 4.5f;
+	// Compression speed (m/s) that plays the suspension sound.
+	public float hardLandingSpeed = 4;
+	// Degrees the wheel turns at full steering; 0 for wheels that don't steer.
+	public float wheelTurnAngle;
+	// Bounce: the rest length swings up to this much longer, at this speed (rad/s).
+	[System.NonSerialized] public float suspensionGangstaAmount;
+	[System.NonSerialized] public float suspensionGangstaSpeed;
+
+	[System.NonSerialized] public bool onGround;
+	[System.NonSerialized] public float compression;
+
+	// The ray starts this far above the rest point, so a car sunk below it still finds the ground.
+	const float rayLift = 1;
+
+	Vector3 restPosition;
+	Quaternion restRotation;
+	float rollAngle;
+	VehicleSound sound;
+
+	void Awake()
+	{
+		restPosition = transform.localPosition;
+		restRotation = transform.localRotation;
+	}
+
+	/// <summary>
+	/// Applies this wheel's suspension force to the car and returns whether it touches the ground.
+	/// </summary>
+	public bool UpdateSuspension(VehiclePhysics car)
+	{
+		Rigidbody body = car.rigidbody;
+		Transform carTransform = car.transform;
+		Vector3 up = carTransform.up;
+		Vector3 origin = transform.parent.TransformPoint(restPosition);
+		float rest = suspensionLength + suspensionGangstaAmount * (0.5f + 0.5f * Mathf.Sin(Time.time * suspensionGangstaSpeed));
+
+		RaycastHit hit;
+		onGround = Physics.Raycast(origin + up * rayLift, -up, out hit, rayLift + rest + radius);
+		compression = onGround ? rayLift + rest + radius - hit.distance : 0;
+		if (onGround && !body.isKinematic)
+		{
+			float speed = -Vector3.Dot(body.GetPointVelocity(origin), up);
+			// Out of travel the spring stiffens (up to a limit, so a wheel that comes down deep
+			// does not throw the car) and this corner stops falling at once (a quarter of the mass).
+			float spring = Mathf.Min(compression, rest + 0.25f);
+			float force = suspensionSpring * spring + suspensionDamper * speed;
+			if (compression > rest)
+			{
+				force += Mathf.Max(0, speed) / Time.fixedDeltaTime * 0.25f + (spring - rest) * suspensionSpring * 4;
+			}
+			body.AddForceAtPosition(up * Mathf.Max(0, force) * body.mass, origin);
+
+			if (speed > hardLandingSpeed)
+			{
+				if (sound == null)
+				{
+					sound = car.GetComponent<VehicleSound>();
+				}
+				if (sound != null)
+				{
+					sound.PlaySuspensionSound();
+				}
+			}
+		}
+
+		float drop = onGround ? Mathf.Clamp(rest - compression, 0, rest) : rest;
+		transform.localPosition = restPosition + transform.parent.InverseTransformDirection(-up) * drop;
+		rollAngle = Mathf.Repeat(rollAngle + car.chassis.forwardVelocity / radius * Time.fixedDeltaTime * Mathf.Rad2Deg, 360);
+		transform.localRotation = Quaternion.Euler(rollAngle, wheelTurnAngle * car.steering.wheelTurnAmount, 0) * restRotation;
+		return onGround;
+	}
+}
