@@ -1,0 +1,167 @@
+// The start: plays the engine's part. It registers the scenes and prefabs, loads scene 0,
+// runs the loop and reads commands, one a line, from standard input.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+namespace Host
+{
+	public static class Program
+	{
+		public static int Main (string[] args)
+		{
+			Boot (args);
+			string line;
+			while ((line = Console.ReadLine ()) != null) {
+				line = line.Trim ();
+				if (line.Length == 0 || line.StartsWith ("#"))
+					continue;
+				try {
+					Commands.Run (line, Console.Out);
+				} catch (Exception e) {
+					Console.WriteLine ("! " + e.Message);
+				}
+				Console.Out.Flush ();
+				if (Engine.QuitRequested)
+					return 0;
+			}
+			Application.Quit ();
+			return 0;
+		}
+
+		// Sets the platform and saved-data file, registers the scenes and prefabs and loads scene 0.
+		public static void Boot (params string[] args)
+		{
+			for (int i = 0; i + 1 < args.Length; i++) {
+				if (args [i] == "--platform")
+					Application.platform = (RuntimePlatform)Enum.Parse (typeof(RuntimePlatform), args [i + 1]);
+				else if (args [i] == "--prefs")
+					PlayerPrefs.Path = args [i + 1];
+			}
+			CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
+			CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+			Engine.LevelLoading += (index, name) => Console.WriteLine ("scene " + index + " " + name);
+			Scenes.Register ();
+			Prefabs.Register ();
+			Engine.Start (0);
+		}
+	}
+
+	// The commands of the start; each acts as the player would.
+	public static class Commands
+	{
+		static float Seconds (string s)
+		{
+			return float.Parse (s, CultureInfo.InvariantCulture);
+		}
+
+		public static void Run (string line, TextWriter output)
+		{
+			string[] words = line.Split (new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			string rest = words.Length > 2 ? string.Join (" ", words.Skip (2)) : "";
+			switch (words [0]) {
+			case "wait":
+				Engine.Run (Seconds (words [1]));
+				break;
+			case "show":
+				Show (output);
+				break;
+			case "scene":
+				output.WriteLine ("scene " + Application.loadedLevel + " " + Application.loadedLevelName);
+				break;
+			case "press":
+				Find (words [1]).SendMessage (words [2], SendMessageOptions.DontRequireReceiver);
+				Engine.Step ();
+				break;
+			case "click":
+				Find (words [1]).GetComponent<UIButtonMessage> ().OnClick ();
+				Engine.Step ();
+				break;
+			case "key":
+				KeyCode key = Key (words [1]);
+				Input.SetKey (key, true);
+				Engine.Step ();
+				Input.SetKey (key, false);
+				Engine.Step ();
+				break;
+			case "hold":
+				Hold (words [1], Seconds (words [2]), Seconds (words [3]));
+				break;
+			case "type":
+				Find (words [1]).GetComponent<UIInput> ().text = rest;
+				Engine.Step ();
+				break;
+			case "select":
+				Find (words [1]).GetComponent<UIPopupList> ().selection = rest;
+				Engine.Step ();
+				break;
+			case "check":
+				Find (words [1]).GetComponent<UICheckbox> ().isChecked = bool.Parse (words [2]);
+				Engine.Step ();
+				break;
+			case "goto":
+				Transform target = Find (words [1]).transform;
+				GameObject car = GameManager.SP.GetPlayer ();
+				car.transform.position = target.position;
+				car.transform.rotation = target.rotation;
+				Engine.Step ();
+				break;
+			case "quit":
+				Application.Quit ();
+				break;
+			default:
+				output.WriteLine ("! unknown command " + words [0]);
+				break;
+			}
+		}
+
+		static KeyCode Key (string name)
+		{
+			return (KeyCode)Enum.Parse (typeof(KeyCode), name, true);
+		}
+
+		static void Hold (string input, float value, float seconds)
+		{
+			bool axis = input == "Vertical" || input == "Horizontal";
+			if (axis)
+				Input.SetAxis (input, value);
+			else
+				Input.SetKey (Key (input), value != 0);
+			Engine.Run (seconds);
+			if (axis)
+				Input.SetAxis (input, 0);
+			else
+				Input.SetKey (Key (input), false);
+		}
+
+		// An active object by name or by path.
+		static GameObject Find (string name)
+		{
+			GameObject found = GameObject.Find (name);
+			if (found == null)
+				throw new ArgumentException ("no active object " + name);
+			return found;
+		}
+
+		public static string PathOf (Transform t)
+		{
+			return t.parent == null ? t.name : PathOf (t.parent) + "/" + t.name;
+		}
+
+		// Each visible, non-empty label on the screen as "path: text", then an empty line; panels
+		// slid off the screen are not on it.
+		static void Show (TextWriter output)
+		{
+			foreach (UILabel label in UnityEngine.Object.FindObjectsOfType (typeof(UILabel))) {
+				Vector3 p = label.transform.root.InverseTransformPoint (label.transform.position);
+				bool onScreen = Mathf.Abs (p.x) < GUIUtils.GetGUIWidth () * 0.75f && Mathf.Abs (p.y) < GUIUtils.GUIHeight * 0.75f;
+				if (label.isVisible && onScreen && !string.IsNullOrEmpty (label.text))
+					output.WriteLine (PathOf (label.transform) + ": " + label.text.Replace ("\n", "\\n"));
+			}
+			output.WriteLine ();
+		}
+	}
+}

@@ -1,0 +1,135 @@
+// The main menu's jobs (PLAN §8 J1-J7, J15-J18), run through the start.
+using System;
+using Xunit;
+
+namespace Tests
+{
+	public class MenuTests
+	{
+		const string Ready = "i\tfinishedTutorial\t1";
+
+		static int Today ()
+		{
+			return (int)((DateTime.UtcNow - new DateTime (2013, 1, 1)).TotalSeconds / 86400);
+		}
+
+		[Fact]
+		public void J1_FirstStartShowsWelcomeThenMenuWithNewProfile ()
+		{
+			Session s = new Session ();
+			string[] screens = s.Run ("scene; wait 4; show; click Continue; wait 1; show");
+			Assert.Contains ("scene 0 Preloader", screens [0]);
+			Assert.Equal ("Welcome!", Session.Label (screens [0], "WelcomePanel/Title"));
+			Assert.Equal ("15,000", Session.Label (screens [1], "MainPanel/Cash"));
+			Assert.InRange (int.Parse (s.Pref ("selectedCar")), 0, 2);
+		}
+
+		[Fact]
+		public void J2_WelcomeKeepsLongNameIgnoresShortOneAndStartsTutorial ()
+		{
+			Session s = new Session ();
+			string[] screens = s.Run ("wait 4; type NameInput B; click Continue; wait 1; show; press MainMenu OnPress_OpenOptions; wait 1; show");
+			Assert.Equal ("Tutorial 1/5", Session.Label (screens [0], "TutorialWindow/Title"));
+			Assert.NotEqual ("B", Session.Label (screens [1], "OptionsPanel/PlayerName/Label"));
+			screens = new Session ().Run ("wait 4; type NameInput Bob; click Continue; press MainMenu OnPress_OpenOptions; wait 1; show");
+			Assert.Equal ("Bob", Session.Label (screens [0], "OptionsPanel/PlayerName/Label"));
+		}
+
+		[Fact]
+		public void J4_DailyRewardOnceADayAndClockSetBackClearsCash ()
+		{
+			Session s = new Session ();
+			s.SetPrefs (Ready + "; i\tlastDay\t" + (Today () - 1));
+			string[] screens = s.Run ("wait 6; show");
+			Assert.Equal ("15,500", Session.Label (screens [0], "MainPanel/Cash"));
+			Assert.Equal ("Welcome back!", Session.Label (screens [0], "Popup/Title"));
+			screens = s.Run ("wait 6; show");
+			Assert.Null (Session.Label (screens [0], "Popup/Title"));
+			s.SetPrefs (Ready + "; i\tlastDay\t" + (Today () + 5));
+			screens = s.Run ("wait 6; show");
+			Assert.Equal ("0", Session.Label (screens [0], "MainPanel/Cash"));
+		}
+
+		[Fact]
+		public void J5_MainMenuFiguresFollowTheProfile ()
+		{
+			Session s = new Session ();
+			string prefs = Ready + "; i\tfirstStartup\t1; i\tselectedCar\t0";
+			foreach (string car in new[] { "car0", "car1" })
+				foreach (string counter in new[] { "topspeedcounter", "accelCounter", "handlingCounter", "boostCounter" })
+					prefs += "; i\t" + car + "unlocked\t1; f\t" + car + counter + "\t100000";
+			s.SetPrefs (prefs);
+			string[] screens = s.Run ("wait 4; show");
+			Assert.EndsWith ("Level 10", Session.Label (screens [0], "MainPanel/Car"));
+			Assert.Equal ("MAX", Session.Label (screens [0], "CarLevelBar/NextLevel"));
+			Assert.Equal ("Your level: 3", Session.Label (screens [0], "MainPanel/PlayerLevel"));
+			Assert.Equal ("3%", Session.Label (screens [0], "GameProgressBar/Percent"));
+			Assert.Contains ("Cars: 2/30", screens [0]);
+		}
+
+		[Fact]
+		public void J6_LevelSelectBrowsesWithWrapAndLockedLevelFallsBack ()
+		{
+			Session s = new Session ();
+			s.SetPrefs (Ready);
+			string[] screens = s.Run ("wait 4; press MainMenu OnPress_Play; wait 1; show; click Next; wait 1; show; key RightArrow; wait 1; key RightArrow; wait 1; key RightArrow; wait 1; show; key LeftArrow; wait 1; show; click Back; wait 1; press MainMenu OnPress_Play; wait 1; show");
+			Assert.Equal ("Level 1", Session.Label (screens [0], "LevelSelectPanel/LevelName1"));
+			Assert.Equal ("0/8", Session.Label (screens [0], "Completion/Gaps"));
+			Assert.Equal ("Level 2", Session.Label (screens [1], "LevelSelectPanel/LevelName2"));
+			Assert.StartsWith ("Locked", Session.Label (screens [1], "LevelSelectPanel/Locked"));
+			Assert.Equal ("Level 1", Session.Label (screens [2], "LevelSelectPanel/LevelName1"));
+			Assert.Equal ("Level 4", Session.Label (screens [3], "LevelSelectPanel/LevelName4"));
+			Assert.Equal ("Level 1", Session.Label (screens [4], "LevelSelectPanel/LevelName1"));
+		}
+
+		[Fact]
+		public void J7_PlayLevelFadesAndLoadsTheLevel ()
+		{
+			Session s = new Session ();
+			s.SetPrefs (Ready);
+			string[] screens = s.Run ("wait 4; press MainMenu OnPress_Play; wait 1; click PlayLevel; wait 3; scene");
+			Assert.Contains ("scene 3 Level1", screens [0]);
+		}
+
+		[Fact]
+		public void J15_AchievementsPopupCountsEarnedOnes ()
+		{
+			Session s = new Session ();
+			s.SetPrefs (Ready + "; i\tACH_HONK_100_TIMES\t1");
+			string[] screens = s.Run ("wait 4; press MainMenu OnPress_OpenAchievements; wait 1; show");
+			Assert.Equal ("Achievements 1/29", Session.Label (screens [0], "AchievementsPanel/Title"));
+		}
+
+		[Fact]
+		public void J16_LeaderboardTabsSwitch ()
+		{
+			Session s = new Session ();
+			s.SetPrefs (Ready);
+			string[] screens = s.Run ("wait 4; click Leaderboards; wait 1; show; click FriendsTab; wait 1; show; click LocalTab; wait 1; show");
+			Assert.Equal ("World", Session.Label (screens [0], "LeaderboardsPanel/Title"));
+			Assert.Equal ("Friends", Session.Label (screens [1], "LeaderboardsPanel/Title"));
+			Assert.Equal ("Local", Session.Label (screens [2], "LeaderboardsPanel/Title"));
+		}
+
+		[Fact]
+		public void J17_CreditsLinksAndQuit ()
+		{
+			Session s = new Session ();
+			s.SetPrefs (Ready);
+			string[] screens = s.Run ("wait 4; click Credits; wait 1; click Site; click CloseCredits; wait 1; click MoreGames; click Quit; wait 1; show");
+			Assert.Contains ("OpenURL http://www.studio.example", s.Log);
+			Assert.Contains ("links.php?link=LinuxPlayer", s.Log);
+			Assert.Single (screens);
+		}
+
+		[Fact]
+		public void J18_FriendJoinHiddenOfflineAndUnknownFriendNotFound ()
+		{
+			Session s = new Session ();
+			s.SetPrefs (Ready);
+			string[] screens = s.Run ("wait 4; press MainMenu OnPress_Play; wait 1; show; press MainMenu OnPress_OpenFriendJoin; type FriendName Joe; click Join; wait 3; show");
+			Assert.DoesNotContain ("FriendJoin", screens [0]);
+			Assert.Equal ("Joe is not online.", Session.Label (screens [1], "Feedback/Text"));
+		}
+	}
+}
