@@ -1,4 +1,4 @@
-// Scenes 3 to 6, the four game levels: a flat ground with spawn points, gaps, a raised deck to jump
+// Scenes 3 to 6, the four levels: a flat ground with spawn points, gaps, a deck and a tower to jump
 // from, a checkpoint loop, crate spots, a death zone and the shady dealer set; the camera, the
 // game's managers and the in-game GUI.
 using UnityEngine;
@@ -11,30 +11,41 @@ namespace Host
 
 		public static void Build (int level)
 		{
-			Host.Build.Object ("SpawnPersistents").AddComponent<SpawnPersistents> ();
+			O ("SpawnPersistents").AddComponent<SpawnPersistents> ();
 			World (level);
-			MakeCamera ();
-			gui = Host.Build.Object ("UI Root", null, new Vector3 (0, 10000, 0)).transform;
-			Camera guiCam = Host.Build.Child<Camera> (gui, "Camera");
-			guiCam.transform.localPosition = new Vector3 (0, 0, -1330);
-			GameObject manager = Host.Build.Object ("GameManager");
+			// The main camera follows the car; its first child is the second camera. Its two image
+			// effects (script, script2) draw nothing here.
+			GameObject cam = Host.Build.Object ("Main Camera", null, "MainCamera");
+			cam.transform.position = new Vector3 (750, 6, 690);
+			cam.AddComponent<Camera> ();
+			Host.Build.Child<Camera> (cam.transform, "Camera");
+			FollowCamera follow = cam.AddComponent<FollowCamera> ();
+			follow.script = cam.AddComponent<MonoBehaviour> ();
+			follow.script2 = cam.AddComponent<MonoBehaviour> ();
+			follow.script.enabled = follow.script2.enabled = false;
+			cam.AddComponent<CameraControl> ();
+
+			gui = O ("UI Root", null, new Vector3 (0, 10000, 0)).transform;
+			GameObject manager = O ("GameManager");
 			manager.AddComponent<PhotonView> ().viewID = 1;
 			manager.AddComponent<GameManager> ();
 			manager.AddComponent<EventManager> ().enabled = false;
-			GameGUI game = MakeGameGUI (manager);
-			Options (manager, game);
+			Mobile (MakeGameGUI (manager));
 			MakeEventGUI ();
-			MakeTutorial ();
-			Mobile (game, guiCam, manager);
 			UIFont font = Host.Build.Child<UIFont> (gui, "Font");
 			foreach (UILabel label in gui.GetComponentsInChildren<UILabel> (true))
 				label.font = font;
 		}
 
+		static GameObject O (string name, Transform parent = null, Vector3 position = default(Vector3))
+		{
+			return Host.Build.Object (name, parent, position);
+		}
+
 		// A box of the given centre and size; a trigger if asked, with a mesh child if coloured.
 		static GameObject Box (string name, Transform parent, Vector3 position, Vector3 size, bool trigger, Color? color = null)
 		{
-			GameObject go = Host.Build.Object (name, parent, position);
+			GameObject go = O (name, parent, position);
 			Host.Build.Box (go, size, trigger);
 			if (color != null)
 				LevelPrefabs.Shape ("mesh", go.transform, color.Value, size);
@@ -45,23 +56,22 @@ namespace Host
 		{
 			Box ("Ground", null, new Vector3 (750, -5, 750), new Vector3 (2000, 10, 2000), false, new Color (0.4f, 0.6f, 0.3f));
 			Box ("DeathZone", null, new Vector3 (750, -60, 750), new Vector3 (8000, 20, 8000), true).AddComponent<DeathZone> ();
-			Transform spawns = Host.Build.Object ("SpawnPoints").transform;
+			Transform spawns = O ("SpawnPoints").transform;
 			for (int i = 0; i < 4; i++)
-				Host.Build.Object ("SpawnPoint" + (i + 1), spawns, new Vector3 (735 + 10 * i, 1.5f, 700)).AddComponent<SpawnPoint> ();
-			// A raised deck along the road north of the spawn: driving off its end gives airtime
-			// through the first gap. DeckStart is the place to start the run from.
+				O ("SpawnPoint" + (i + 1), spawns, new Vector3 (735 + 10 * i, 1.5f, 700)).AddComponent<SpawnPoint> ();
+			// A deck north of the spawn: driving off its end flies through the first gap. A tower
+			// gives the longer airtime of flips and spins. The *Start objects are where runs begin.
 			Box ("Deck", null, new Vector3 (750, 5, 1100), new Vector3 (40, 10, 200), false, Color.gray);
-			Host.Build.Object ("DeckStart", null, new Vector3 (750, 11.5f, 1005));
-			// A tower to drive off for the long airtime that flips and spins need.
+			O ("DeckStart", null, new Vector3 (750, 11.5f, 1005));
 			Box ("Tower", null, new Vector3 (1000, 20, 750), new Vector3 (40, 40, 40), false, Color.gray);
-			Host.Build.Object ("TowerStart", null, new Vector3 (1000, 41.5f, 735));
+			O ("TowerStart", null, new Vector3 (1000, 41.5f, 735));
 			// A post a car can get hung up on, wheels off the ground (PostTop is on it).
 			Box ("Post", null, new Vector3 (650, 1.25f, 700), new Vector3 (1, 2.5f, 1), false, Color.gray);
-			Host.Build.Object ("PostTop", null, new Vector3 (650, 3.5f, 700));
+			O ("PostTop", null, new Vector3 (650, 3.5f, 700));
 
 			// Gap 1 is past the deck's end, gap 2 lies flat across the road (only a grounded pass
-			// fits there), the others stand in a ring round the spawn.
-			Transform gaps = Host.Build.Object ("Gaps").transform;
+			// fits), the others stand in a ring round the spawn.
+			Transform gaps = O ("Gaps").transform;
 			int count = PersistentsPrefab.GapsPerLevel [level - 1];
 			for (int i = 1; i <= count; i++) {
 				float a = i * 2 * Mathf.PI / count;
@@ -73,7 +83,7 @@ namespace Host
 			}
 
 			// The race loop: four checkpoints on a square round the spawn.
-			Transform loop = Host.Build.Object ("Checkpoints").transform;
+			Transform loop = O ("Checkpoints").transform;
 			RaceCheckpoint[] cps = new RaceCheckpoint[4];
 			for (int i = 0; i < 4; i++) {
 				Vector3 pos = new Vector3 (i == 1 || i == 2 ? 900 : 600, 5, i < 2 ? 600 : 900);
@@ -84,35 +94,20 @@ namespace Host
 				cps [i].nextCheckpoint = cps [(i + 1) % 4];
 			cps [0].firstCheckpoint = true;
 
-			Transform crates = Host.Build.Object ("CrateSpots").transform;
+			Transform crates = O ("CrateSpots").transform;
 			for (int i = 0; i < 3; i++)
-				Host.Build.Object ("CrateSpot" + (i + 1), crates, new Vector3 (700 + 50 * i, 20, 780));
+				O ("CrateSpot" + (i + 1), crates, new Vector3 (700 + 50 * i, 20, 780));
 
 			// The shady dealer: his start (the offer), the marked path and his hideout, the finish.
-			Transform shady = Host.Build.Object ("ShadyDealer", null, new Vector3 (500, 0, 700)).transform;
+			Transform shady = O ("ShadyDealer", null, new Vector3 (500, 0, 700)).transform;
 			ShadyDealerStart start = Box ("ShadyDealerStart", shady, new Vector3 (0, 1, 0), new Vector3 (10, 6, 10), true).AddComponent<ShadyDealerStart> ();
 			LevelPrefabs.Shape ("Plane", start.transform, Color.red, new Vector3 (10, 0.1f, 10));
-			Transform path = Host.Build.Object ("path", shady).transform;
+			Transform path = O ("path", shady).transform;
 			for (int i = 1; i <= 4; i++)
 				LevelPrefabs.Shape ("path" + i, path, Color.yellow, new Vector3 (4, 0.1f, 4)).transform.localPosition = new Vector3 (0, 0.1f, -80 * i);
 			ShadyDealerEnd end = Box ("ShadyDealerEnd", shady, new Vector3 (0, 5, -400), new Vector3 (40, 20, 40), true).AddComponent<ShadyDealerEnd> ();
 			LevelPrefabs.Shape ("Plane", end.transform, Color.blue, new Vector3 (40, 0.1f, 40)).transform.localPosition = new Vector3 (0, -4.9f, 0);
 			start.nextCheckpoint = new[] { end };
-		}
-
-		// The main camera follows the car (FollowCamera); its first child is the second camera.
-		static void MakeCamera ()
-		{
-			GameObject cam = Host.Build.Object ("Main Camera", null, "MainCamera");
-			cam.transform.position = new Vector3 (750, 6, 690);
-			cam.AddComponent<Camera> ();
-			Host.Build.Child<Camera> (cam.transform, "Camera");
-			// Its two image effects (script, script2) draw nothing here; it has no environment effect.
-			FollowCamera follow = cam.AddComponent<FollowCamera> ();
-			follow.script = cam.AddComponent<MonoBehaviour> ();
-			follow.script2 = cam.AddComponent<MonoBehaviour> ();
-			follow.script.enabled = follow.script2.enabled = false;
-			cam.AddComponent<CameraControl> ();
 		}
 
 		static T W<T> (Transform parent, string name, bool active = true) where T : Component
@@ -147,58 +142,45 @@ namespace Host
 			return panel;
 		}
 
+		// The HUD (hidden while the menu is open), the menu, the fades and the dealer's offer; the
+		// bars, sprites and containers that show no text are filled in.
 		static GameGUI MakeGameGUI (GameObject manager)
 		{
 			GameGUI g = Host.Build.Child<GameGUI> (gui, "GameGUI");
 			Transform t = g.transform;
-			UIPanel hud = g.ingamePanel = W<UIPanel> (t, "Ingame");
-			Transform h = hud.transform;
+			Transform h = (g.ingamePanel = W<UIPanel> (t, "Ingame")).transform;
 			g.cashText = L (h, "Cash");
 			g.playerLevelText = L (h, "PlayerLevel");
 			g.carProgressText = L (h, "CarProgress");
-			g.carProgressBar = W<UISlider> (h, "CarProgressBar");
-			g.playerLevelProgressBar = W<UISlider> (h, "PlayerLevelBar");
 			g.stuntText = L (h, "Stunt");
 			TweenScale pop = g.stuntText.gameObject.AddComponent<TweenScale> ();
 			pop.from = Vector3.one * 60;
 			pop.to = Vector3.one * 75;
-			pop.duration = 0.25f;
 			pop.enabled = false;
 			g.stuntTextSmall = L (h, "StuntTricks");
 			g.stuntComboScore = L (h, "ComboScore");
 			g.stuntSequenceScore = L (h, "SequenceScore");
-			g.multiplierObject = Host.Build.Object ("Multiplier", h).transform;
 			g.multiplierTexts = new UISprite[5];
 			for (int i = 0; i < 5; i++)
-				g.multiplierTexts [i] = W<UISprite> (g.multiplierObject, "x" + (i + 1));
-			g.multiplierX = W<UISprite> (g.multiplierObject, "X");
-			g.multiplierBackground = W<UISprite> (g.multiplierObject, "Background");
-			g.multiplierBar = W<UIFilledSprite> (g.multiplierObject, "Bar");
-			g.nitroObject = Host.Build.Object ("Nitro", h).transform;
-			g.nitroBar = W<UIFilledSprite> (g.nitroObject, "Bar");
-			g.nitroBar.transform.localScale = new Vector3 (60, 400, 1);
-			g.nitroFire = W<UISprite> (g.nitroObject, "Fire");
-			g.cashIndicator = Host.Build.Object ("CashIndicator", h).transform;
+				g.multiplierTexts [i] = W<UISprite> (h, "x" + (i + 1));
+			g.cashIndicator = O ("CashIndicator", h).transform;
 			W<UISprite> (g.cashIndicator, "Sprite (cashBackground)");
-			g.cashButton = B (g.cashIndicator, "Shop", manager, "OnPress_Shop", "+");
-			g.cashAddedContainer = Host.Build.Object ("CashAdded", h).transform;
+			g.cashButton = B (g.cashIndicator, "CashButton", manager, "OnPress_Shop", "+");
+			g.cashAddedContainer = O ("CashAdded", h).transform;
 			g.cashAddedPrefab = L (t, "CashAddedText").transform;
 			g.garageButton = B (h, "GarageButton", manager, "OnPress_OpenGarage", "Garage").AddComponent<UIImageButton> ();
 			g.garageNewCarsText = L (g.garageButton.transform, "NewCars");
 			B (h, "MenuButton", manager, "OnPress_OpenMenu", "Menu");
-			g.playerNamesContainer = Host.Build.Object ("PlayerNames", t);
 
 			g.menuBG = W<UIPanel> (t, "MenuBG", false);
-			UIPanel menu = g.menu = W<UIPanel> (t, "Menu", false);
-			Transform m = menu.transform;
+			Transform m = (g.menu = W<UIPanel> (t, "Menu", false)).transform;
 			g.menuPingText = L (m, "Connection");
 			B (m, "Resume", manager, "OnPress_CloseMenu", "Resume");
 			B (m, "Options", manager, "OnPress_OpenOptions", "Options");
 			B (m, "Garage", manager, "OnPress_OpenGarage", "Garage");
 			B (m, "Quit", manager, "OnPress_QuitGame", "Quit to menu");
 			g.nextLevelButton = B (m, "NextLevelButton", manager, "OnPress_OpenNextLevel", "Next level").AddComponent<UIImageButton> ();
-			g.levelProgress = Host.Build.Object ("LevelProgress", m);
-			Transform p = g.levelProgress.transform;
+			Transform p = (g.levelProgress = O ("LevelProgress", m)).transform;
 			g.completionRingsFound = L (p, "Gaps");
 			g.completionEvents = L (p, "Events");
 			g.completionScore = L (p, "Score");
@@ -209,16 +191,13 @@ namespace Host
 			g.fadeOutGarage = Fade ("FadeOutGarage", manager, "GoGarage");
 			g.FadePanel = W<UIPanel> (gui, "FadePanel");
 			g.FadePlane = W<UISprite> (g.FadePanel.transform, "Plane");
-			g.IntroText = L (g.FadePanel.transform, "IntroText");
 			g.mobileButtons = W<UIPanel> (t, "MobileButtons");
-
-			g.shadyDealerPanel = W<UIPanel> (t, "ShadyDealerPanel", false);
-			Transform s = g.shadyDealerPanel.transform;
-			g.shadyCarSprite = W<UISprite> (s, "Car");
+			Transform s = (g.shadyDealerPanel = W<UIPanel> (t, "ShadyDealerPanel", false)).transform;
 			L (s, "Title", Language.Get ("SHADY_EVENT_TEXT", "Game"));
 			B (s, "Yes", g.gameObject, "ShadyYesPressed", Language.Get ("SHADY_YES", "Game"));
 			B (s, "No", g.gameObject, "ShadyNoPressed", Language.Get ("SHADY_NO", "Game"));
-			return g;
+			Options (manager, g);
+			return Host.Build.Fill (g);
 		}
 
 		// The options popup of the in-game menu. OptionsGUI sits on the game manager, so the
@@ -247,58 +226,40 @@ namespace Host
 		static void MakeEventGUI ()
 		{
 			EventGUI e = Host.Build.Child<EventGUI> (gui, "EventGUI");
-			Transform t = e.transform;
-			e.scoreboardParent = Host.Build.Object ("Scoreboard", t);
-			Transform s = e.scoreboardParent.transform;
+			Transform s = (e.scoreboardParent = O ("Scoreboard", e.transform)).transform;
 			e.scoreboardPlayerTabText = L (s, "PlayerTab", "Players:");
 			e.scoreboardScoreTabText = L (s, "ScoreTab");
 			e.scoreboardPlayers = L (s, "Players");
 			e.scoreboardScore = L (s, "Scores");
 			e.scoreboardRankings = L (s, "Levels");
-			e.infoMessageBackgroundGO = W<UISprite> (t, "InfoBackground").gameObject;
-			e.specialMessageBackground = W<UISprite> (t, "SpecialBackground");
+			e.infoMessageBackgroundGO = W<UISprite> (e.transform, "InfoBackground").gameObject;
 			Host.Build.Fill (e);
 		}
 
-		static void MakeTutorial ()
+		// The driving buttons are touch areas the mobile GUI reads (it sends them OnPress); their
+		// press and release messages (OnPress_Gass, OnRelease_Gass, ...) go to MobileInput on
+		// MobileControls, which stays active on every platform. The horn button goes to the mobile GUI.
+		static void Mobile (GameGUI g)
 		{
-			TutorialGUI tut = Host.Build.Child<TutorialGUI> (gui, "TutorialGUI");
-			Transform t = tut.transform;
-			tut.tutWindow = W<UIPanel> (t, "TutWindow", false).gameObject;
-			tut.tutTitle = L (tut.tutWindow.transform, "Title");
-			tut.tutText = L (tut.tutWindow.transform, "Text");
-			tut.tutACtion = L (tut.tutWindow.transform, "Action");
-			tut.endWindowBG = W<UISprite> (t, "EndBG", false).gameObject;
-			tut.endWindoww = W<UIPanel> (t, "EndWindow", false).gameObject;
-			Transform w = tut.endWindoww.transform;
-			tut.endtutTitle = L (w, "Title");
-			tut.endtutText = L (w, "Text");
-			tut.endtutACtion = L (w, "Action");
-			B (w, "OK", tut.gameObject, "GoNextTut", "OK");
-		}
-
-		// The on-screen driving buttons (touch areas the mobile GUI reads) and the horn button;
-		// the buttons' press and release messages (OnPress_Gass, OnRelease_Gass, ...) go to
-		// MobileInput on MobileControls, which stays active on every platform.
-		static void Mobile (GameGUI g, Camera guiCam, GameObject manager)
-		{
-			GameObject controls = Host.Build.Object ("MobileControls", gui);
+			GameObject controls = O ("MobileControls", gui);
 			controls.AddComponent<MobileInput> ();
 			MobileGUI mobile = controls.AddComponent<MobileGUI> ();
-			mobile.guiCam = guiCam;
-			Transform t = g.mobileButtons.transform;
+			mobile.guiCam = Host.Build.Child<Camera> (gui, "Camera");
+			mobile.guiCam.transform.localPosition = new Vector3 (0, 0, -1330);
 			string[] names = { "Left", "Right", "Gas", "Reverse", "Boost" };
-			GameObject[] buttons = new GameObject[5];
+			string[] functions = { "Left", "Right", "Gass", "Brake", "Nitro" };
 			for (int i = 0; i < 5; i++) {
-				buttons [i] = Box (names [i], t, new Vector3 (-1100 + 200 * i + (i > 1 ? 1200 : 0), -600, 0), new Vector3 (180, 180, 1), true);
-				buttons [i].AddComponent<UISprite> ().spriteName = names [i].ToLower ();
+				GameObject b = Box (names [i], g.mobileButtons.transform, new Vector3 (-1100 + 200 * i + (i > 1 ? 1200 : 0), -600, 0), new Vector3 (180, 180, 1), true);
+				b.AddComponent<UISprite> ().spriteName = names [i].ToLower ();
+				typeof(MobileGUI).GetField (names [i].ToLower () + "Button").SetValue (mobile, b);
+				foreach (UIButtonMessage.Trigger trigger in new[] { UIButtonMessage.Trigger.OnPress, UIButtonMessage.Trigger.OnRelease }) {
+					UIButtonMessage message = b.AddComponent<UIButtonMessage> ();
+					message.target = controls;
+					message.trigger = trigger;
+					message.functionName = trigger + "_" + functions [i];
+				}
 			}
-			mobile.leftButton = buttons [0];
-			mobile.rightButton = buttons [1];
-			mobile.gasButton = buttons [2];
-			mobile.reverseButton = buttons [3];
-			mobile.boostButton = buttons [4];
-			B (t, "Horn", controls, "OnPress_HornButton");
+			B (g.mobileButtons.transform, "Horn", controls, "OnPress_HornButton");
 		}
 	}
 }

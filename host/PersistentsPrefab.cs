@@ -66,8 +66,6 @@ namespace Host
 			root.AddComponent<LevelHistory> ();
 			PlayerManager player = Build.Child<PlayerManager> (t, "PlayerManager");
 			player.carPrefabNames = (string[])CarNames.Clone ();
-			LevelManager levels = Build.Child<LevelManager> (t, "LevelManager");
-			levels.totalGapsPerLevel = (int[])GapsPerLevel.Clone ();
 
 			AudioManager audio = Build.Child<AudioManager> (t, "AudioManager");
 			audio.AudioObject = Build.Object ("AudioObject");
@@ -107,6 +105,10 @@ namespace Host
 			ach.titleText = Label (slide.transform, "Title");
 			ach.popupText = Label (slide.transform, "Text");
 
+			// After the achievements, which its level check reaches as it wakes.
+			LevelManager levels = Build.Child<LevelManager> (t, "LevelManager");
+			levels.totalGapsPerLevel = (int[])GapsPerLevel.Clone ();
+
 			// The message popup: OK, or Yes and No.
 			GUIUtils gui = Build.Child<GUIUtils> (t, "GUIUtils");
 			GameObject popup = gui.popupRoot = Build.Object ("Popup", gui.transform);
@@ -132,7 +134,7 @@ namespace Host
 			tut.endtutTitle = Label (tut.endWindoww.transform, "Title");
 			tut.endtutText = Label (tut.endWindoww.transform, "Text");
 			tut.endtutACtion = Label (tut.endWindoww.transform, "Action");
-			Button (tut.endWindoww.transform, "TutorialOK", tut.gameObject, "EndTutorial", "OK");
+			Button (tut.endWindoww.transform, "TutorialOK", tut.gameObject, "GoNextTut", "OK");
 			tut.tutWindow.SetActive (false);
 			tut.endWindowBG.SetActive (false);
 			tut.endWindoww.SetActive (false);

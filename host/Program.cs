@@ -123,18 +123,26 @@ namespace Host
 			return (KeyCode)Enum.Parse (typeof(KeyCode), name, true);
 		}
 
+		// Holds an axis, a key, or an on-screen button (pressed as the UI presses it).
 		static void Hold (string input, float value, float seconds)
 		{
 			bool axis = input == "Vertical" || input == "Horizontal";
+			KeyCode key;
+			bool isKey = Enum.TryParse (input, true, out key);
+			GameObject button = axis || isKey ? null : Find (input);
 			if (axis)
 				Input.SetAxis (input, value);
+			else if (isKey)
+				Input.SetKey (key, value != 0);
 			else
-				Input.SetKey (Key (input), value != 0);
+				button.SendMessage ("OnPress", value != 0, SendMessageOptions.DontRequireReceiver);
 			Engine.Run (seconds);
 			if (axis)
 				Input.SetAxis (input, 0);
+			else if (isKey)
+				Input.SetKey (key, false);
 			else
-				Input.SetKey (Key (input), false);
+				button.SendMessage ("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		}
 
 		// An active object by name or by path.

@@ -220,6 +220,7 @@ public class VehicleStunting : Photon.MonoBehaviour
 		currentCombo.FinishTrick(TrickType.Spin);
 		currentCombo.FinishTrick(TrickType.Frontflip);
 		currentCombo.FinishTrick(TrickType.Backflip);
+		currentCombo.FinishTrick(TrickType.Gap);
 		// Upright and not sliding sideways.
 		if (airTime >= minAirtime && transform.up.y > 0.9f && Mathf.Abs(physics.chassis.sideVelocity) < 3)
 		{
