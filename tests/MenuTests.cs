@@ -36,6 +36,20 @@ namespace Tests
 		}
 
 		[Fact]
+		public void J3_TutorialLeadsFromMenuThroughGarageAndLevelSelectIntoTheGame ()
+		{
+			Session s = new Session ();
+			string[] screens = s.Run ("wait 4; click Continue; press MainMenu OnPress_Garage; wait 2; show; click GarageGUI/Buy; wait 1; show; click GarageGUI/Select; wait 3; show; press MainMenu OnPress_Play; wait 1; click PlayLevel; wait 10; show; click TutorialOK; wait 1; show");
+			Assert.Equal ("Tutorial 2/5", Session.Label (screens [0], "TutorialWindow/Title"));
+			Assert.Equal ("Tutorial 3/5", Session.Label (screens [1], "TutorialWindow/Title"));
+			Assert.Equal ("Tutorial 4/5", Session.Label (screens [2], "TutorialWindow/Title"));
+			Assert.Contains ("scene 3 Level1", screens [3]);
+			Assert.Equal ("Tutorial 5/5", Session.Label (screens [3], "EndWindow/Title"));
+			Assert.DoesNotContain ("Tutorial", screens [4]);
+			Assert.Equal ("1", s.Pref ("finishedTutorial"));
+		}
+
+		[Fact]
 		public void J4_DailyRewardOnceADayAndClockSetBackClearsCash ()
 		{
 			Session s = new Session ();
