@@ -81,10 +81,12 @@ namespace Host
 				Engine.Step ();
 				break;
 			case "key":
-				KeyCode key = Key (words [1]);
-				Input.SetKey (key, true);
+				KeyCode[] keys = words [1].Split ('+').Select (Key).ToArray ();
+				foreach (KeyCode key in keys)
+					Input.SetKey (key, true);
 				Engine.Step ();
-				Input.SetKey (key, false);
+				foreach (KeyCode key in keys)
+					Input.SetKey (key, false);
 				Engine.Step ();
 				break;
 			case "hold":

@@ -88,7 +88,7 @@ public class Event_FindTheGap : BaseEvent
     public override void EventEnd(PhotonPlayer winner)
     {
         EventGUI.SP.SetEventText(Language.Get("EVENT_DONE", "Game"));
-        CheckSPWin((int)timer);
+        CheckSPWin(currentScore > 0 ? (int)timer : int.MaxValue);
         SyncScore();
         enabled = false;
         if (targetTrigger != null)
