@@ -56,12 +56,22 @@ public class Wheel : MonoBehaviour
 		{
 			float speed = -Vector3.Dot(body.GetPointVelocity(origin), up);
 			// Out of travel the spring stiffens (up to a limit, so a wheel that comes down deep
-			// does not throw the car) and this corner stops falling at once (a quarter of the mass).
+			// does not throw the car) and this corner stops falling at once: by the impulse that
+			// stops it for the car's mass as felt here, given now so the next wheel sees it.
 			float spring = Mathf.Min(compression, rest + 0.25f);
-			float force = suspensionSpring * spring + suspensionDamper * speed;
+			float damped = speed;
+			if (compression > rest && speed > 0)
+			{
+				Vector3 arm = carTransform.InverseTransformDirection(Vector3.Cross(origin - body.worldCenterOfMass, up));
+				Vector3 inertia = body.inertiaTensor;
+				float felt = 1 / body.mass + arm.x * arm.x / inertia.x + arm.y * arm.y / inertia.y + arm.z * arm.z / inertia.z;
+				body.AddForceAtPosition(up * speed / felt, origin, ForceMode.Impulse);
+				damped = 0;
+			}
+			float force = suspensionSpring * spring + suspensionDamper * damped;
 			if (compression > rest)
 			{
-				force += Mathf.Max(0, speed) / Time.fixedDeltaTime * 0.25f + (spring - rest) * suspensionSpring * 4;
+				force += (spring - rest) * suspensionSpring * 4;
 			}
 			body.AddForceAtPosition(up * Mathf.Max(0, force) * body.mass, origin);
 
