@@ -46,6 +46,21 @@ namespace Host
 			return button;
 		}
 
+		// A hidden panel that fades in when the game shows it, then sends function to receiver.
+		public static UIPanel Fader (Transform parent, string name, GameObject receiver, string function)
+		{
+			UIPanel panel = Child<UIPanel> (parent, name);
+			panel.alpha = 0;
+			TweenAlpha fade = panel.gameObject.AddComponent<TweenAlpha> ();
+			fade.from = 0;
+			fade.to = 1;
+			fade.duration = 0.5f;
+			fade.eventReceiver = receiver;
+			fade.callWhenFinished = function;
+			panel.gameObject.SetActive (false);
+			return panel;
+		}
+
 		public static BoxCollider Box (GameObject go, Vector3 size, bool trigger = false)
 		{
 			BoxCollider box = go.AddComponent<BoxCollider> ();

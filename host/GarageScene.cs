@@ -43,21 +43,6 @@ namespace Host
 			return Label (B.Object ("Badge", arrow.transform, new Vector3 (40, 40, 0)).transform, "Count");
 		}
 
-		// A panel that fades the screen out when switched on, then calls the garage.
-		static UIPanel Fader (Transform parent, string name, string call)
-		{
-			UIPanel panel = B.Child<UIPanel> (parent, name);
-			panel.alpha = 0;
-			TweenAlpha fade = panel.gameObject.AddComponent<TweenAlpha> ();
-			fade.from = 0;
-			fade.to = 1;
-			fade.duration = 0.5f;
-			fade.eventReceiver = garage;
-			fade.callWhenFinished = call;
-			panel.gameObject.SetActive (false);
-			return panel;
-		}
-
 		public static void Build ()
 		{
 			B.Object ("SpawnPersistents").AddComponent<SpawnPersistents> ();
@@ -120,8 +105,8 @@ namespace Host
 			Button (gui.socialMediaInfo.transform, "Facebook", "OnPress_ShareFacebook", "Facebook", new Vector3 (-150, -60, 0));
 			Button (gui.socialMediaInfo.transform, "Twitter", "OnPress_ShareTwitter", "Twitter", new Vector3 (150, -60, 0));
 
-			gui.fadeOutPlay = Fader (ui, "FadeOutPlay", "SelectCar");
-			gui.fadeOutBack = Fader (ui, "FadeOutBack", "BackToMain");
+			gui.fadeOutPlay = B.Fader (ui, "FadeOutPlay", garage, "SelectCar");
+			gui.fadeOutBack = B.Fader (ui, "FadeOutBack", garage, "BackToMain");
 			B.Fill (gui);
 
 			// Added after the screen, so the screen has listed the new cars when the first car shows.

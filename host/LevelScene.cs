@@ -131,17 +131,6 @@ namespace Host
 			return go;
 		}
 
-		// A hidden panel that fades in and then calls function on the game manager.
-		static UIPanel Fade (string name, GameObject manager, string function)
-		{
-			UIPanel panel = W<UIPanel> (gui, name, false);
-			TweenAlpha tween = panel.gameObject.AddComponent<TweenAlpha> ();
-			tween.from = 0;
-			tween.eventReceiver = manager;
-			tween.callWhenFinished = function;
-			return panel;
-		}
-
 		// The HUD (hidden while the menu is open), the menu, the fades and the dealer's offer; the
 		// bars, sprites and containers that show no text are filled in.
 		static GameGUI MakeGameGUI (GameObject manager)
@@ -187,8 +176,8 @@ namespace Host
 			g.completeThis = L (p, "CompleteThis");
 
 			g.options = W<UIPanel> (t, "OptionsPanel", false);
-			g.fadeOut = Fade ("FadeOut", manager, "QuitTheGame");
-			g.fadeOutGarage = Fade ("FadeOutGarage", manager, "GoGarage");
+			g.fadeOut = Host.Build.Fader (gui, "FadeOut", manager, "QuitTheGame");
+			g.fadeOutGarage = Host.Build.Fader (gui, "FadeOutGarage", manager, "GoGarage");
 			g.FadePanel = W<UIPanel> (gui, "FadePanel");
 			g.FadePlane = W<UISprite> (g.FadePanel.transform, "Plane");
 			g.mobileButtons = W<UIPanel> (t, "MobileButtons");

@@ -31,21 +31,6 @@ namespace Host
 			return B.Child<T> (parent, name);
 		}
 
-		// A fader that fades in when shown, then sends function to the MainMenu object.
-		static UIPanel Fader (Transform parent, string name, string function, out UILabel loading)
-		{
-			UIPanel panel = Panel (parent, name, false);
-			panel.alpha = 0;
-			TweenAlpha fade = panel.gameObject.AddComponent<TweenAlpha> ();
-			fade.from = 0;
-			fade.to = 1;
-			fade.duration = 0.5f;
-			fade.eventReceiver = menu;
-			fade.callWhenFinished = function;
-			loading = L (panel.transform, "Loading", "Loading...");
-			return panel;
-		}
-
 		public static void Build ()
 		{
 			B.Object ("SpawnPersistents").AddComponent<SpawnPersistents> ();
@@ -125,8 +110,10 @@ namespace Host
 			BuildPopups (gui, g);
 
 			// The fades: play -> MainMenu.PlayLevel, garage -> MainMenu.GoGarage, and between levels.
-			gui.playFader = Fader (g, "PlayFader", "PlayLevel", out gui.playLoadingLabel);
-			gui.garageFader = Fader (g, "GarageFader", "GoGarage", out gui.garageLoadingLabel);
+			gui.playFader = B.Fader (g, "PlayFader", menu, "PlayLevel");
+			gui.playLoadingLabel = L (gui.playFader.transform, "Loading", "Loading...");
+			gui.garageFader = B.Fader (g, "GarageFader", menu, "GoGarage");
+			gui.garageLoadingLabel = L (gui.garageFader.transform, "Loading", "Loading...");
 			gui.levelFadeIn = Panel (g, "LevelFade", false);
 			gui.levelFadeInAlpha = Make<TweenAlpha> (gui.levelFadeIn.transform, "FadeIn");
 			gui.levelFadeOutAlpha = Make<TweenAlpha> (gui.levelFadeIn.transform, "FadeOut");
