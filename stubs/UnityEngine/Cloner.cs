@@ -66,7 +66,7 @@ namespace UnityEngine
 		{
 			for (Type t = type; t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					if (f.IsNotSerialized || f.IsInitOnly || f.IsLiteral)
+					if (f.IsDefined (typeof(NonSerializedAttribute), false) || f.IsInitOnly || f.IsLiteral)
 						continue;
 					bool serialized = t.Assembly == engine || f.IsPublic || f.IsDefined (typeof(SerializeField), false);
 					if (!serialized || f.IsDefined (typeof(CompilerGeneratedAttribute), false) && t.Assembly != engine)
