@@ -14,7 +14,6 @@ public class UIButtonMessage : MonoBehaviour
 	public GameObject target;
 	public string functionName;
 	public Trigger trigger = Trigger.OnClick;
-	public bool includeChildren;
 
 	public void OnClick()
 	{
@@ -43,13 +42,6 @@ public class UIButtonMessage : MonoBehaviour
 			return;
 		}
 		GameObject to = target != null ? target : gameObject;
-		if (includeChildren)
-		{
-			to.BroadcastMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
-		}
-		else
-		{
-			to.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
-		}
+		to.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
 	}
 }

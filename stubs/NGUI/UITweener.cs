@@ -27,12 +27,6 @@ public abstract class UITweener : MonoBehaviour
 	bool mStarted;
 	float mStartTime;
 
-	public float tweenFactor
-	{
-		get { return mFactor; }
-		set { mFactor = Mathf.Clamp01(value); }
-	}
-
 	// Public so the engine finds it on every subclass.
 	public void Update()
 	{

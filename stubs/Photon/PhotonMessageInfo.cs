@@ -33,31 +33,6 @@ public class PhotonStream
 		get { return write; }
 	}
 
-	public bool isReading
-	{
-		get { return !write; }
-	}
-
-	public void SendNext(object obj)
-	{
-		if (!write)
-		{
-			Debug.LogError("Error: you cannot write/send to a stream that is in 'reading' mode");
-			return;
-		}
-		data.Add(obj);
-	}
-
-	public object ReceiveNext()
-	{
-		if (write)
-		{
-			Debug.LogError("Error: you cannot read this stream that you are writing!");
-			return null;
-		}
-		return data[readIndex++];
-	}
-
 	// Writes the value when writing; when reading, replaces it with the next value of the stream.
 	public void Serialize<T>(ref T value)
 	{

@@ -205,14 +205,6 @@ public static class PhotonNetwork
 		return JoinRoom(listedRoom.name);
 	}
 
-	public static bool JoinRandomRoom()
-	{
-		if (!CanCallRoomOperation("JoinRandomRoom"))
-			return false;
-		SendMonoMessage("OnPhotonRandomJoinFailed");
-		return true;
-	}
-
 	static bool CanCallRoomOperation(string operation)
 	{
 		if (!isOfflineMode)

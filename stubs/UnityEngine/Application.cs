@@ -35,8 +35,6 @@ namespace UnityEngine
 
 		public static bool isPlaying { get { return true; } }
 
-		public static bool isLoadingLevel { get { return false; } }
-
 		public static int loadedLevel { get { return Engine.loadedLevel; } }
 
 		public static string loadedLevelName { get { return Engine.SceneName (Engine.loadedLevel); } }
@@ -47,17 +45,7 @@ namespace UnityEngine
 
 		public static string srcValue { get { return ""; } }
 
-		public static string dataPath { get { return AppContext.BaseDirectory; } }
-
-		public static string persistentDataPath { get { return Path.GetDirectoryName (Path.GetFullPath (PlayerPrefs.Path)); } }
-
 		public static string bundleIdentifier { get { return "com.example.game"; } }
-
-		public static string unityVersion { get { return "4.3.4f1"; } }
-
-		public static int targetFrameRate { get; set; }
-
-		public static bool runInBackground { get; set; }
 
 		public static NetworkReachability internetReachability
 		{
@@ -90,11 +78,6 @@ namespace UnityEngine
 		public static void ExternalEval (string script)
 		{
 			Debug.Log ("ExternalEval " + script);
-		}
-
-		public static void ExternalCall (string functionName, params object[] args)
-		{
-			Debug.Log ("ExternalCall " + functionName);
 		}
 
 		public static void Quit ()

@@ -12,11 +12,8 @@ namespace UnityEngine
 	[AttributeUsage (AttributeTargets.Class)]
 	public sealed class AddComponentMenu : Attribute
 	{
-		public string componentMenu;
-
 		public AddComponentMenu (string menuName)
 		{
-			componentMenu = menuName;
 		}
 	}
 

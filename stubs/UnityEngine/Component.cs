@@ -30,21 +30,11 @@ namespace UnityEngine
 
 		public T GetComponent<T> () where T : Component { return owner.GetComponent<T> (); }
 
-		public Component GetComponent (string type) { return owner.GetComponent (type); }
-
-		public Component[] GetComponents (Type type) { return owner.GetComponents (type); }
-
 		public T[] GetComponents<T> () where T : Component { return owner.GetComponents<T> (); }
-
-		public Component GetComponentInChildren (Type type) { return owner.GetComponentInChildren (type); }
 
 		public T GetComponentInChildren<T> () where T : Component { return owner.GetComponentInChildren<T> (); }
 
-		public Component[] GetComponentsInChildren (Type type, bool includeInactive = false) { return owner.GetComponentsInChildren (type, includeInactive); }
-
 		public T[] GetComponentsInChildren<T> (bool includeInactive = false) where T : Component { return owner.GetComponentsInChildren<T> (includeInactive); }
-
-		public T GetComponentInParent<T> () where T : Component { return owner.GetComponentInParent<T> (); }
 
 		public void SendMessage (string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
@@ -56,18 +46,6 @@ namespace UnityEngine
 			owner.SendMessage (methodName, null, options);
 		}
 
-		public void SendMessageUpwards (string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			owner.SendMessageUpwards (methodName, value, options);
-		}
-
-		public void BroadcastMessage (string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			owner.BroadcastMessage (methodName, value, options);
-		}
-
-		public bool CompareTag (string tag) { return owner.CompareTag (tag); }
-
 		public Rigidbody rigidbody { get { return owner.rigidbody; } }
 
 		public Collider collider { get { return owner.collider; } }
@@ -75,8 +53,6 @@ namespace UnityEngine
 		public Renderer renderer { get { return owner.renderer; } }
 
 		public AudioSource audio { get { return owner.audio; } }
-
-		public Camera camera { get { return owner.camera; } }
 
 		public GUIText guiText { get { return owner.guiText; } }
 	}
@@ -106,7 +82,6 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		public bool useGUILayout = true;
 
 		public Coroutine StartCoroutine (IEnumerator routine)
 		{
@@ -124,19 +99,9 @@ namespace UnityEngine
 			return Engine.StartCoroutine (this, (IEnumerator)m.Invoke (this, args), methodName);
 		}
 
-		public Coroutine StartCoroutine_Auto (IEnumerator routine)
-		{
-			return StartCoroutine (routine);
-		}
-
 		public void StopCoroutine (string methodName)
 		{
 			Engine.StopCoroutines (this, methodName);
-		}
-
-		public void StopAllCoroutines ()
-		{
-			Engine.StopCoroutines (this, null);
 		}
 
 		public void Invoke (string methodName, float time)

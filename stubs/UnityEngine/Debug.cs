@@ -5,7 +5,6 @@ namespace UnityEngine
 {
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
 
 		static void Write (string prefix, object message, LogType type)
 		{

@@ -149,16 +149,6 @@ namespace UnityEngine
 					yield return go;
 		}
 
-		internal static Type FindType (string name)
-		{
-			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies ()) {
-				Type t = a.GetType (name);
-				if (t != null)
-					return t;
-			}
-			return null;
-		}
-
 		internal static void ComponentAdded (Component c)
 		{
 			if (c.owner.isPrefab)

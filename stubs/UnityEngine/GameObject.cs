@@ -66,12 +66,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool active
-		{
-			get { return activeInHierarchy; }
-			set { SetActive (value); }
-		}
-
 		public void SetActive (bool value)
 		{
 			if (activeFlag == value)
@@ -81,17 +75,6 @@ namespace UnityEngine
 			bool isActive = activeInHierarchy;
 			if (wasActive != isActive)
 				Engine.ActivationChanged (this, isActive);
-		}
-
-		public void SetActiveRecursively (bool value)
-		{
-			foreach (Transform t in transform.GetComponentsInChildren<Transform> (true))
-				t.gameObject.SetActive (value);
-		}
-
-		public bool CompareTag (string tag)
-		{
-			return this.tag == tag;
 		}
 
 		internal Component AddComponentInternal (Component c)
@@ -113,11 +96,6 @@ namespace UnityEngine
 			return (T)AddComponent (typeof(T));
 		}
 
-		public Component AddComponent (string className)
-		{
-			return AddComponent (Engine.FindType (className));
-		}
-
 		public Component GetComponent (Type type)
 		{
 			foreach (Component c in components)
@@ -129,14 +107,6 @@ namespace UnityEngine
 		public T GetComponent<T> () where T : Component
 		{
 			return GetComponent (typeof(T)) as T;
-		}
-
-		public Component GetComponent (string type)
-		{
-			foreach (Component c in components)
-				if (c.GetType ().Name == type && !c.destroyed)
-					return c;
-			return null;
 		}
 
 		public Component[] GetComponents (Type type)
@@ -229,18 +199,6 @@ namespace UnityEngine
 				Debug.LogError ("SendMessage " + methodName + " has no receiver!");
 		}
 
-		public void SendMessageUpwards (string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			for (Transform t = transform; t != null; t = t.parent)
-				t.gameObject.SendMessage (methodName, value, SendMessageOptions.DontRequireReceiver);
-		}
-
-		public void BroadcastMessage (string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			foreach (Transform t in GetComponentsInChildren<Transform> ())
-				t.gameObject.SendMessage (methodName, value, SendMessageOptions.DontRequireReceiver);
-		}
-
 		public static GameObject Find (string name)
 		{
 			if (name.Contains ("/")) {
@@ -275,11 +233,6 @@ namespace UnityEngine
 			return found.Length > 0 ? found [0] : null;
 		}
 
-		public static GameObject FindWithTag (string tag)
-		{
-			return FindGameObjectWithTag (tag);
-		}
-
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody> (); } }
 
 		public Collider collider { get { return GetComponent<Collider> (); } }
@@ -287,8 +240,6 @@ namespace UnityEngine
 		public Renderer renderer { get { return GetComponent<Renderer> (); } }
 
 		public AudioSource audio { get { return GetComponent<AudioSource> (); } }
-
-		public Camera camera { get { return GetComponent<Camera> (); } }
 
 		public GUIText guiText { get { return GetComponent<GUIText> (); } }
 	}

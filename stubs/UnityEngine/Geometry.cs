@@ -20,11 +20,6 @@ namespace UnityEngine
 			this.height = height;
 		}
 
-		public static Rect MinMaxRect(float left, float top, float right, float bottom)
-		{
-			return new Rect(left, top, right - left, bottom - top);
-		}
-
 		// Setting a min edge keeps the max edge where it is, as in Unity.
 		public float xMin { get { return x; } set { float max = xMax; x = value; width = max - x; } }
 		public float yMin { get { return y; } set { float max = yMax; y = value; height = max - y; } }
@@ -101,57 +96,6 @@ namespace UnityEngine
 			Encapsulate(bounds.max);
 		}
 
-		public void Expand(float amount)
-		{
-			m_Extents += new Vector3(amount, amount, amount) * 0.5f;
-		}
-
-		public void Expand(Vector3 amount)
-		{
-			m_Extents += amount * 0.5f;
-		}
-
-		public bool IntersectRay(Ray ray)
-		{
-			float distance;
-			return IntersectRay(ray, out distance);
-		}
-
-		/// <summary>Slab test; distance is where the ray enters the box (negative when it starts inside).</summary>
-		public bool IntersectRay(Ray ray, out float distance)
-		{
-			Vector3 lo = min, hi = max, o = ray.origin, d = ray.direction;
-			float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
-			for (int i = 0; i < 3; i++)
-			{
-				if (Math.Abs(d[i]) < 1e-12f)
-				{
-					if (o[i] < lo[i] || o[i] > hi[i])
-					{
-						distance = 0f;
-						return false;
-					}
-					continue;
-				}
-				float t1 = (lo[i] - o[i]) / d[i], t2 = (hi[i] - o[i]) / d[i];
-				if (t1 > t2)
-				{
-					float t = t1;
-					t1 = t2;
-					t2 = t;
-				}
-				tmin = Math.Max(tmin, t1);
-				tmax = Math.Min(tmax, t2);
-			}
-			if (tmax < 0f || tmin > tmax)
-			{
-				distance = 0f;
-				return false;
-			}
-			distance = tmin;
-			return true;
-		}
-
 		public static bool operator ==(Bounds a, Bounds b) { return a.center == b.center && a.extents == b.extents; }
 		public static bool operator !=(Bounds a, Bounds b) { return !(a == b); }
 		public override bool Equals(object other) { return other is Bounds && center.Equals(((Bounds)other).center) && extents.Equals(((Bounds)other).extents); }
@@ -174,8 +118,6 @@ namespace UnityEngine
 
 		public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
 		public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
-
-		public Vector3 GetPoint(float distance) { return m_Origin + m_Direction * distance; }
 
 		public override string ToString() { return "Origin: " + m_Origin + ", Dir: " + m_Direction; }
 	}

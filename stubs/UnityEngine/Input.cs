@@ -9,28 +9,20 @@ namespace UnityEngine
 		static HashSet<KeyCode> held = new HashSet<KeyCode> ();
 		static HashSet<KeyCode> heldLastFrame = new HashSet<KeyCode> ();
 		static HashSet<KeyCode> down = new HashSet<KeyCode> ();
-		static HashSet<KeyCode> up = new HashSet<KeyCode> ();
 		static Dictionary<string, float> axes = new Dictionary<string, float> ();
-		static Vector3 mouse;
-		static Touch[] currentTouches = new Touch[0];
 
 		internal static void Reset ()
 		{
 			held.Clear ();
 			heldLastFrame.Clear ();
 			down.Clear ();
-			up.Clear ();
 			axes.Clear ();
-			mouse = Vector3.zero;
-			currentTouches = new Touch[0];
 		}
 
 		internal static void BeginFrame ()
 		{
 			down = new HashSet<KeyCode> (held);
 			down.ExceptWith (heldLastFrame);
-			up = new HashSet<KeyCode> (heldLastFrame);
-			up.ExceptWith (held);
 			heldLastFrame = new HashSet<KeyCode> (held);
 		}
 
@@ -48,27 +40,13 @@ namespace UnityEngine
 			axes [axis] = Mathf.Clamp (value, -1, 1);
 		}
 
-		public static void SetMousePosition (Vector3 position)
-		{
-			mouse = position;
-		}
-
-		public static void SetTouches (Touch[] touches)
-		{
-			currentTouches = touches;
-		}
-
 		public static bool GetKey (KeyCode key) { return held.Contains (key); }
 
 		public static bool GetKeyDown (KeyCode key) { return down.Contains (key); }
 
-		public static bool GetKeyUp (KeyCode key) { return up.Contains (key); }
-
 		public static bool GetKey (string name) { return GetKey (KeyFromName (name)); }
 
 		public static bool GetKeyDown (string name) { return GetKeyDown (KeyFromName (name)); }
-
-		public static bool GetKeyUp (string name) { return GetKeyUp (KeyFromName (name)); }
 
 		static KeyCode KeyFromName (string name)
 		{
@@ -83,23 +61,14 @@ namespace UnityEngine
 
 		public static bool GetMouseButtonDown (int button) { return GetKeyDown (KeyCode.Mouse0 + button); }
 
-		public static bool GetMouseButtonUp (int button) { return GetKeyUp (KeyCode.Mouse0 + button); }
-
 		public static bool anyKey { get { return held.Count > 0; } }
 
-		public static bool anyKeyDown { get { return down.Count > 0; } }
+		// No mouse or touch screen here.
+		public static Vector3 mousePosition { get { return Vector3.zero; } }
 
-		public static Vector3 mousePosition { get { return mouse; } }
-
-		public static Touch[] touches { get { return currentTouches; } }
-
-		public static int touchCount { get { return currentTouches.Length; } }
-
-		public static Touch GetTouch (int index) { return currentTouches [index]; }
+		public static Touch[] touches { get { return new Touch[0]; } }
 
 		public static Vector3 acceleration { get { return Vector3.zero; } }
-
-		public static bool multiTouchEnabled { get; set; }
 
 		// Set axes win; otherwise Unity's default keys drive them.
 		public static float GetAxisRaw (string axis)
@@ -119,8 +88,5 @@ namespace UnityEngine
 			return GetAxisRaw (axis);
 		}
 
-		public static bool GetButton (string button) { return false; }
-
-		public static bool GetButtonDown (string button) { return false; }
 	}
 }

@@ -48,11 +48,6 @@ namespace UnityEngine
 			offsets [propertyName] = offset;
 		}
 
-		public Vector2 GetTextureOffset (string propertyName)
-		{
-			Vector2 v;
-			return offsets.TryGetValue (propertyName, out v) ? v : Vector2.zero;
-		}
 	}
 
 	public class Shader : Object

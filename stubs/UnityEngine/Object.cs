@@ -17,11 +17,6 @@ namespace UnityEngine
 			set { objectName = value; }
 		}
 
-		public int GetInstanceID ()
-		{
-			return instanceID;
-		}
-
 		static bool IsNull (Object o)
 		{
 			return ReferenceEquals (o, null) || o.destroyed;
@@ -85,11 +80,6 @@ namespace UnityEngine
 			Engine.QueueDestroy (obj, t);
 		}
 
-		public static void DestroyImmediate (Object obj)
-		{
-			Engine.DestroyNow (obj);
-		}
-
 		public static void DontDestroyOnLoad (Object target)
 		{
 			GameObject go = target as GameObject;
@@ -124,14 +114,5 @@ namespace UnityEngine
 			return (Object[])result;
 		}
 
-		public static T FindObjectOfType<T> () where T : Object
-		{
-			return (T)FindObjectOfType (typeof(T));
-		}
-
-		public static T[] FindObjectsOfType<T> () where T : Object
-		{
-			return (T[])FindObjectsOfType (typeof(T));
-		}
 	}
 }

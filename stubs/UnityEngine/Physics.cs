@@ -24,7 +24,6 @@ namespace UnityEngine
 		public bool useGravity = true;
 		public bool isKinematic;
 		public bool freezeRotation;
-		public bool detectCollisions = true;
 		public Vector3 centerOfMass;
 		[NonSerialized] Vector3 inertia;
 		[NonSerialized] Vector3 force, torque;
@@ -78,11 +77,6 @@ namespace UnityEngine
 			AddForce (new Vector3 (x, y, z), mode);
 		}
 
-		public void AddRelativeForce (Vector3 f, ForceMode mode = ForceMode.Force)
-		{
-			AddForce (transform.TransformDirection (f), mode);
-		}
-
 		public void AddTorque (Vector3 t, ForceMode mode = ForceMode.Force)
 		{
 			sleeping = false;
@@ -102,11 +96,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void AddRelativeTorque (Vector3 t, ForceMode mode = ForceMode.Force)
-		{
-			AddTorque (transform.TransformDirection (t), mode);
-		}
-
 		public void AddForceAtPosition (Vector3 f, Vector3 point, ForceMode mode = ForceMode.Force)
 		{
 			AddForce (f, mode);
@@ -118,24 +107,11 @@ namespace UnityEngine
 			return velocity + Vector3.Cross (angularVelocity, point - worldCenterOfMass);
 		}
 
-		public Vector3 GetRelativePointVelocity (Vector3 relativePoint)
-		{
-			return GetPointVelocity (transform.TransformPoint (relativePoint));
-		}
-
-		public void MovePosition (Vector3 p) { transform.position = p; }
-
-		public void MoveRotation (Quaternion r) { transform.rotation = r; }
-
 		public void Sleep ()
 		{
 			sleeping = true;
 			velocity = angularVelocity = Vector3.zero;
 		}
-
-		public void WakeUp () { sleeping = false; }
-
-		public bool IsSleeping () { return sleeping; }
 
 		// Torque to angular acceleration (divide) or back (multiply), about the local axes.
 		Vector3 ApplyInertia (Vector3 worldTorque, bool divide)
@@ -252,7 +228,6 @@ namespace UnityEngine
 	{
 		public const int IgnoreRaycastLayer = 1 << 2;
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-		public const int AllLayers = ~0;
 		public static Vector3 gravity = new Vector3 (0, -9.81f, 0);
 		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)> ();
 

@@ -98,16 +98,6 @@ namespace UnityEngine
 			return new Quaternion(axis.x * s, axis.y * s, axis.z * s, (float)Math.Cos(half));
 		}
 
-		public void ToAngleAxis(out float angle, out Vector3 axis)
-		{
-			Quaternion q = Normalize(this);
-			if (q.w < 0f)
-				q = new Quaternion(-q.x, -q.y, -q.z, -q.w);
-			angle = 2f * (float)Math.Acos(Math.Min(q.w, 1f)) * Mathf.Rad2Deg;
-			axis = new Vector3(q.x, q.y, q.z);
-			axis = axis.sqrMagnitude > 1e-12f ? axis.normalized : Vector3.right;
-		}
-
 		/// <summary>Rotates z degrees around Z, then x around X, then y around Y.</summary>
 		public static Quaternion Euler(float x, float y, float z)
 		{
@@ -170,9 +160,6 @@ namespace UnityEngine
 			return FromBasis(r, u, f);
 		}
 
-		public void SetLookRotation(Vector3 view) { this = LookRotation(view); }
-		public void SetLookRotation(Vector3 view, Vector3 up) { this = LookRotation(view, up); }
-
 		// Quaternion of the rotation matrix whose columns are r, u, f.
 		static Quaternion FromBasis(Vector3 r, Vector3 u, Vector3 f)
 		{
@@ -204,14 +191,6 @@ namespace UnityEngine
 			return Normalize(q);
 		}
 
-		internal static Quaternion FromMatrix(Matrix4x4 m)
-		{
-			Vector3 r = new Vector3(m.m00, m.m10, m.m20).normalized;
-			Vector3 u = new Vector3(m.m01, m.m11, m.m21).normalized;
-			Vector3 f = new Vector3(m.m02, m.m12, m.m22).normalized;
-			return FromBasis(r, u, f);
-		}
-
 		public static Quaternion FromToRotation(Vector3 fromDirection, Vector3 toDirection)
 		{
 			Vector3 a = fromDirection.normalized, b = toDirection.normalized;
@@ -228,8 +207,6 @@ namespace UnityEngine
 			Vector3 c = Vector3.Cross(a, b);
 			return Normalize(new Quaternion(c.x, c.y, c.z, 1f + dot));
 		}
-
-		public void SetFromToRotation(Vector3 fromDirection, Vector3 toDirection) { this = FromToRotation(fromDirection, toDirection); }
 
 		public static Quaternion Inverse(Quaternion rotation)
 		{

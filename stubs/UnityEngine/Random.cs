@@ -59,31 +59,5 @@ namespace UnityEngine
 				}
 			}
 		}
-
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				while (true)
-				{
-					Vector2 v = new Vector2(Range(-1f, 1f), Range(-1f, 1f));
-					if (v.sqrMagnitude <= 1f)
-						return v;
-				}
-			}
-		}
-
-		/// <summary>A uniformly distributed rotation.</summary>
-		public static Quaternion rotation
-		{
-			get
-			{
-				double u1 = s_Rng.NextDouble(), u2 = s_Rng.NextDouble() * 2.0 * Math.PI, u3 = s_Rng.NextDouble() * 2.0 * Math.PI;
-				double a = Math.Sqrt(1.0 - u1), b = Math.Sqrt(u1);
-				return new Quaternion((float)(a * Math.Sin(u2)), (float)(a * Math.Cos(u2)), (float)(b * Math.Sin(u3)), (float)(b * Math.Cos(u3)));
-			}
-		}
-
-		public static Quaternion rotationUniform { get { return rotation; } }
 	}
 }

@@ -5,7 +5,6 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public bool castShadows = true;
-		public bool receiveShadows = true;
 		Material[] shared;
 
 		// Never replaced in place: a copied renderer may still share the array with its original.

@@ -8,7 +8,6 @@ namespace UnityEngine
 	{
 		public string text { get; internal set; }
 
-		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes (text); } }
 	}
 
 	public static class Resources
@@ -34,21 +33,5 @@ namespace UnityEngine
 			return found != null && type.IsInstanceOfType (found) ? found : null;
 		}
 
-		public static T Load<T> (string path) where T : Object
-		{
-			return Load (path) as T;
-		}
-
-		public static AsyncOperation UnloadUnusedAssets ()
-		{
-			return new AsyncOperation ();
-		}
-	}
-
-	public class AsyncOperation : YieldInstruction
-	{
-		public bool isDone { get { return true; } }
-
-		public float progress { get { return 1; } }
 	}
 }

@@ -18,6 +18,5 @@ namespace UnityEngine
 	public struct TreeInstance
 	{
 		public Vector3 position;
-		public int prototypeIndex;
 	}
 }

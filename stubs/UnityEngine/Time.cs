@@ -27,6 +27,5 @@ namespace UnityEngine
 
 		public static float realtimeSinceStartup { get { return Engine.realTime; } }
 
-		public static float unscaledTime { get { return Engine.realTime; } }
 	}
 }

@@ -124,20 +124,10 @@ namespace UnityEngine
 			get { return Matrix4x4.TRS (position, rotation, lossyScale); }
 		}
 
-		public Matrix4x4 worldToLocalMatrix
-		{
-			get { return localToWorldMatrix.inverse; }
-		}
-
 		public Vector3 TransformPoint (Vector3 p)
 		{
 			Vector3 local = localPosition + localRotation * Vector3.Scale (localScale, p);
 			return parentTransform == null ? local : parentTransform.TransformPoint (local);
-		}
-
-		public Vector3 TransformPoint (float x, float y, float z)
-		{
-			return TransformPoint (new Vector3 (x, y, z));
 		}
 
 		public Vector3 InverseTransformPoint (Vector3 p)
@@ -152,29 +142,9 @@ namespace UnityEngine
 			return rotation * d;
 		}
 
-		public Vector3 TransformDirection (float x, float y, float z)
-		{
-			return rotation * new Vector3 (x, y, z);
-		}
-
 		public Vector3 InverseTransformDirection (Vector3 d)
 		{
 			return Quaternion.Inverse (rotation) * d;
-		}
-
-		public Vector3 InverseTransformDirection (float x, float y, float z)
-		{
-			return InverseTransformDirection (new Vector3 (x, y, z));
-		}
-
-		public void Translate (Vector3 translation, Space relativeTo = Space.Self)
-		{
-			position += relativeTo == Space.Self ? TransformDirection (translation) : translation;
-		}
-
-		public void Translate (float x, float y, float z, Space relativeTo = Space.Self)
-		{
-			Translate (new Vector3 (x, y, z), relativeTo);
 		}
 
 		public void Rotate (Vector3 eulerAngles, Space relativeTo = Space.Self)
@@ -197,13 +167,6 @@ namespace UnityEngine
 				localRotation = localRotation * Quaternion.AngleAxis (angle, axis);
 			else
 				rotation = Quaternion.AngleAxis (angle, axis) * rotation;
-		}
-
-		public void RotateAround (Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis (angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
 		}
 
 		public void LookAt (Vector3 worldPosition)
@@ -253,20 +216,6 @@ namespace UnityEngine
 		public Transform GetChild (int index)
 		{
 			return children [index];
-		}
-
-		public bool IsChildOf (Transform other)
-		{
-			for (Transform t = this; t != null; t = t.parentTransform)
-				if (t == other)
-					return true;
-			return false;
-		}
-
-		public void DetachChildren ()
-		{
-			foreach (Transform child in children.ToArray ())
-				child.parent = null;
 		}
 
 		public IEnumerator GetEnumerator ()

@@ -80,9 +80,6 @@ namespace UnityEngine
 			return mag > kEpsilon ? value / mag : zero;
 		}
 
-		public static float Magnitude(Vector3 a) { return a.magnitude; }
-		public static float SqrMagnitude(Vector3 a) { return a.sqrMagnitude; }
-
 		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
 
 		public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
@@ -173,24 +170,6 @@ namespace UnityEngine
 		public static float Angle(Vector3 from, Vector3 to)
 		{
 			return (float)Math.Acos(Mathf.Clamp(Dot(from.normalized, to.normalized), -1f, 1f)) * Mathf.Rad2Deg;
-		}
-
-		public static Vector3 Project(Vector3 vector, Vector3 onNormal)
-		{
-			float num = Dot(onNormal, onNormal);
-			if (num < Mathf.Epsilon)
-				return zero;
-			return onNormal * Dot(vector, onNormal) / num;
-		}
-
-		public static Vector3 ProjectOnPlane(Vector3 vector, Vector3 planeNormal)
-		{
-			return vector - Project(vector, planeNormal);
-		}
-
-		public static Vector3 Reflect(Vector3 inDirection, Vector3 inNormal)
-		{
-			return -2f * Dot(inNormal, inDirection) * inNormal + inDirection;
 		}
 
 		public static Vector3 ClampMagnitude(Vector3 vector, float maxLength)
