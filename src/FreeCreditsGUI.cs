@@ -200,5 +200,6 @@ public class FreeCreditsGUI : MonoBehaviour
 		didFreeCredits = false;
 		SetFreeCredits();
         PlayerManager.SP.GiveCash(reward, true);
+        PlayerManager.SP.SaveInfo();
     }
 }

@@ -494,11 +494,13 @@ public class MainMenu : MonoBehaviour {
 		}else if( lastStoredDay > lastDay ){ // TIME PARADOX
 			if( !M2HIAP.hasBoughtAdRemove )
 				PlayerManager.SP.GiveCash( -PlayerManager.SP.cash ) ;
+			PlayerManager.SP.SaveInfo() ;
 		}else if( lastStoredDay == lastDay ){
 			
 		}else{
 			// Any later day pays the reward, whatever the gap; the popup is delayed one second.
 			PlayerManager.SP.GiveCash( reward ) ;
+			PlayerManager.SP.SaveInfo() ;
 			Invoke( "DoWelcomePopup", 1 ) ;
 		}
 	}

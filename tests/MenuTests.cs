@@ -59,9 +59,11 @@ namespace Tests
 			Assert.Equal ("Welcome back!", Session.Label (screens [0], "Popup/Title"));
 			screens = s.Run ("wait 6; show");
 			Assert.Null (Session.Label (screens [0], "Popup/Title"));
+			Assert.Equal ("15,500", Session.Label (screens [0], "MainPanel/Cash"));
 			s.SetPrefs (Ready + "; i\tlastDay\t" + (Today () + 5));
 			screens = s.Run ("wait 6; show");
 			Assert.Equal ("0", Session.Label (screens [0], "MainPanel/Cash"));
+			Assert.Equal ("0", s.Pref ("cash"));
 		}
 
 		[Fact]
