@@ -73,11 +73,11 @@ public static class GameUtils
 	}
 
 	/// <summary>
-	/// Only mobile builds sell cash through a store.
+	/// Cash is sold where M2HIAP can buy credits.
 	/// </summary>
 	public static bool HasShop()
 	{
-		return IsMobile();
+		return M2HIAP.canBuyCredits;
 	}
 
 	/// <summary>

@@ -24,17 +24,19 @@ namespace Tests
 			Assert.Equal ("Win this car by racing the shady dealer.", Session.Label (screens [3], "GarageGUI/Status"));
 		}
 
+		// The Mac player sells cash too: its shop has the cash tab only.
 		[Fact]
 		public void J9_J10_BuyPaysAndSavesMaxOutRaisesStatsTooLittleCashRefuses ()
 		{
 			Session s = new Session ();
 			s.SetPrefs (Ready);
-			string[] screens = s.Run ("wait 4; press MainMenu OnPress_Garage; wait 2; click GarageGUI/Buy; wait 1; show; click GarageGUI/MaxOut; wait 1; show; click GarageGUI/PrevCar; click GarageGUI/Buy; wait 1; show", "IPhonePlayer");
+			string[] screens = s.Run ("wait 4; press MainMenu OnPress_Garage; wait 2; click GarageGUI/Buy; wait 1; show; click GarageGUI/MaxOut; wait 1; show; click GarageGUI/PrevCar; click GarageGUI/Buy; wait 1; show", "OSXPlayer");
 			Assert.Equal ("10,000", Session.Label (screens [0], "Cash/Amount"));
 			Assert.Equal ("1,000", Session.Label (screens [1], "Cash/Amount"));
 			Assert.Equal ("Lvl 10", Session.Label (screens [1], "Handling/Level"));
 			Assert.Equal ("1,000", Session.Label (screens [2], "Cash/Amount"));
 			Assert.Equal ("Shop", Session.Label (screens [2], "ShopWindow/Title"));
+			Assert.Null (Session.Label (screens [2], "BoosterTab/Label"));
 			Assert.Equal ("1", s.Pref ("car1unlocked"));
 			Assert.Equal ("1000", s.Pref ("cash"));
 		}
@@ -62,6 +64,7 @@ namespace Tests
 			Assert.Equal ("16,000", Session.Label (screens [1], "MainPanel/Cash"));
 			Assert.Contains ("FreeCreditsEntry(Clone)/cashreward: \\nDone", screens [1]);
 			Assert.Equal ("16,000", Session.Label (screens [2], "MainPanel/Cash"));
+			Assert.Equal ("16000", s.Pref ("cash"));
 		}
 
 		[Fact]
