@@ -129,13 +129,6 @@ public class EventManager : Photon.MonoBehaviour
 			photonView.RPC("StartEvent", newPlayer, currentEventIndex, currentEvent.timeLeft);
 	}
 
-	void OnJoinedRoom()
-	{
-		ExitGames.Client.Photon.Hashtable props = new ExitGames.Client.Photon.Hashtable();
-		props["totalwins"] = (float)PlayerManager.SP.previousTotalWins;
-		PhotonNetwork.SetPlayerCustomProperties(props);
-	}
-
 	void EndEvent()
 	{
 		eventDone = true;
@@ -156,7 +149,7 @@ public class EventManager : Photon.MonoBehaviour
 		}
 		LevelManager.SP.AddStatEventsDone();
 		PlayerManager.SP.totalMatches++;
-		int reward = currentEvent.GetPlayerReward();
+		int reward = currentEvent.currentScore > 0 ? currentEvent.GetPlayerReward() : 0;
 		if (reward > 0)
 			PlayerManager.SP.GiveCash(reward);
 		PlayerManager.SP.SaveInfo();
@@ -204,6 +197,7 @@ public class EventManager : Photon.MonoBehaviour
 			return;
 		if (currentEvent.enabled)
 		{
+			currentEvent.singlePlayerGoal = -1;
 			currentEvent.EventEnd(null);
 			currentEvent.enabled = false;
 		}
@@ -246,7 +240,7 @@ public class EventManager : Photon.MonoBehaviour
 	{
 		string key = currentEvent != null ? "score" : "totalwins";
 		List<PhotonPlayer> players = new List<PhotonPlayer>(PhotonNetwork.playerList);
-		players.Sort((a, b) =>
+		players.Sort(delegate(PhotonPlayer a, PhotonPlayer b)
 		{
 			int c = GetValue(b, key).CompareTo(GetValue(a, key));
 			return c != 0 ? c : a.ID.CompareTo(b.ID);

@@ -23,7 +23,7 @@ namespace Tests
 			s.SetPrefs (Ready + "; i\teventSPEvent_Collect\t1000");
 			string gaps = string.Concat (Enumerable.Range (1, 8).Select (i => "; goto L1_GAP" + i + "; wait 0.1"));
 			string laps = Repeat ("goto Checkpoint2; wait 0.1; goto Checkpoint3; wait 0.1; goto Checkpoint4; wait 0.1; goto Checkpoint1; wait 0.1", 2);
-			string[] screens = s.Run (Play + "; wait 14" + Repeat ("goto Coin(Clone)", 10) + "; wait 120; show; wait 30" + gaps + "; wait 0.5; show; wait 34" + laps + "; wait 0.5; show; wait 9; show; wait 23; goto Crown; wait 120; show");
+			string[] screens = s.Run (Play + "; wait 14" + Repeat ("goto Coin(Clone)", 10) + "; wait 120; show; wait 30" + gaps + "; wait 0.5; show; wait 34" + laps + "; wait 0.5; show; wait 9; show; wait 23; goto Crown(Clone); wait 120; show");
 			string collected = Session.Label (screens [0], "infoMessageText").Replace ("Final score: ", "");
 			int collectReward = int.Parse (collected) / 100 * 1000;
 			Assert.Equal ("[80FF80]" + collected + "\\n[-]", Session.Label (screens [0], "Scoreboard/Scores"));
@@ -45,17 +45,22 @@ namespace Tests
 			Assert.Equal ("50", s.Pref ("eventSPEvent_KingOfTheCrown"));
 		}
 
-		// A gap event that runs out of time is lost: its time goal must not shrink as after a win.
+		// A gap event that runs out of time is lost: its time goal must not shrink as after a win,
+		// and it pays nothing. The race after it is stopped by the shady dealer: its goal stays.
 		// The editor's Return key ends the running event, or starts the next one, at once.
 		[Fact]
-		public void J23_FindTheGapRunOutOfTimeIsALoss ()
+		public void J23_FindTheGapRunOutOfTimeIsALossAndAForcedStopKeepsTheGoal ()
 		{
 			Session s = new Session ();
-			s.SetPrefs (Ready);
-			string[] screens = s.Run (Play + "; hold Return 1 0.1; wait 14; hold Return 1 0.1; wait 1; show", "OSXEditor");
+			s.SetPrefs (Ready + "; i\teventSPEvent_FindTheGap\t30");
+			string[] screens = s.Run (Play + "; hold Return 1 0.1; wait 14; hold Return 1 0.1; wait 1; show; wait 8; hold Return 1 0.1; wait 3; show; press GameGUI ShadyYesPressed; press GUIUtils PopupNoPressed; wait 1", "OSXEditor");
 			Assert.Equal ("You lost the event.", Session.Label (screens [0], "infoMessageText"));
-			Assert.Equal ("135", s.Pref ("eventSPEvent_FindTheGap"));
+			Assert.Null (Session.Label (screens [0], "CashAddedText(Clone)"));
+			Assert.Equal ("45", s.Pref ("eventSPEvent_FindTheGap"));
+			Assert.Equal ("15000", s.Pref ("cash"));
 			Assert.Equal ("0", s.Pref ("eventsWonInLevel0"));
+			Assert.StartsWith ("Beat the clock!", Session.Label (screens [1], "eventText"));
+			Assert.Null (s.Pref ("eventSPEvent_Race"));
 		}
 
 		[Fact]
