@@ -131,7 +131,7 @@ public static class GameUtils
 			Language.Get("REVIEW_YES", "MainMenu"), Language.Get("REVIEW_NO", "MainMenu"), delegate(bool yes)
 			{
 				if (yes)
-					OpenURL("market://details?id=" + Application.bundleIdentifier);
+					OpenURL(SocialManager.GetLinkToThisPlatformDownload());
 			});
 	}
 
