@@ -148,6 +148,10 @@ public class VehicleStunting : Photon.MonoBehaviour
 			return;
 		}
 		GetCombo().DoGap(name, points);
+		if (!inAir)
+		{
+			currentCombo.FinishTrick(TrickType.Gap);
+		}
 		UpdateScores();
 		ShowText();
 	}
@@ -198,6 +202,11 @@ public class VehicleStunting : Photon.MonoBehaviour
 				GameGUI.SP.PopStuntText();
 			}
 			clearTextTime = Time.time + 2;
+		}
+		else if (clearTextTime < 0)
+		{
+			// Nothing banked: the text of a dropped combo goes at once.
+			clearTextTime = Time.time;
 		}
 		currentSequence = new Sequence();
 		trickMultiplier = 1;
