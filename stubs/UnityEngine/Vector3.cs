@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: Vector3, a 3D vector (left-handed, Y up, Z forward)
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -18,13 +17,6 @@ namespace UnityEngine
 			this.z = z;
 		}
 
-		public Vector3(float x, float y)
-		{
-			this.x = x;
-			this.y = y;
-			z = 0f;
-		}
-
 		public float this[int index]
 		{
 			get
@@ -34,7 +26,7 @@ namespace UnityEngine
 					case 0: return x;
 					case 1: return y;
 					case 2: return z;
-					default: throw new IndexOutOfRangeException("Invalid Vector3 index!");
+					default: throw new IndexOutOfRangeException();
 				}
 			}
 			set
@@ -44,7 +36,7 @@ namespace UnityEngine
 					case 0: x = value; break;
 					case 1: y = value; break;
 					case 2: z = value; break;
-					default: throw new IndexOutOfRangeException("Invalid Vector3 index!");
+					default: throw new IndexOutOfRangeException();
 				}
 			}
 		}
@@ -56,18 +48,10 @@ namespace UnityEngine
 		public static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
 		public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
 		public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
-		public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
 
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
 		public Vector3 normalized { get { return Normalize(this); } }
-
-		public void Set(float newX, float newY, float newZ)
-		{
-			x = newX;
-			y = newY;
-			z = newZ;
-		}
 
 		public void Normalize()
 		{
@@ -91,13 +75,6 @@ namespace UnityEngine
 
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 
-		public void Scale(Vector3 scale)
-		{
-			x *= scale.x;
-			y *= scale.y;
-			z *= scale.z;
-		}
-
 		public static Vector3 Min(Vector3 a, Vector3 b)
 		{
 			return new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z));
@@ -116,22 +93,6 @@ namespace UnityEngine
 		public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t)
 		{
 			return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
-		}
-
-		/// <summary>Interpolates the direction along the arc and the length linearly.</summary>
-		public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
-		{
-			return SlerpUnclamped(a, b, Mathf.Clamp01(t));
-		}
-
-		public static Vector3 SlerpUnclamped(Vector3 a, Vector3 b, float t)
-		{
-			float ma = a.magnitude, mb = b.magnitude;
-			if (ma < kEpsilon || mb < kEpsilon)
-				return LerpUnclamped(a, b, t);
-			float angle = Angle(a, b);
-			Vector3 dir = Quaternion.AngleAxis(angle * t, OrthoAxis(a, b)) * (a / ma);
-			return dir * (ma + (mb - ma) * t);
 		}
 
 		public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
@@ -188,7 +149,6 @@ namespace UnityEngine
 		public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).sqrMagnitude < 9.99999944E-11f; }
 		public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
 
-		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
 		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
 
 		public override bool Equals(object other)
@@ -200,13 +160,5 @@ namespace UnityEngine
 		}
 
 		public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode() << 2 ^ z.GetHashCode() >> 2; }
-
-		public override string ToString() { return ToString("F1"); }
-
-		public string ToString(string format)
-		{
-			return "(" + x.ToString(format, CultureInfo.InvariantCulture) + ", " + y.ToString(format, CultureInfo.InvariantCulture)
-				+ ", " + z.ToString(format, CultureInfo.InvariantCulture) + ")";
-		}
 	}
 }
