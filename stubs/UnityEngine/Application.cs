@@ -18,11 +18,6 @@ namespace UnityEngine
 			set { currentPlatform = value; }
 		}
 
-		internal static void Reset ()
-		{
-			logCallback = null;
-		}
-
 		public static bool isEditor
 		{
 			get { return platform == RuntimePlatform.OSXEditor || platform == RuntimePlatform.WindowsEditor; }
@@ -32,8 +27,6 @@ namespace UnityEngine
 		{
 			get { return platform == RuntimePlatform.OSXWebPlayer || platform == RuntimePlatform.WindowsWebPlayer; }
 		}
-
-		public static bool isPlaying { get { return true; } }
 
 		public static int loadedLevel { get { return Engine.loadedLevel; } }
 
@@ -64,11 +57,7 @@ namespace UnityEngine
 
 		public static bool CanStreamedLevelBeLoaded (int index) { return true; }
 
-		public static bool CanStreamedLevelBeLoaded (string name) { return true; }
-
 		public static float GetStreamProgressForLevel (int index) { return 1; }
-
-		public static float GetStreamProgressForLevel (string name) { return 1; }
 
 		public static void OpenURL (string url)
 		{

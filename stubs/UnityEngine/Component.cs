@@ -26,8 +26,6 @@ namespace UnityEngine
 			set { owner.tag = value; }
 		}
 
-		public Component GetComponent (Type type) { return owner.GetComponent (type); }
-
 		public T GetComponent<T> () where T : Component { return owner.GetComponent<T> (); }
 
 		public T[] GetComponents<T> () where T : Component { return owner.GetComponents<T> (); }
@@ -35,16 +33,6 @@ namespace UnityEngine
 		public T GetComponentInChildren<T> () where T : Component { return owner.GetComponentInChildren<T> (); }
 
 		public T[] GetComponentsInChildren<T> (bool includeInactive = false) where T : Component { return owner.GetComponentsInChildren<T> (includeInactive); }
-
-		public void SendMessage (string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			owner.SendMessage (methodName, value, options);
-		}
-
-		public void SendMessage (string methodName, SendMessageOptions options)
-		{
-			owner.SendMessage (methodName, null, options);
-		}
 
 		public Rigidbody rigidbody { get { return owner.rigidbody; } }
 
@@ -82,7 +70,6 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-
 		public Coroutine StartCoroutine (IEnumerator routine)
 		{
 			return Engine.StartCoroutine (this, routine, null);
@@ -114,19 +101,9 @@ namespace UnityEngine
 			Engine.AddInvoke (this, methodName, time, repeatRate);
 		}
 
-		public void CancelInvoke ()
-		{
-			Engine.CancelInvoke (this, null);
-		}
-
 		public void CancelInvoke (string methodName)
 		{
 			Engine.CancelInvoke (this, methodName);
-		}
-
-		public bool IsInvoking (string methodName)
-		{
-			return Engine.IsInvoking (this, methodName);
 		}
 
 		public static void print (object message)
@@ -162,10 +139,6 @@ namespace UnityEngine
 	}
 
 	public sealed class WaitForEndOfFrame : YieldInstruction
-	{
-	}
-
-	public sealed class WaitForFixedUpdate : YieldInstruction
 	{
 	}
 }

@@ -5,7 +5,6 @@ namespace UnityEngine
 {
 	public static class Debug
 	{
-
 		static void Write (string prefix, object message, LogType type)
 		{
 			string text = message == null ? "Null" : message.ToString ();
@@ -15,22 +14,14 @@ namespace UnityEngine
 
 		public static void Log (object message) { Write ("log:", message, LogType.Log); }
 
-		public static void Log (object message, Object context) { Log (message); }
-
 		public static void LogWarning (object message) { Write ("warning:", message, LogType.Warning); }
 
-		public static void LogWarning (object message, Object context) { LogWarning (message); }
-
 		public static void LogError (object message) { Write ("error:", message, LogType.Error); }
-
-		public static void LogError (object message, Object context) { LogError (message); }
 
 		public static void LogException (Exception exception) { Write ("error:", exception, LogType.Exception); }
 
 		public static void DrawLine (Vector3 start, Vector3 end, Color color = default(Color), float duration = 0) { }
 
 		public static void DrawRay (Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0) { }
-
-		public static void Break () { }
 	}
 }

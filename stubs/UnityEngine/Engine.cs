@@ -46,37 +46,11 @@ namespace UnityEngine
 
 		internal static float time, deltaTime, fixedTime, realTime, levelLoadTime, timeScale = 1, fixedDeltaTime = 0.02f;
 		internal static int frameCount;
-		internal static bool inFixedUpdate;
 
 		public static bool QuitRequested { get { return quitRequested; } }
 
 		// Told of each scene as it starts to load, so the start can print it.
 		public static event Action<int, string> LevelLoading;
-
-		// Clears every scene, object, prefab and clock, as a new start of the player would.
-		public static void Reset ()
-		{
-			scenes.Clear ();
-			prefabBuilders.Clear ();
-			prefabs.Clear ();
-			live.Clear ();
-			pendingAwake.Clear ();
-			pendingStart.Clear ();
-			coroutines.Clear ();
-			invokes.Clear ();
-			destroys.Clear ();
-			started.Clear ();
-			deferAwake = buildingPrefab = 0;
-			pendingLevel = loadedLevel = -1;
-			quitRequested = false;
-			time = deltaTime = fixedTime = realTime = levelLoadTime = 0;
-			timeScale = 1;
-			fixedDeltaTime = 0.02f;
-			frameCount = 0;
-			Input.Reset ();
-			Physics.Reset ();
-			Application.Reset ();
-		}
 
 		public static void RegisterScene (int index, string name, Action build)
 		{
@@ -284,11 +258,9 @@ namespace UnityEngine
 			float frameDelta = deltaTime;
 			while (timeScale > 0 && fixedTime + fixedDeltaTime <= time + 1e-5f) {
 				fixedTime += fixedDeltaTime;
-				inFixedUpdate = true;
 				deltaTime = fixedDeltaTime;
 				CallAll ("FixedUpdate");
 				Physics.Simulate (fixedDeltaTime);
-				inFixedUpdate = false;
 				deltaTime = frameDelta;
 			}
 			CallAll ("Update");
@@ -419,11 +391,6 @@ namespace UnityEngine
 		internal static void CancelInvoke (MonoBehaviour target, string method)
 		{
 			invokes.RemoveAll (i => i.target == (object)target && (method == null || i.method == method));
-		}
-
-		internal static bool IsInvoking (MonoBehaviour target, string method)
-		{
-			return invokes.Exists (i => i.target == (object)target && i.method == method);
 		}
 
 		static void RunInvokes ()

@@ -32,12 +32,6 @@ namespace UnityEngine
 			Engine.Register (this);
 		}
 
-		public GameObject (string name, params Type[] components) : this (name)
-		{
-			foreach (Type t in components)
-				AddComponent (t);
-		}
-
 		public Transform transform
 		{
 			get { return (Transform)components [0]; }
@@ -130,11 +124,6 @@ namespace UnityEngine
 			return GetComponentInChildren (typeof(T)) as T;
 		}
 
-		public Component[] GetComponentsInChildren (Type type, bool includeInactive = false)
-		{
-			return ToArray<Component> (Collect (type, true, includeInactive), type);
-		}
-
 		public T[] GetComponentsInChildren<T> (bool includeInactive = false) where T : Component
 		{
 			return (T[])ToArray<Component> (Collect (typeof(T), true, includeInactive), typeof(T));
@@ -175,11 +164,6 @@ namespace UnityEngine
 			for (int i = 0; i < list.Count; i++)
 				result.SetValue (list [i], i);
 			return (Component[])result;
-		}
-
-		public void SendMessage (string methodName)
-		{
-			SendMessage (methodName, null, SendMessageOptions.RequireReceiver);
 		}
 
 		public void SendMessage (string methodName, object value)

@@ -47,7 +47,6 @@ namespace UnityEngine
 		{
 			offsets [propertyName] = offset;
 		}
-
 	}
 
 	public class Shader : Object

@@ -53,11 +53,6 @@ namespace UnityEngine
 			return instanceID;
 		}
 
-		public override string ToString ()
-		{
-			return name + " (" + GetType ().Name + ")";
-		}
-
 		public static Object Instantiate (Object original)
 		{
 			return Cloner.Clone (original, null, null);
@@ -89,12 +84,6 @@ namespace UnityEngine
 				go.transform.root.gameObject.keepOnLoad = true;
 		}
 
-		public static Object FindObjectOfType (Type type)
-		{
-			Object[] all = FindObjectsOfType (type);
-			return all.Length > 0 ? all [0] : null;
-		}
-
 		public static Object[] FindObjectsOfType (Type type)
 		{
 			List<Object> found = new List<Object> ();
@@ -113,6 +102,5 @@ namespace UnityEngine
 				result.SetValue (found [i], i);
 			return (Object[])result;
 		}
-
 	}
 }

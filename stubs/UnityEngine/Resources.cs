@@ -7,7 +7,6 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		public string text { get; internal set; }
-
 	}
 
 	public static class Resources
@@ -32,6 +31,5 @@ namespace UnityEngine
 			Object found = Load (path);
 			return found != null && type.IsInstanceOfType (found) ? found : null;
 		}
-
 	}
 }

@@ -13,8 +13,6 @@ namespace UnityEngine
 			set { Engine.fixedDeltaTime = value; }
 		}
 
-		public static float fixedTime { get { return Engine.fixedTime; } }
-
 		public static float timeScale
 		{
 			get { return Engine.timeScale; }
@@ -26,6 +24,5 @@ namespace UnityEngine
 		public static float timeSinceLevelLoad { get { return Engine.time - Engine.levelLoadTime; } }
 
 		public static float realtimeSinceStartup { get { return Engine.realTime; } }
-
 	}
 }

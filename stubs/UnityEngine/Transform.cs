@@ -5,12 +5,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space
-	{
-		World = 0,
-		Self = 1
-	}
-
 	public class Transform : Component, IEnumerable
 	{
 		public Vector3 localPosition = Vector3.zero;
@@ -147,26 +141,14 @@ namespace UnityEngine
 			return Quaternion.Inverse (rotation) * d;
 		}
 
-		public void Rotate (Vector3 eulerAngles, Space relativeTo = Space.Self)
+		public void Rotate (Vector3 eulerAngles)
 		{
-			Quaternion q = Quaternion.Euler (eulerAngles);
-			if (relativeTo == Space.Self)
-				localRotation = localRotation * q;
-			else
-				rotation = q * rotation;
+			localRotation = localRotation * Quaternion.Euler (eulerAngles);
 		}
 
-		public void Rotate (float x, float y, float z, Space relativeTo = Space.Self)
+		public void Rotate (float x, float y, float z)
 		{
-			Rotate (new Vector3 (x, y, z), relativeTo);
-		}
-
-		public void Rotate (Vector3 axis, float angle, Space relativeTo = Space.Self)
-		{
-			if (relativeTo == Space.Self)
-				localRotation = localRotation * Quaternion.AngleAxis (angle, axis);
-			else
-				rotation = Quaternion.AngleAxis (angle, axis) * rotation;
+			Rotate (new Vector3 (x, y, z));
 		}
 
 		public void LookAt (Vector3 worldPosition)
@@ -179,16 +161,6 @@ namespace UnityEngine
 			Vector3 dir = worldPosition - position;
 			if (dir.sqrMagnitude > 0)
 				rotation = Quaternion.LookRotation (dir, worldUp);
-		}
-
-		public void LookAt (Transform target)
-		{
-			LookAt (target.position, Vector3.up);
-		}
-
-		public void LookAt (Transform target, Vector3 worldUp)
-		{
-			LookAt (target.position, worldUp);
 		}
 
 		public Transform Find (string name)
