@@ -55,9 +55,10 @@ namespace UnityEngine
 			Engine.LoadLevel (Engine.SceneIndex (name));
 		}
 
-		public static bool CanStreamedLevelBeLoaded (int index) { return true; }
+		// Every registered scene is at hand at once; a level the build lacks never is.
+		public static bool CanStreamedLevelBeLoaded (int index) { return Engine.HasScene (index); }
 
-		public static float GetStreamProgressForLevel (int index) { return 1; }
+		public static float GetStreamProgressForLevel (int index) { return Engine.HasScene (index) ? 1 : 0; }
 
 		public static void OpenURL (string url)
 		{

@@ -65,6 +65,8 @@ namespace UnityEngine
 
 		internal static int SceneCount { get { return scenes.Count; } }
 
+		internal static bool HasScene (int index) { return scenes.ContainsKey (index); }
+
 		internal static string SceneName (int index)
 		{
 			Scene s;
@@ -285,7 +287,7 @@ namespace UnityEngine
 
 		internal static void LoadLevel (int index)
 		{
-			if (!scenes.ContainsKey (index)) {
+			if (!HasScene (index)) {
 				Debug.LogError ("Level " + index + " couldn't be loaded because it is not added to the build settings.");
 				return;
 			}
