@@ -6,8 +6,7 @@ public class UIFont : MonoBehaviour
 	public enum SymbolStyle
 	{
 		None,
-		Uncolored,
-		Colored,
+		Uncolored
 	}
 
 	// Width of a character, in units of the line height (a label's scale is its font size).

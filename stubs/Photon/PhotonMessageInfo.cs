@@ -19,14 +19,8 @@ public class PhotonMessageInfo
 public class PhotonStream
 {
 	readonly bool write;
-	readonly List<object> data;
+	readonly List<object> data = new List<object>();
 	int readIndex;
-
-	public PhotonStream(bool write, object[] incomingData)
-	{
-		this.write = write;
-		data = incomingData == null ? new List<object>() : new List<object>(incomingData);
-	}
 
 	public bool isWriting
 	{

@@ -9,9 +9,7 @@ public enum ConnectionState
 {
 	Disconnected,
 	Connecting,
-	Connected,
-	Disconnecting,
-	InitializingApplication
+	Connected
 }
 
 // There is no server here: a connect attempt fails after a short wait, as with no server in reach.

@@ -36,7 +36,6 @@ namespace UnityEngine
 	public enum LogType
 	{
 		Error = 0,
-		Assert = 1,
 		Warning = 2,
 		Log = 3,
 		Exception = 4
@@ -44,11 +43,7 @@ namespace UnityEngine
 
 	public enum TouchPhase
 	{
-		Began,
-		Moved,
-		Stationary,
-		Ended,
-		Canceled
+		Began
 	}
 
 	public struct Touch
@@ -59,7 +54,6 @@ namespace UnityEngine
 
 	public enum NetworkReachability
 	{
-		NotReachable,
 		ReachableViaCarrierDataNetwork,
 		ReachableViaLocalAreaNetwork
 	}

@@ -17,6 +17,5 @@ namespace UnityEngine
 
 	public struct TreeInstance
 	{
-		public Vector3 position;
 	}
 }
