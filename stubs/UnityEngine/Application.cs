@@ -18,11 +18,6 @@ namespace UnityEngine
 			set { currentPlatform = value; }
 		}
 
-		internal static void Reset ()
-		{
-			logCallback = null;
-		}
-
 		public static bool isEditor
 		{
 			get { return platform == RuntimePlatform.OSXEditor || platform == RuntimePlatform.WindowsEditor; }
@@ -32,8 +27,6 @@ namespace UnityEngine
 		{
 			get { return platform == RuntimePlatform.OSXWebPlayer || platform == RuntimePlatform.WindowsWebPlayer; }
 		}
-
-		public static bool isPlaying { get { return true; } }
 
 		public static int loadedLevel { get { return Engine.loadedLevel; } }
 
@@ -62,13 +55,10 @@ namespace UnityEngine
 			Engine.LoadLevel (Engine.SceneIndex (name));
 		}
 
-		public static bool CanStreamedLevelBeLoaded (int index) { return true; }
+		// Every registered scene is at hand at once; a level the build lacks never is.
+		public static bool CanStreamedLevelBeLoaded (int index) { return Engine.HasScene (index); }
 
-		public static bool CanStreamedLevelBeLoaded (string name) { return true; }
-
-		public static float GetStreamProgressForLevel (int index) { return 1; }
-
-		public static float GetStreamProgressForLevel (string name) { return 1; }
+		public static float GetStreamProgressForLevel (int index) { return Engine.HasScene (index) ? 1 : 0; }
 
 		public static void OpenURL (string url)
 		{
