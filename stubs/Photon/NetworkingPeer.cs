@@ -15,7 +15,7 @@ public class NetworkingPeer
 			return;
 		PhotonView held;
 		if (photonViewList.TryGetValue(id, out held) && held != null && (object)held != view)
-			Debug.LogWarning("PhotonView ID duplicate found: " + id + ". The newer view replaces the older one.");
+			Debug.LogWarning("view ID " + id + " taken again: the newer view replaces the older one");
 		photonViewList[id] = view;
 	}
 

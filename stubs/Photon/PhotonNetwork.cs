@@ -45,7 +45,7 @@ public static class PhotonNetwork
 				return;
 			if (value && connected)
 			{
-				Debug.LogError("Can't start OFFLINE mode while connected!");
+				Debug.LogError("offline mode: disconnect first");
 				return;
 			}
 			// Ends a pending connect attempt.
@@ -113,7 +113,7 @@ public static class PhotonNetwork
 		set
 		{
 			if (currentRoom != null)
-				Debug.LogError("Setting autoCleanUpPlayerObjects while in a room is not supported.");
+				Debug.LogError("autoCleanUpPlayerObjects: set it outside a room");
 			else
 				autoCleanUp = value;
 		}
@@ -135,13 +135,13 @@ public static class PhotonNetwork
 	{
 		if (state != ConnectionState.Disconnected)
 		{
-			Debug.LogWarning("ConnectUsingSettings() failed. Can only connect while in state 'Disconnected'. Current state: " + state);
+			Debug.LogWarning("connect: already " + state);
 			return false;
 		}
 		if (isOfflineMode)
 		{
 			offlineMode = false;
-			Debug.LogWarning("ConnectUsingSettings() disabled the offline mode. No longer offline.");
+			Debug.LogWarning("connect: offline mode is off now");
 		}
 		state = ConnectionState.Connecting;
 		PhotonHandler.Run(FailConnect(++connectAttempt, PingCloudRegions.closestRegion));
@@ -207,12 +207,12 @@ public static class PhotonNetwork
 	{
 		if (!isOfflineMode)
 		{
-			Debug.LogError(operation + " failed. Client is not on Master Server or not yet ready to call operations. Wait for callback: OnJoinedLobby or OnConnectedToMaster.");
+			Debug.LogError(operation + ": not connected");
 			return false;
 		}
 		if (currentRoom != null)
 		{
-			Debug.LogError(operation + " failed. In offline mode you still have to leave a room to enter another.");
+			Debug.LogError(operation + ": already in a room");
 			return false;
 		}
 		return true;
@@ -263,7 +263,7 @@ public static class PhotonNetwork
 	public static void RemoveRPCs(PhotonPlayer targetPlayer)
 	{
 		if (!targetPlayer.isLocal && !isMasterClient)
-			Debug.LogError("Error; Only the MasterClient can call RemoveRPCs for other players.");
+			Debug.LogError("RemoveRPCs of another player: master client only");
 	}
 
 	// Takes the next free view ID of the local player's block (ID * MAX_VIEW_IDS + 1 and up).
@@ -283,7 +283,7 @@ public static class PhotonNetwork
 				return id;
 			}
 		}
-		throw new Exception("AllocateViewID() failed. User " + localPlayer.ID + " is out of subIds, as all viewIDs are used.");
+		throw new Exception("no free view ID left for player " + localPlayer.ID);
 	}
 
 	// Pauses the message queue until the level has loaded; a master client syncing scenes
@@ -316,12 +316,12 @@ public static class PhotonNetwork
 	{
 		if (!connected)
 		{
-			Debug.LogError("Cannot send messages when not connected. Either connect to Photon OR use offline mode! RPC dropped: " + methodName);
+			Debug.LogError("RPC " + methodName + " not sent: not connected");
 			return false;
 		}
 		if (currentRoom == null)
 		{
-			Debug.LogWarning("Cannot send RPCs in Lobby! RPC dropped: " + methodName);
+			Debug.LogWarning("RPC " + methodName + " not sent: not in a room");
 			return false;
 		}
 		return true;

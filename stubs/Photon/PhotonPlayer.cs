@@ -44,6 +44,6 @@ public class PhotonPlayer
 
 	public override string ToString()
 	{
-		return string.Format("#{0:00} '{1}'", ID, name);
+		return name + " (" + ID + ")";
 	}
 }

@@ -104,7 +104,7 @@ public class PhotonView : Photon.MonoBehaviour
 			}
 		}
 		if (called.Count == 0)
-			Debug.LogError("PhotonView with ID " + viewID + " has no method \"" + methodName + "\" marked with the [RPC](C#) or @RPC(JS) property! Args: " + args.Length);
+			Debug.LogError("view " + viewID + " has no [RPC] method " + methodName);
 	}
 
 	static object[] MatchArguments(ParameterInfo[] parameters, object[] args, PhotonMessageInfo info)

@@ -38,7 +38,6 @@ namespace UnityEngine
 
 		public static string srcValue { get { return ""; } }
 
-		public static string bundleIdentifier { get { return "com.example.game"; } }
 
 		public static NetworkReachability internetReachability
 		{

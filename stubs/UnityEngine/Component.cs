@@ -79,7 +79,7 @@ namespace UnityEngine
 		{
 			System.Reflection.MethodInfo m = Messages.Find (GetType (), methodName);
 			if (m == null) {
-				Debug.LogError ("Coroutine '" + methodName + "' couldn't be started!");
+				Debug.LogError ("no method " + methodName + " to run as a coroutine");
 				return null;
 			}
 			object[] args = m.GetParameters ().Length == 0 ? null : new object[] { value };

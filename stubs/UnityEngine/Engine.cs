@@ -288,7 +288,7 @@ namespace UnityEngine
 		internal static void LoadLevel (int index)
 		{
 			if (!HasScene (index)) {
-				Debug.LogError ("Level " + index + " couldn't be loaded because it is not added to the build settings.");
+				Debug.LogError ("no scene " + index + " was registered");
 				return;
 			}
 			pendingLevel = index;

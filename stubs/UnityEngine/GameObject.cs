@@ -180,7 +180,7 @@ namespace UnityEngine
 		{
 			bool received = Messages.Send (this, methodName, value, true);
 			if (!received && options == SendMessageOptions.RequireReceiver && activeInHierarchy)
-				Debug.LogError ("SendMessage " + methodName + " has no receiver!");
+				Debug.LogError ("no behaviour on " + name + " takes " + methodName);
 		}
 
 		public static GameObject Find (string name)

@@ -103,7 +103,7 @@ namespace UnityEngine
 		{
 			if (forward.sqrMagnitude < Vector3.kEpsilon * Vector3.kEpsilon)
 			{
-				Debug.Log("Look rotation viewing vector is zero");
+				Debug.Log("LookRotation of a zero vector");
 				return identity;
 			}
 			Vector3 f = forward.normalized;
