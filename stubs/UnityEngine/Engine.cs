@@ -295,6 +295,8 @@ namespace UnityEngine
 			RunInvokes ();
 			RunCoroutines (false);
 			CallAll ("LateUpdate");
+			GUI.Drawn.Clear ();
+			CallAll ("OnGUI");
 			RunCoroutines (true);
 			RunDestroys ();
 			if (pendingLevel >= 0) {

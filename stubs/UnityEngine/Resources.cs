@@ -1,5 +1,7 @@
-// Stand-in for the Unity engine: Resources.Load serves the start's prefabs and text files under a Resources folder.
+// Stand-in for the Unity engine: Resources.Load serves the start's prefabs, and text files and blank
+// materials (.mat) under a Resources folder.
 using System;
+using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
@@ -24,6 +26,8 @@ namespace UnityEngine
 				if (File.Exists (file))
 					return new TextAsset { text = File.ReadAllText (file), name = Path.GetFileName (path) };
 			}
+			if (File.Exists (Path.Combine (AppContext.BaseDirectory, "Resources", path + ".mat")))
+				return new Material ((Shader)null) { name = Path.GetFileName (path) };
 			return null;
 		}
 
@@ -31,6 +35,18 @@ namespace UnityEngine
 		{
 			Object found = Load (path);
 			return found != null && type.IsInstanceOfType (found) ? found : null;
+		}
+
+		// Every object of the scenes and the kept ones, inactive too.
+		public static Object[] FindObjectsOfTypeAll (Type type)
+		{
+			List<Object> found = new List<Object> ();
+			foreach (GameObject go in Engine.LiveObjects ())
+				if (typeof(Component).IsAssignableFrom (type))
+					found.AddRange (go.GetComponents (type));
+				else if (type.IsInstanceOfType (go))
+					found.Add (go);
+			return found.ToArray ();
 		}
 
 	}
