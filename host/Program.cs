@@ -90,7 +90,7 @@ namespace Host
 				Engine.Step ();
 				break;
 			case "hold":
-				Hold (words [1], Seconds (words [2]), Seconds (words [3]));
+				Hold (string.Join (" ", words, 1, words.Length - 3), Seconds (words [words.Length - 2]), Seconds (words [words.Length - 1]));
 				break;
 			case "type":
 				Find (words [1]).GetComponent<UIInput> ().text = rest;
@@ -111,6 +111,9 @@ namespace Host
 				car.transform.rotation = target.rotation;
 				Engine.Step ();
 				break;
+			case "where":
+				Where (string.Join (" ", words.Skip (1)), output);
+				break;
 			case "quit":
 				Application.Quit ();
 				break;
@@ -128,7 +131,7 @@ namespace Host
 		// Holds an axis, a key, or an on-screen button (pressed as the UI presses it).
 		static void Hold (string input, float value, float seconds)
 		{
-			bool axis = input == "Vertical" || input == "Horizontal";
+			bool axis = new[] { "Horizontal", "Vertical", "Mouse X", "Mouse Y" }.Contains (input);
 			KeyCode key;
 			bool isKey = Enum.TryParse (input, true, out key);
 			GameObject button = axis || isKey ? null : Find (input);
@@ -156,13 +159,30 @@ namespace Host
 			return found;
 		}
 
+		// Each object of that name or path, active or not: its path, whether it is active, its
+		// position and rotation, and whether its sound plays.
+		static void Where (string name, TextWriter output)
+		{
+			GameObject[] found = Resources.FindObjectsOfTypeAll (typeof(GameObject)).Cast<GameObject> ()
+				.Where (go => go.name == name || ("/" + PathOf (go.transform)).EndsWith ("/" + name)).ToArray ();
+			if (found.Length == 0)
+				throw new ArgumentException ("no object " + name);
+			foreach (GameObject go in found) {
+				Vector3 p = go.transform.position, r = go.transform.eulerAngles;
+				AudioSource sound = go.GetComponent<AudioSource> ();
+				output.WriteLine (string.Format (CultureInfo.InvariantCulture, "{0}: {1}, position {2:0.00} {3:0.00} {4:0.00}, rotation {5:0.00} {6:0.00} {7:0.00}{8}",
+					PathOf (go.transform), go.activeInHierarchy ? "active" : "inactive", p.x, p.y, p.z, r.x + 0f, r.y + 0f, r.z + 0f,
+					sound == null ? "" : sound.isPlaying ? (sound.mute ? ", sound muted" : ", sound playing") : ", sound stopped"));
+			}
+		}
+
 		public static string PathOf (Transform t)
 		{
 			return t.parent == null ? t.name : PathOf (t.parent) + "/" + t.name;
 		}
 
-		// Each visible, non-empty label on the screen as "path: text", then an empty line; panels
-		// slid off the screen are not on it.
+		// Each visible, non-empty label on the screen as "path: text", then what OnGUI drew as
+		// "GUI: text", then an empty line; panels slid off the screen are not on it.
 		static void Show (TextWriter output)
 		{
 			foreach (UILabel label in UnityEngine.Object.FindObjectsOfType (typeof(UILabel))) {
@@ -171,6 +191,8 @@ namespace Host
 				if (label.isVisible && onScreen && !string.IsNullOrEmpty (label.text))
 					output.WriteLine (PathOf (label.transform) + ": " + label.text.Replace ("\n", "\\n"));
 			}
+			foreach (string text in GUI.Drawn)
+				output.WriteLine ("GUI: " + text.Replace ("\n", "\\n"));
 			output.WriteLine ();
 		}
 	}
