@@ -124,6 +124,9 @@ namespace Host
 			gui.levelFadeInAlpha.enabled = gui.levelFadeOutAlpha.enabled = false;
 			gui.levelFadeOutAlpha.eventReceiver = gui.gameObject;
 			gui.levelFadeOutAlpha.callWhenFinished = "NextLevelFadeOut";
+			// Behind the black the preview switches to the level now selected.
+			gui.levelFadeInAlpha.eventReceiver = menu;
+			gui.levelFadeInAlpha.callWhenFinished = "SwitchLevel";
 
 			B.Fill (gui, 0);
 		}
@@ -248,14 +251,6 @@ namespace Host
 			Btn (cp, "Site", "OnPress_MINEVELSite", "Visit our site");
 			Btn (cp, "CloseCredits", "OnPress_CloseCredits", "Close");
 
-			// Free credits: one row per task under the anchor.
-			FreeCreditsGUI free = Make<FreeCreditsGUI> (g, "FreeCreditsGUI");
-			gui.freeCreditsPanel = Panel (free.transform, "FreeCreditsPanel", false);
-			free.freeCreditsPanel = gui.freeCreditsPanel.gameObject;
-			L (free.freeCreditsPanel.transform, "Title", "Free credits");
-			free.freeCreditsAnchor = B.Object ("List", free.freeCreditsPanel.transform).transform;
-			Btn (free.freeCreditsPanel.transform, "CloseFreeCredits", "OnPress_CloseFreeCredits", "Close");
-
 			// Friend join: a name to find.
 			gui.friendJoinPanel = Panel (g, "FriendJoinPanel", false);
 			Transform fp = gui.friendJoinPanel.transform;
@@ -278,11 +273,6 @@ namespace Host
 			row.nameLabel = L (row.transform, "Name");
 			row.scoreLabel = L (row.transform, "Score");
 			gui.leaderboardsEntry = row.gameObject;
-			free.freeCreditsEntry = B.Object ("FreeCreditsEntry", t);
-			foreach (string n in new[] { "title", "action", "cashreward" })
-				L (free.freeCreditsEntry.transform, n);
-			B.Button (free.freeCreditsEntry.transform, "button", null, null);
-			Make<UISprite> (free.freeCreditsEntry.transform, "icon");
 		}
 
 		static UIPopupList Popup (GameObject panel, string name, string function, string caption)

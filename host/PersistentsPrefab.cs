@@ -140,7 +140,28 @@ namespace Host
 			tut.endWindoww.SetActive (false);
 
 			MakeShop (t);
+			MakeFreeCredits (t);
 			return root;
+		}
+
+		// The free-credits tasks, opened from the menu and from the shop: one row per task under
+		// the list, copied from an entry kept under an inactive holder.
+		static void MakeFreeCredits (Transform parent)
+		{
+			FreeCreditsGUI free = Build.Child<FreeCreditsGUI> (parent, "FreeCreditsGUI");
+			free.freeCreditsPanel = Build.Child<UIPanel> (free.transform, "FreeCreditsPanel").gameObject;
+			Transform p = free.freeCreditsPanel.transform;
+			Label (p, "Title", "Free credits");
+			free.freeCreditsAnchor = Build.Object ("List", p).transform;
+			Button (p, "CloseFreeCredits", free.gameObject, "CloseFreeCredits", "Close");
+			free.freeCreditsPanel.SetActive (false);
+			Transform templates = Build.Object ("Templates", free.transform).transform;
+			templates.gameObject.SetActive (false);
+			free.freeCreditsEntry = Build.Object ("FreeCreditsEntry", templates);
+			foreach (string n in new[] { "title", "action", "cashreward" })
+				Label (free.freeCreditsEntry.transform, n);
+			Build.Button (free.freeCreditsEntry.transform, "button", null, null);
+			Build.Child<UISprite> (free.freeCreditsEntry.transform, "icon");
 		}
 
 		// The shop window: cash, booster and bundle tabs; Shop sets the prices from M2HIAP.

@@ -55,13 +55,19 @@ namespace Tests
 		{
 			Session s = new Session ();
 			s.SetPrefs (Ready);
-			const string row = "click UIRoot/MainMenuGUI/FreeCreditsGUI/FreeCreditsPanel/List/FreeCreditsEntry(Clone)/button";
+			const string row = "click PersistentsPreloader/FreeCreditsGUI/FreeCreditsPanel/List/FreeCreditsEntry(Clone)/button";
 			string[] screens = s.Run ("wait 4; press MainMenu OnPress_OpenFreeCredits; wait 1; " + row + "; wait 3; show; wait 3; show; " + row + "; wait 6; show");
 			Assert.Contains ("OpenURL https://friends.example/studio", s.Log);
 			Assert.Equal ("15,000", Session.Label (screens [0], "MainPanel/Cash"));
 			Assert.Equal ("16,000", Session.Label (screens [1], "MainPanel/Cash"));
 			Assert.Contains ("FreeCreditsEntry(Clone)/cashreward: \\nDone", screens [1]);
 			Assert.Equal ("16,000", Session.Label (screens [2], "MainPanel/Cash"));
+			// The shop outside the menu opens the same tasks.
+			s = new Session ();
+			s.SetPrefs (Ready);
+			screens = s.Run ("wait 4; press MainMenu OnPress_Garage; wait 2; click BuyCash; click EarnFreeCredits; wait 1; show; click CloseFreeCredits; wait 1; show", "IPhonePlayer");
+			Assert.Contains ("FreeCreditsEntry(Clone)/title: Like us on Facebook", screens [0]);
+			Assert.Null (Session.Label (screens [1], "FreeCreditsPanel/Title"));
 		}
 
 		[Fact]

@@ -86,11 +86,14 @@ namespace Tests
 		{
 			Session s = new Session ();
 			s.SetPrefs (Ready);
-			string[] screens = s.Run ("wait 4; press MainMenu OnPress_Play; wait 1; show; click Next; wait 1; show; key RightArrow; wait 1; key RightArrow; wait 1; key RightArrow; wait 1; show; key LeftArrow; wait 1; show; click Back; wait 1; press MainMenu OnPress_Play; wait 1; show");
+			string[] screens = s.Run ("wait 4; press MainMenu OnPress_Play; wait 1; show; click Next; wait 1; where LevelPreview1; where LevelPreview2; show; key RightArrow; wait 1; key RightArrow; wait 1; key RightArrow; wait 1; show; key LeftArrow; wait 1; show; click Back; wait 1; press MainMenu OnPress_Play; wait 1; show");
 			Assert.Equal ("Level 1", Session.Label (screens [0], "LevelSelectPanel/LevelName1"));
 			Assert.Equal ("0/8", Session.Label (screens [0], "Completion/Gaps"));
 			Assert.Equal ("Level 2", Session.Label (screens [1], "LevelSelectPanel/LevelName2"));
 			Assert.StartsWith ("Locked", Session.Label (screens [1], "LevelSelectPanel/Locked"));
+			// The preview behind follows the selected level.
+			Assert.Contains ("LevelPreview1: inactive", screens [1]);
+			Assert.Contains ("LevelPreview2: active", screens [1]);
 			Assert.Equal ("Level 1", Session.Label (screens [2], "LevelSelectPanel/LevelName1"));
 			Assert.Equal ("Level 4", Session.Label (screens [3], "LevelSelectPanel/LevelName4"));
 			Assert.Equal ("Level 1", Session.Label (screens [4], "LevelSelectPanel/LevelName1"));
