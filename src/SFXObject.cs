@@ -39,7 +39,7 @@ public class SFXObject : MonoBehaviour {
                 play = dist < (GameUtils.IsMobile() ? 125 : 200);
                 if (!play)
                 {
-                    audio.mute = play;
+                    audio.mute = !play;
                 }
             }
 
