@@ -139,7 +139,8 @@ public class VehicleStunting : Photon.MonoBehaviour
 	}
 
 	/// <summary>
-	/// Adds a gap the car just passed, worth points, to the current combo.
+	/// Adds a gap the car just passed, worth points, to the current combo. A gap passed in the air
+	/// finishes on landing, one passed on the ground at once.
 	/// </summary>
 	public void TriggerGap(string name, int points)
 	{
@@ -148,6 +149,10 @@ public class VehicleStunting : Photon.MonoBehaviour
 			return;
 		}
 		GetCombo().DoGap(name, points);
+		if (!inAir)
+		{
+			currentCombo.FinishTrick(TrickType.Gap);
+		}
 		UpdateScores();
 		ShowText();
 	}
