@@ -32,6 +32,7 @@ namespace Host
 			manager.AddComponent<EventManager> ().enabled = false;
 			Mobile (MakeGameGUI (manager));
 			MakeEventGUI ();
+			LevelScenery.Build (level, gui, cam.transform);
 			UIFont font = Host.Build.Child<UIFont> (gui, "Font");
 			foreach (UILabel label in gui.GetComponentsInChildren<UILabel> (true))
 				label.font = font;

@@ -105,6 +105,13 @@ namespace Host
 			// The stats ticker: two labels scrolling one behind the other.
 			gui.playerStats1 = Ticker (r, "Stats1");
 			gui.playerStats2 = Ticker (r, "Stats2");
+			// Bars stretched to the screen's width (the ticker's and the top one) and the backdrop
+			// tinted white on the first start.
+			Bar (r, "TickerBar", 40).AddComponent<SliderScaler> ();
+			Bar (m, "TopBar", 100).AddComponent<WidgetStretch> ();
+			UISprite backdrop = Make<UISprite> (r, "Backdrop");
+			backdrop.color = new Color (0.3f, 0.3f, 0.4f);
+			backdrop.gameObject.AddComponent<SetColorTintFadeIn> ();
 
 			BuildLevelSelect (gui, g);
 			BuildPopups (gui, g);
@@ -129,6 +136,13 @@ namespace Host
 			gui.levelFadeInAlpha.callWhenFinished = "SwitchLevel";
 
 			B.Fill (gui, 0);
+		}
+
+		static GameObject Bar (Transform parent, string name, float height)
+		{
+			GameObject bar = Make<UISprite> (parent, name).gameObject;
+			bar.transform.localScale = new Vector3 (1920, height, 1);
+			return bar;
 		}
 
 		static UILabel Ticker (Transform parent, string name)

@@ -1,0 +1,72 @@
+// The level's scenery and the debug tools (PLAN §8 J35, J36), run through the start.
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Tests
+{
+	public class SceneryTests
+	{
+		const string Ready = "i\tfinishedTutorial\t1; i\tfirstStartup\t1; i\tselectedCar\t0";
+		const string Enter = "wait 4; press MainMenu OnPress_Play; press MainMenu OnPress_PlayLevel; wait 8; ";
+
+		// The numbers of each line "where" printed for the object at this path: position x y z,
+		// rotation x y z.
+		static float[][] Where (string[] output, string path)
+		{
+			return string.Join ("\n", output).Split ('\n').Where (l => l.StartsWith (path + ": "))
+				.Select (l => Regex.Matches (l, @"-?\d+\.\d+").Select (m => float.Parse (m.Value, CultureInfo.InvariantCulture)).ToArray ()).ToArray ();
+		}
+
+		[Fact]
+		public void J35_TrainStuntTriggerSignsSoundWinterHintAndLevelJump ()
+		{
+			Session s = new Session ();
+			s.SetPrefs (Ready);
+			string[] screens = s.Run (Enter + "where Train; wait 5; where Train; wait 1; where Train; where Billboard; where Sign; where Arrow; where Main Camera; "
+				+ "where WinterDecorations; where UI Root/KeyboardHint; where AmbientSound; goto StuntTrigger; wait 0.5; where AmbientSound; show; hold Vertical 1 2; goto StuntTrigger; wait 0.5; hold Vertical 1 2; wait 5; "
+				+ "goto SpawnPoint1; wait 1; key Escape; click Options; check Sound false; click Close; wait 1; show; where AmbientSound; goto LevelJump; wait 1");
+			string all = string.Join ("\n", screens);
+			// On towards the kill point, back to the spawn point, and on again.
+			float[][] train = Where (screens, "Train");
+			Assert.True (train [1] [2] < train [0] [2] && train [1] [2] > 300 && train [2] [2] > train [1] [2]);
+			float[] cam = Where (screens, "Main Camera") [0];
+			foreach (string sign in new[] { "Billboard", "Sign", "Arrow" }) {
+				float[] p = Where (screens, sign) [0];
+				double yaw = Math.Atan2 (cam [0] - p [0], cam [2] - p [2]) * 180 / Math.PI;
+				Assert.True (Math.Abs ((p [4] - yaw + 540) % 360 - 180) < 1, sign);
+			}
+			Assert.Contains ("WinterDecorations: inactive", all);
+			Assert.Contains ("UI Root/KeyboardHint: active", all);
+			Assert.Contains ("[00C3FF]Street Sweeper[-]", Session.Label (screens [0], "Ingame/Stunt"));
+			// The second pass, within 15 s of the first, scored nothing.
+			Assert.Equal ("250/50,000", Session.Label (screens [1], "LevelProgress/Score"));
+			// Playing near the camera, muted far from it, and muted near it with the sound off.
+			string[] sound = screens [0].Split ('\n').Where (l => l.StartsWith ("AmbientSound")).ToArray ();
+			Assert.EndsWith ("sound playing", sound [0]);
+			Assert.EndsWith ("sound muted", sound [1]);
+			Assert.EndsWith ("sound muted", screens [2].Split ('\n').First (l => l.StartsWith ("AmbientSound")));
+			Assert.Contains ("scene 1 MainMenu", screens [2]);
+			s = new Session ();
+			s.SetPrefs (Ready);
+			screens = s.Run (Enter + "where UI Root/KeyboardHint", "IPhonePlayer");
+			Assert.Contains ("UI Root/KeyboardHint: inactive", screens [0]);
+		}
+
+		[Fact]
+		public void J36_EditorFpsCounterHidesWithF7OnScreenLogAndMouseLookCamera ()
+		{
+			Session s = new Session ();
+			s.SetPrefs (Ready);
+			string[] screens = s.Run (Enter + "show; key F7; show; where FreeCamera; hold Mouse X 1 0.1; where FreeCamera", "OSXEditor");
+			Assert.Contains ("GUI: FPS : 61.00", screens [0]);
+			Assert.Contains ("GUI: \\nOnLevelLoaded 3\\n", screens [0]);
+			Assert.DoesNotContain ("GUI: FPS", screens [1]);
+			float[][] look = Where (screens, "FreeCamera");
+			Assert.Equal (0, look [0] [4], 1);
+			Assert.Equal (90, look [1] [4], 1);
+		}
+	}
+}
