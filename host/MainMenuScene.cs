@@ -105,6 +105,13 @@ namespace Host
 			// The stats ticker: two labels scrolling one behind the other.
 			gui.playerStats1 = Ticker (r, "Stats1");
 			gui.playerStats2 = Ticker (r, "Stats2");
+			// Bars stretched to the screen's width (the ticker's and the top one) and the backdrop
+			// tinted white on the first start.
+			Bar (r, "TickerBar", 40).AddComponent<SliderScaler> ();
+			Bar (m, "TopBar", 100).AddComponent<WidgetStretch> ();
+			UISprite backdrop = Make<UISprite> (r, "Backdrop");
+			backdrop.color = new Color (0.3f, 0.3f, 0.4f);
+			backdrop.gameObject.AddComponent<SetColorTintFadeIn> ();
 
 			BuildLevelSelect (gui, g);
 			BuildPopups (gui, g);
@@ -124,8 +131,18 @@ namespace Host
 			gui.levelFadeInAlpha.enabled = gui.levelFadeOutAlpha.enabled = false;
 			gui.levelFadeOutAlpha.eventReceiver = gui.gameObject;
 			gui.levelFadeOutAlpha.callWhenFinished = "NextLevelFadeOut";
+			// Behind the black the preview switches to the level now selected.
+			gui.levelFadeInAlpha.eventReceiver = menu;
+			gui.levelFadeInAlpha.callWhenFinished = "SwitchLevel";
 
 			B.Fill (gui, 0);
+		}
+
+		static GameObject Bar (Transform parent, string name, float height)
+		{
+			GameObject bar = Make<UISprite> (parent, name).gameObject;
+			bar.transform.localScale = new Vector3 (1920, height, 1);
+			return bar;
 		}
 
 		static UILabel Ticker (Transform parent, string name)
@@ -248,14 +265,6 @@ namespace Host
 			Btn (cp, "Site", "OnPress_MINEVELSite", "Visit our site");
 			Btn (cp, "CloseCredits", "OnPress_CloseCredits", "Close");
 
-			// Free credits: one row per task under the anchor.
-			FreeCreditsGUI free = Make<FreeCreditsGUI> (g, "FreeCreditsGUI");
-			gui.freeCreditsPanel = Panel (free.transform, "FreeCreditsPanel", false);
-			free.freeCreditsPanel = gui.freeCreditsPanel.gameObject;
-			L (free.freeCreditsPanel.transform, "Title", "Free credits");
-			free.freeCreditsAnchor = B.Object ("List", free.freeCreditsPanel.transform).transform;
-			Btn (free.freeCreditsPanel.transform, "CloseFreeCredits", "OnPress_CloseFreeCredits", "Close");
-
 			// Friend join: a name to find.
 			gui.friendJoinPanel = Panel (g, "FriendJoinPanel", false);
 			Transform fp = gui.friendJoinPanel.transform;
@@ -278,11 +287,6 @@ namespace Host
 			row.nameLabel = L (row.transform, "Name");
 			row.scoreLabel = L (row.transform, "Score");
 			gui.leaderboardsEntry = row.gameObject;
-			free.freeCreditsEntry = B.Object ("FreeCreditsEntry", t);
-			foreach (string n in new[] { "title", "action", "cashreward" })
-				L (free.freeCreditsEntry.transform, n);
-			B.Button (free.freeCreditsEntry.transform, "button", null, null);
-			Make<UISprite> (free.freeCreditsEntry.transform, "icon");
 		}
 
 		static UIPopupList Popup (GameObject panel, string name, string function, string caption)
