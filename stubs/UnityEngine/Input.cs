@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine: input, set by the start between frames.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -44,19 +43,6 @@ namespace UnityEngine
 
 		public static bool GetKeyDown (KeyCode key) { return down.Contains (key); }
 
-		public static bool GetKey (string name) { return GetKey (KeyFromName (name)); }
-
-		public static bool GetKeyDown (string name) { return GetKeyDown (KeyFromName (name)); }
-
-		static KeyCode KeyFromName (string name)
-		{
-			string n = name.Replace (" ", "");
-			if (n.Length == 1 && char.IsDigit (n [0]))
-				n = "Alpha" + n;
-			KeyCode key;
-			return Enum.TryParse (n, true, out key) ? key : KeyCode.None;
-		}
-
 		public static bool GetMouseButton (int button) { return GetKey (KeyCode.Mouse0 + button); }
 
 		public static bool GetMouseButtonDown (int button) { return GetKeyDown (KeyCode.Mouse0 + button); }
@@ -67,8 +53,6 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get { return Vector3.zero; } }
 
 		public static Touch[] touches { get { return new Touch[0]; } }
-
-		public static Vector3 acceleration { get { return Vector3.zero; } }
 
 		// Set axes win; otherwise Unity's default keys drive them.
 		public static float GetAxisRaw (string axis)
@@ -87,6 +71,5 @@ namespace UnityEngine
 		{
 			return GetAxisRaw (axis);
 		}
-
 	}
 }

@@ -36,12 +36,6 @@ namespace UnityEngine
 			set { inertia = value; }
 		}
 
-		public Vector3 position
-		{
-			get { return transform.position; }
-			set { transform.position = value; }
-		}
-
 		public Quaternion rotation
 		{
 			get { return transform.rotation; }
@@ -70,11 +64,6 @@ namespace UnityEngine
 				velocity += f;
 				break;
 			}
-		}
-
-		public void AddForce (float x, float y, float z, ForceMode mode = ForceMode.Force)
-		{
-			AddForce (new Vector3 (x, y, z), mode);
 		}
 
 		public void AddTorque (Vector3 t, ForceMode mode = ForceMode.Force)
@@ -220,8 +209,6 @@ namespace UnityEngine
 		public Collider collider;
 
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
-
-		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
 	}
 
 	public static class Physics
@@ -264,21 +251,9 @@ namespace UnityEngine
 			return hit;
 		}
 
-		public static bool Raycast (Vector3 origin, Vector3 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+		public static bool Raycast (Ray ray, out RaycastHit hitInfo)
 		{
-			RaycastHit hit;
-			return Raycast (origin, direction, out hit, distance, layerMask);
-		}
-
-		public static bool Raycast (Ray ray, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-		{
-			return Raycast (ray.origin, ray.direction, out hitInfo, distance, layerMask);
-		}
-
-		public static bool Raycast (Ray ray, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-		{
-			RaycastHit hit;
-			return Raycast (ray.origin, ray.direction, out hit, distance, layerMask);
+			return Raycast (ray.origin, ray.direction, out hitInfo);
 		}
 
 		// Slab test; a ray that starts inside a box does not hit it.
