@@ -25,14 +25,13 @@ namespace Host
 			return mesh;
 		}
 
-		// A car as the car code expects it: tagged Player, a rigidbody and a 2 x 1 x 4 box on the
-		// Ignore Raycast layer (so its own wheel rays miss it), a "mesh" body and four Wheel children.
+		// A car as the car code expects it: tagged Player, a rigidbody and a 2 x 1 x 4 box, a "mesh"
+		// body and four Wheel children.
 		static GameObject Car (int index, string name)
 		{
 			int mass = masses [index % masses.Length];
 			bool tank = name.Contains ("tank");
 			GameObject car = Build.Object (name, null, "Player");
-			car.layer = 2;
 			Rigidbody body = car.AddComponent<Rigidbody> ();
 			body.mass = 900 + 150 * mass;
 			// A solid 2 x 1 x 4 box.
@@ -75,8 +74,8 @@ namespace Host
 			}
 			if (tank) {
 				Mesh (Build.Object ("turret", car.transform, new Vector3 (0, 0.75f, 0)), new Color (0.25f, 0.35f, 0.15f), new Vector3 (1.4f, 0.5f, 1.6f));
-				// The muzzle: its ray forward finds where the shot lands.
-				Build.Object ("gun", car.transform, new Vector3 (0, 0.8f, 2.2f)).AddComponent<Shooter> ();
+				// The muzzle, level with the body: its ray forward finds where the shot lands.
+				Build.Object ("gun", car.transform, new Vector3 (0, 0.25f, 2.2f)).AddComponent<Shooter> ();
 			}
 			return car;
 		}

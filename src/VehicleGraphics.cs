@@ -10,8 +10,6 @@ public class VehicleGraphics : Photon.MonoBehaviour
 	public GameObject lights;
 	// Effect (EffectsManager name) shown where a shot lands.
 	public string explosionEffect = "Explosion";
-	// A car this close to the line of a shot is hit.
-	public float hitRadius = 3;
 
 	[System.NonSerialized]
 	public bool toggleLights;
@@ -52,7 +50,7 @@ public class VehicleGraphics : Photon.MonoBehaviour
 
 	/// <summary>
 	/// Shows the explosion at point on every client. Called on the shooter's client only, which
-	/// earns SHOT_PLAYER when the shot passes by another car.
+	/// earns SHOT_PLAYER when the point lies on another player's car.
 	/// </summary>
 	public void NetworkedExplosion(Vector3 point)
 	{
@@ -64,9 +62,18 @@ public class VehicleGraphics : Photon.MonoBehaviour
 		{
 			Explosion(point);
 		}
-		if (GameManager.SP != null && gameObject == GameManager.SP.GetPlayer() && HitsCar(point))
+		if (GameManager.SP == null || gameObject != GameManager.SP.GetPlayer())
 		{
-			Achievements.SP.CheckAchievement(Achievement.SHOT_PLAYER, true);
+			return;
+		}
+		foreach (GameObject car in GameObject.FindGameObjectsWithTag("Player"))
+		{
+			// A shot's point is on the face of the box it hit (give or take rounding).
+			Bounds box = car.collider.bounds;
+			if (car != gameObject && new Bounds(box.center, box.size + Vector3.one * 0.01f).Contains(point))
+			{
+				Achievements.SP.CheckAchievement(Achievement.SHOT_PLAYER, true);
+			}
 		}
 	}
 
@@ -77,26 +84,5 @@ public class VehicleGraphics : Photon.MonoBehaviour
 		{
 			EffectsManager.SP.SpawnEffect(explosionEffect, point);
 		}
-	}
-
-	bool HitsCar(Vector3 point)
-	{
-		Vector3 from = transform.position;
-		Vector3 shot = point - from;
-		Vector3 direction = shot.normalized;
-		foreach (VehiclePhysics car in (VehiclePhysics[])FindObjectsOfType(typeof(VehiclePhysics)))
-		{
-			if (car.gameObject == gameObject)
-			{
-				continue;
-			}
-			Vector3 toCar = car.transform.position - from;
-			float along = Mathf.Clamp(Vector3.Dot(toCar, direction), 0, shot.magnitude);
-			if ((toCar - direction * along).magnitude < hitRadius)
-			{
-				return true;
-			}
-		}
-		return false;
 	}
 }

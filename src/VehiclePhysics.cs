@@ -13,7 +13,8 @@ public class VehiclePhysics : MonoBehaviour
 	{
 		[System.NonSerialized] public bool onGround;
 		[System.NonSerialized] public bool skidding;
-		// The car's box touches the ground (a crash when the wheels don't): see HoldBody.
+		// The car's box touched something in the last physics step (a crash when the wheels are
+		// not on the ground).
 		[System.NonSerialized] public bool bodyContact;
 		// Local velocity along the car (z) and to its right (x), in m/s.
 		[System.NonSerialized] public float forwardVelocity;
@@ -60,9 +61,6 @@ public class VehiclePhysics : MonoBehaviour
 		// Pitch acceleration (rad/s²) from tiltInput in the air and its friction (1/s).
 		public float tiltAccel = 6;
 		public float tiltFriction = 1;
-		// Turns a crashed car back onto its wheels (rad/s and rad/s²).
-		public float rightingSpeed = 2;
-		public float rightingAccel = 10;
 	}
 
 	[System.Serializable]
@@ -86,6 +84,7 @@ public class VehiclePhysics : MonoBehaviour
 	public Steering steering = new Steering();
 
 	Wheel[] wheels;
+	bool touched;
 
 	void FixedUpdate()
 	{
@@ -95,6 +94,8 @@ public class VehiclePhysics : MonoBehaviour
 			return;
 		}
 		float dt = Time.fixedDeltaTime;
+		chassis.bodyContact = touched;
+		touched = false;
 
 		ApplySuspension();
 
@@ -170,57 +171,17 @@ public class VehiclePhysics : MonoBehaviour
 
 		body.AddForce(transform.TransformDirection(accel) * body.mass);
 		AddAngularAcceleration(body, angularAccel);
-		HoldBody(body, dt);
 	}
 
-	/// <summary>
-	/// Without collisions the car would sink through the ground wherever its wheels don't hold it
-	/// (on its roof or side, nose first): a box that goes into the ground is put back on top of it
-	/// and slowed down, and without its wheels on the ground it is turned back onto them.
-	/// </summary>
-	void HoldBody(Rigidbody body, float dt)
+	// The engine's messages while the car's box touches another box.
+	void OnCollisionEnter()
 	{
-		chassis.bodyContact = false;
-		Collider box = collider;
-		if (box == null)
-		{
-			return;
-		}
-		Bounds bounds = box.bounds;
-		RaycastHit hit;
-		Vector3 top = new Vector3(transform.position.x, bounds.max.y + 0.5f, transform.position.z);
-		if (!Physics.Raycast(top, Vector3.down, out hit, bounds.size.y + 0.5f))
-		{
-			return;
-		}
-		// Put on top of the ground, without falling further, and slid to a stop.
-		chassis.bodyContact = true;
-		transform.position += Vector3.up * (hit.point.y - bounds.min.y);
-		Vector3 velocity = body.velocity;
-		if (velocity.y < 0)
-		{
-			velocity.y = 0;
-			body.velocity = velocity;
-		}
-		body.AddForce(new Vector3(-velocity.x, 0, -velocity.z) * 2 * body.mass);
-		if (chassis.onGround)
-		{
-			return;
-		}
+		touched = true;
+	}
 
-		// Roll back up at rightingSpeed (slower near upright), reached at rightingAccel.
-		Vector3 axis = Vector3.Cross(transform.up, Vector3.up);
-		if (transform.up.y < -0.9f)
-		{
-			axis = transform.forward;
-		}
-		if (transform.up.y < 0)
-		{
-			axis = axis.normalized;
-		}
-		Vector3 change = axis * stunting.rightingSpeed - body.angularVelocity;
-		Vector3 worldAccel = Vector3.ClampMagnitude(change / dt, stunting.rightingAccel);
-		AddAngularAcceleration(body, transform.InverseTransformDirection(worldAccel));
+	void OnCollisionStay()
+	{
+		touched = true;
 	}
 
 	void AddAngularAcceleration(Rigidbody body, Vector3 localAccel)

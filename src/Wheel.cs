@@ -1,9 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// One wheel of a car, on a child object of it. A ray cast down the car's up axis from the wheel's
-/// rest point finds the ground; a spring and damper there push the car up. The wheel object itself
-/// is moved to the contact, turned by the steering (wheelTurnAngle) and rolled.
+/// One wheel of a car, on a child object of it. A ray cast down the car's up axis through the
+/// wheel's rest point finds the ground; a spring and damper there push the car up. The wheel object
+/// itself is moved to the contact, turned by the steering (wheelTurnAngle) and rolled.
 /// </summary>
 public class Wheel : MonoBehaviour
 {
@@ -20,12 +20,6 @@ public class Wheel : MonoBehaviour
 	// Bounce: the rest length swings up to this much longer, at this speed (rad/s).
 	[System.NonSerialized] public float suspensionGangstaAmount;
 	[System.NonSerialized] public float suspensionGangstaSpeed;
-
-	[System.NonSerialized] public bool onGround;
-	[System.NonSerialized] public float compression;
-
-	// The ray starts this far above the rest point, so a car sunk below it still finds the ground.
-	const float rayLift = 1;
 
 	Vector3 restPosition;
 	Quaternion restRotation;
@@ -49,9 +43,12 @@ public class Wheel : MonoBehaviour
 		Vector3 origin = transform.parent.TransformPoint(restPosition);
 		float rest = suspensionLength + suspensionGangstaAmount * (0.5f + 0.5f * Mathf.Sin(Time.time * suspensionGangstaSpeed));
 
+		// The ray starts level with the car's centre, inside its own box, which it therefore does
+		// not hit.
+		float lift = Vector3.Dot(carTransform.position - origin, up);
 		RaycastHit hit;
-		onGround = Physics.Raycast(origin + up * rayLift, -up, out hit, rayLift + rest + radius);
-		compression = onGround ? rayLift + rest + radius - hit.distance : 0;
+		bool onGround = Physics.Raycast(origin + up * lift, -up, out hit, lift + rest + radius);
+		float compression = onGround ? lift + rest + radius - hit.distance : 0;
 		if (onGround && !body.isKinematic)
 		{
 			float speed = -Vector3.Dot(body.GetPointVelocity(origin), up);

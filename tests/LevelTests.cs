@@ -38,8 +38,9 @@ namespace Tests
 		{
 			Session s = new Session ();
 			s.SetPrefs (Ready);
-			// Hung up on the post, going nowhere forward and back: only a respawn lets it drive on.
-			s.Run (Enter + "goto PostTop; wait 0.5; hold Vertical 1 1; hold Vertical -1 1; hold Vertical 1 1; hold Vertical -1 1; hold Vertical 1 1; hold Vertical -1 1; hold Vertical 1 4; hold LeftShift 1 1");
+			// Hung up on the post, rocking forward and back: only a respawn lets it drive on.
+			string rock = "hold Vertical 1 0.5; hold Vertical -1 0.5; ";
+			s.Run (Enter + "goto PostTop; wait 0.5; " + rock + rock + rock + rock + rock + rock + "hold Vertical 1 4; hold LeftShift 1 1");
 			Assert.True (Number (s, "totalDistance") > 100);
 			Assert.True (Number (s, "car0topspeedcounter") > 0);
 			Assert.True (Number (s, "car0accelCounter") > 20);

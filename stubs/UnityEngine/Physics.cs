@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: the least physics that lets a car drive: rigidbodies integrated each
-// fixed step, raycasts and trigger messages between axis-aligned boxes, no collision response.
+// fixed step, and between axis-aligned boxes raycasts, trigger messages and collisions that push
+// boxes apart and stop them running into each other.
 using System;
 using System.Collections.Generic;
 
@@ -15,7 +16,6 @@ namespace UnityEngine
 
 	public class Rigidbody : Component
 	{
-		public Vector3 velocity;
 		public Vector3 angularVelocity;
 		public float mass = 1;
 		public float drag;
@@ -27,7 +27,19 @@ namespace UnityEngine
 		public Vector3 centerOfMass;
 		[NonSerialized] Vector3 inertia;
 		[NonSerialized] Vector3 force, torque;
-		[NonSerialized] bool sleeping;
+		[NonSerialized] internal bool sleeping;
+		[NonSerialized] Vector3 linearVelocity;
+
+		// Setting it wakes a sleeping body.
+		public Vector3 velocity
+		{
+			get { return linearVelocity; }
+			set
+			{
+				linearVelocity = value;
+				sleeping = false;
+			}
+		}
 
 		// Per local axis; by default the mass on each.
 		public Vector3 inertiaTensor
@@ -99,7 +111,7 @@ namespace UnityEngine
 		public void Sleep ()
 		{
 			sleeping = true;
-			velocity = angularVelocity = Vector3.zero;
+			linearVelocity = angularVelocity = Vector3.zero;
 		}
 
 		// Torque to angular acceleration (divide) or back (multiply), about the local axes.
@@ -186,19 +198,18 @@ namespace UnityEngine
 		}
 	}
 
+	// What a collision message tells one of the two: the other's collider, the speed of the hit
+	// (this body's velocity less the other's, before the hit) and the middle of the overlap.
 	public class Collision
 	{
 		public Collider collider;
-		public GameObject gameObject { get { return collider == null ? null : collider.gameObject; } }
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
 		public Vector3 relativeVelocity;
-		public ContactPoint[] contacts = new ContactPoint[0];
+		public ContactPoint[] contacts;
 	}
 
 	public struct ContactPoint
 	{
 		public Vector3 point;
-		public Vector3 normal;
 	}
 
 	public struct RaycastHit
@@ -213,14 +224,14 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public const int IgnoreRaycastLayer = 1 << 2;
-		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
 		public static Vector3 gravity = new Vector3 (0, -9.81f, 0);
 		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)> ();
+		static HashSet<(Collider, Collider)> colliding = new HashSet<(Collider, Collider)> ();
 
 		internal static void Reset ()
 		{
 			touching.Clear ();
+			colliding.Clear ();
 			gravity = new Vector3 (0, -9.81f, 0);
 		}
 
@@ -233,13 +244,13 @@ namespace UnityEngine
 			return list;
 		}
 
-		public static bool Raycast (Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+		public static bool Raycast (Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance = Mathf.Infinity)
 		{
 			hitInfo = new RaycastHit ();
 			bool hit = false;
 			Vector3 dir = direction.normalized;
 			foreach (Collider c in Colliders ()) {
-				if (c.isTrigger || (layerMask & (1 << c.gameObject.layer)) == 0)
+				if (c.isTrigger)
 					continue;
 				float t;
 				Vector3 normal;
@@ -293,7 +304,61 @@ namespace UnityEngine
 		{
 			foreach (Rigidbody body in Object.FindObjectsOfType (typeof(Rigidbody)))
 				body.Integrate (dt);
+			Collide ();
 			UpdateTriggers ();
+		}
+
+		// No body or a kinematic one takes no push: 0.
+		static float InverseMass (Rigidbody body)
+		{
+			return body == null || body.isKinematic ? 0 : 1 / body.mass;
+		}
+
+		// Overlapping boxes that are not triggers, at least one on an awake body that moves, are
+		// pushed apart along the axis they overlap least on (each as far as its mass lets it), and
+		// their velocities into each other are stopped as in one hit without bounce. Both get
+		// OnCollisionEnter, then OnCollisionStay while they keep touching.
+		static void Collide ()
+		{
+			List<Collider> all = Colliders ().FindAll (c => !c.isTrigger);
+			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)> ();
+			for (int i = 0; i < all.Count; i++)
+				for (int j = i + 1; j < all.Count; j++) {
+					Collider a = all [i], b = all [j];
+					Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+					bool awake = (ra != null && !ra.sleeping && !ra.isKinematic) || (rb != null && !rb.sleeping && !rb.isKinematic);
+					Bounds ba = a.bounds, bb = b.bounds;
+					if (ra == rb || !awake || !ba.Intersects (bb))
+						continue;
+					Vector3 lo = Vector3.Max (ba.min, bb.min), hi = Vector3.Min (ba.max, bb.max);
+					int axis = 0;
+					for (int k = 1; k < 3; k++)
+						if (hi [k] - lo [k] < hi [axis] - lo [axis])
+							axis = k;
+					Vector3 normal = Vector3.zero;
+					normal [axis] = ba.center [axis] > bb.center [axis] ? 1 : -1;
+					float ia = InverseMass (ra), ib = InverseMass (rb);
+					if (ia + ib == 0)
+						continue;
+					Vector3 push = normal * (hi [axis] - lo [axis]) / (ia + ib);
+					Vector3 va = ra == null ? Vector3.zero : ra.velocity, vb = rb == null ? Vector3.zero : rb.velocity;
+					float closing = Vector3.Dot (va - vb, normal);
+					Vector3 stop = closing < 0 ? normal * -closing / (ia + ib) : Vector3.zero;
+					if (ia > 0) {
+						ra.transform.position += push * ia;
+						ra.velocity += stop * ia;
+					}
+					if (ib > 0) {
+						rb.transform.position -= push * ib;
+						rb.velocity -= stop * ib;
+					}
+					ContactPoint[] contact = { new ContactPoint { point = (lo + hi) / 2 } };
+					string message = colliding.Contains ((a, b)) ? "OnCollisionStay" : "OnCollisionEnter";
+					now.Add ((a, b));
+					Deliver (a, message, new Collision { collider = b, relativeVelocity = va - vb, contacts = contact });
+					Deliver (b, message, new Collision { collider = a, relativeVelocity = vb - va, contacts = contact });
+				}
+			colliding = now;
 		}
 
 		// Overlapping boxes, one a trigger and one on a rigidbody, get the trigger messages.
@@ -327,18 +392,19 @@ namespace UnityEngine
 		static void Notify ((Collider, Collider) pair, string message)
 		{
 			Collider a = pair.Item1, b = pair.Item2;
-			Deliver (a, b, message);
-			Deliver (b, a, message);
+			Deliver (a, message, b);
+			Deliver (b, message, a);
 		}
 
-		static void Deliver (Collider self, Collider other, string message)
+		// To the collider's object and to its body's object, if that is another.
+		static void Deliver (Collider self, string message, object argument)
 		{
 			if (self.destroyed || self.gameObject == null)
 				return;
-			Messages.Send (self.gameObject, message, other, true);
+			Messages.Send (self.gameObject, message, argument, true);
 			Rigidbody body = self.attachedRigidbody;
 			if (body != null && body.gameObject != self.gameObject)
-				Messages.Send (body.gameObject, message, other, true);
+				Messages.Send (body.gameObject, message, argument, true);
 		}
 	}
 }
