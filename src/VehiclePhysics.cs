@@ -207,6 +207,14 @@ public class VehiclePhysics : MonoBehaviour
 				grounded++;
 			}
 		}
+		// The corners at the end of their travel are stopped together, in rounds (Wheel.StopCorner).
+		for (int round = 0; round < 8; round++)
+		{
+			foreach (Wheel wheel in wheels)
+			{
+				wheel.StopCorner(this);
+			}
+		}
 		chassis.onGround = wheels.Length > 0 && grounded * 2 >= wheels.Length;
 	}
 

@@ -25,6 +25,11 @@ public class Wheel : MonoBehaviour
 	Quaternion restRotation;
 	float rollAngle;
 	VehicleSound sound;
+	// This step's end-of-travel stop: where it pushes, 1 / the car's mass as felt there, and the
+	// impulse given so far (-1 when the wheel is not at the end of its travel).
+	Vector3 stopPoint;
+	float stopFelt;
+	float stopImpulse;
 
 	void Awake()
 	{
@@ -41,6 +46,7 @@ public class Wheel : MonoBehaviour
 		Transform carTransform = car.transform;
 		Vector3 up = carTransform.up;
 		Vector3 origin = transform.parent.TransformPoint(restPosition);
+		stopImpulse = -1;
 		float rest = suspensionLength + suspensionGangstaAmount * (0.5f + 0.5f * Mathf.Sin(Time.time * suspensionGangstaSpeed));
 
 		// The ray starts level with the car's centre, inside its own box, which it therefore does
@@ -53,17 +59,17 @@ public class Wheel : MonoBehaviour
 		{
 			float speed = -Vector3.Dot(body.GetPointVelocity(origin), up);
 			// Out of travel the spring stiffens (up to a limit, so a wheel that comes down deep
-			// does not throw the car) and this corner stops falling at once: by the impulse that
-			// stops it for the car's mass as felt here, given now so the next wheel sees it.
+			// does not throw the car) and this corner stops falling at once (StopCorner).
 			float spring = Mathf.Min(compression, rest + 0.25f);
 			float damped = speed;
-			if (compression > rest && speed > 0)
+			if (compression > rest)
 			{
 				Vector3 arm = carTransform.InverseTransformDirection(Vector3.Cross(origin - body.worldCenterOfMass, up));
 				Vector3 inertia = body.inertiaTensor;
-				float felt = 1 / body.mass + arm.x * arm.x / inertia.x + arm.y * arm.y / inertia.y + arm.z * arm.z / inertia.z;
-				body.AddForceAtPosition(up * speed / felt, origin, ForceMode.Impulse);
-				damped = 0;
+				stopFelt = 1 / body.mass + arm.x * arm.x / inertia.x + arm.y * arm.y / inertia.y + arm.z * arm.z / inertia.z;
+				stopPoint = origin;
+				stopImpulse = 0;
+				damped = Mathf.Min(speed, 0);
 			}
 			float force = suspensionSpring * spring + suspensionDamper * damped;
 			if (compression > rest)
@@ -90,5 +96,25 @@ public class Wheel : MonoBehaviour
 		rollAngle = Mathf.Repeat(rollAngle + car.chassis.forwardVelocity / radius * Time.fixedDeltaTime * Mathf.Rad2Deg, 360);
 		transform.localRotation = Quaternion.Euler(rollAngle, wheelTurnAngle * car.steering.wheelTurnAmount, 0) * restRotation;
 		return onGround;
+	}
+
+	/// <summary>
+	/// At the end of its travel, adds to this corner's stop the impulse that brings it to rest
+	/// along the car's up axis, or takes back what now throws it up (a stop only pushes). Run in
+	/// rounds over all the wheels of the car, the stops settle on the ones that bring every such
+	/// corner to rest together, whatever the order of the wheels: a level landing adds no roll.
+	/// </summary>
+	public void StopCorner(VehiclePhysics car)
+	{
+		if (stopImpulse < 0)
+		{
+			return;
+		}
+		Rigidbody body = car.rigidbody;
+		Vector3 up = car.transform.up;
+		float speed = -Vector3.Dot(body.GetPointVelocity(stopPoint), up);
+		float total = Mathf.Max(0, stopImpulse + speed / stopFelt);
+		body.AddForceAtPosition(up * (total - stopImpulse), stopPoint, ForceMode.Impulse);
+		stopImpulse = total;
 	}
 }

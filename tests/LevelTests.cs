@@ -60,12 +60,18 @@ namespace Tests
 			s.SetPrefs (Ready);
 			// Handbrake (Space) while the steering button is held.
 			string[] screens = s.Run (Enter + "hold Vertical 1 3; press MobileControls OnPress_Right; hold Space 1 1.5; press MobileControls OnRelease_Right; show; wait 4; "
-				+ Tower + "wait 3.5; show; wait 6; " + Tower + "hold Vertical -1 2; show; wait 4; " + Tower + "hold Horizontal 1 1.8; show");
+				+ Tower + "wait 3.5; show; wait 6; " + Tower + "hold Vertical -1 2; show; wait 4; " + Tower + "hold Horizontal 1 1.8; show; wait 6; "
+				+ Tower + "wait 0.5; hold Vertical 1 1.3; wait 1.5; show; wait 4; show");
 			Assert.StartsWith ("Drift", Session.Label (screens [0], "Ingame/Stunt"));
 			Assert.Contains ("Airtime 2.8s", screens [1]);
 			Assert.Contains ("Clean landing", screens [1]);
 			Assert.Equal ("Backflip", Session.Label (screens [2], "Ingame/Stunt"));
 			Assert.Equal ("180 Spin", Session.Label (screens [3], "Ingame/Stunt"));
+			// A front flip landing nose first: the front wheels stop together, the car stays down
+			// and the sequence is banked.
+			Assert.Equal ("Clean landing", Session.Label (screens [4], "Ingame/Stunt"));
+			Assert.StartsWith ("Frontflip", Session.Label (screens [4], "Ingame/StuntTricks"));
+			Assert.StartsWith ("+", Session.Label (screens [5], "Ingame/Stunt"));
 			// The drift and the jump are banked: more than a clean landing and 2.8 s of airtime.
 			Assert.True (int.Parse (s.Pref ("totalScoreInLevel0")) > 530);
 			Assert.True (Number (s, "totalDriftDistance") > 10);
