@@ -111,6 +111,9 @@ namespace Host
 				car.transform.rotation = target.rotation;
 				Engine.Step ();
 				break;
+			case "tap":
+				Tap (Camera.main.WorldToScreenPoint (Find (words [1]).transform.position));
+				break;
 			case "quit":
 				Application.Quit ();
 				break;
@@ -125,17 +128,21 @@ namespace Host
 			return (KeyCode)Enum.Parse (typeof(KeyCode), name, true);
 		}
 
-		// Holds an axis, a key, or an on-screen button (pressed as the UI presses it).
+		// Holds an axis, a key, or an on-screen button: pressed as the UI presses it or, on touch
+		// platforms, a finger held where the UI's camera shows the button's box.
 		static void Hold (string input, float value, float seconds)
 		{
 			bool axis = input == "Vertical" || input == "Horizontal";
 			KeyCode key;
 			bool isKey = Enum.TryParse (input, true, out key);
 			GameObject button = axis || isKey ? null : Find (input);
+			bool touch = button != null && GameUtils.IsMobile () && button.collider != null;
 			if (axis)
 				Input.SetAxis (input, value);
 			else if (isKey)
 				Input.SetKey (key, value != 0);
+			else if (touch)
+				Input.SetTouches (button.transform.root.GetComponentInChildren<Camera> ().WorldToScreenPoint (button.collider.bounds.center));
 			else
 				button.SendMessage ("OnPress", value != 0, SendMessageOptions.DontRequireReceiver);
 			Engine.Run (seconds);
@@ -143,8 +150,25 @@ namespace Host
 				Input.SetAxis (input, 0);
 			else if (isKey)
 				Input.SetKey (key, false);
+			else if (touch)
+				Input.SetTouches ();
 			else
 				button.SendMessage ("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		}
+
+		// A click, or a touch on touch platforms, at a point of the screen.
+		static void Tap (Vector3 point)
+		{
+			if (GameUtils.IsMobile ())
+				Input.SetTouches (point);
+			else {
+				Input.SetMousePosition (point);
+				Input.SetKey (KeyCode.Mouse0, true);
+			}
+			Engine.Step ();
+			Input.SetTouches ();
+			Input.SetKey (KeyCode.Mouse0, false);
+			Engine.Step ();
 		}
 
 		// An active object by name or by path.

@@ -9,6 +9,9 @@ namespace UnityEngine
 		static HashSet<KeyCode> heldLastFrame = new HashSet<KeyCode> ();
 		static HashSet<KeyCode> down = new HashSet<KeyCode> ();
 		static Dictionary<string, float> axes = new Dictionary<string, float> ();
+		static Vector3 mouse;
+		static Touch[] fingers = new Touch[0];
+		static bool fingersNew;
 
 		internal static void Reset ()
 		{
@@ -16,6 +19,8 @@ namespace UnityEngine
 			heldLastFrame.Clear ();
 			down.Clear ();
 			axes.Clear ();
+			mouse = Vector3.zero;
+			fingers = new Touch[0];
 		}
 
 		internal static void BeginFrame ()
@@ -23,6 +28,10 @@ namespace UnityEngine
 			down = new HashSet<KeyCode> (held);
 			down.ExceptWith (heldLastFrame);
 			heldLastFrame = new HashSet<KeyCode> (held);
+			if (!fingersNew)
+				for (int i = 0; i < fingers.Length; i++)
+					fingers [i].phase = TouchPhase.Stationary;
+			fingersNew = false;
 		}
 
 		// The start's controls.
@@ -39,6 +48,19 @@ namespace UnityEngine
 			axes [axis] = Mathf.Clamp (value, -1, 1);
 		}
 
+		public static void SetMousePosition (Vector3 position)
+		{
+			mouse = position;
+		}
+
+		// Fingers down on the screen from the next frame (phase Began, then Stationary) until the
+		// next call.
+		public static void SetTouches (params Vector2[] positions)
+		{
+			fingers = System.Array.ConvertAll (positions, p => new Touch { position = p, phase = TouchPhase.Began });
+			fingersNew = true;
+		}
+
 		public static bool GetKey (KeyCode key) { return held.Contains (key); }
 
 		public static bool GetKeyDown (KeyCode key) { return down.Contains (key); }
@@ -49,10 +71,9 @@ namespace UnityEngine
 
 		public static bool anyKey { get { return held.Count > 0; } }
 
-		// No mouse or touch screen here.
-		public static Vector3 mousePosition { get { return Vector3.zero; } }
+		public static Vector3 mousePosition { get { return mouse; } }
 
-		public static Touch[] touches { get { return new Touch[0]; } }
+		public static Touch[] touches { get { return fingers; } }
 
 		// Set axes win; otherwise Unity's default keys drive them.
 		public static float GetAxisRaw (string axis)
