@@ -43,7 +43,8 @@ namespace UnityEngine
 
 	public enum TouchPhase
 	{
-		Began
+		Began,
+		Stationary
 	}
 
 	public struct Touch

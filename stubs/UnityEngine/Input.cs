@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine: input, set by the start between frames.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -10,20 +9,19 @@ namespace UnityEngine
 		static HashSet<KeyCode> heldLastFrame = new HashSet<KeyCode> ();
 		static HashSet<KeyCode> down = new HashSet<KeyCode> ();
 		static Dictionary<string, float> axes = new Dictionary<string, float> ();
-
-		internal static void Reset ()
-		{
-			held.Clear ();
-			heldLastFrame.Clear ();
-			down.Clear ();
-			axes.Clear ();
-		}
+		static Vector3 mouse;
+		static Touch[] fingers = new Touch[0];
+		static bool fingersNew;
 
 		internal static void BeginFrame ()
 		{
 			down = new HashSet<KeyCode> (held);
 			down.ExceptWith (heldLastFrame);
 			heldLastFrame = new HashSet<KeyCode> (held);
+			if (!fingersNew)
+				for (int i = 0; i < fingers.Length; i++)
+					fingers [i].phase = TouchPhase.Stationary;
+			fingersNew = false;
 		}
 
 		// The start's controls.
@@ -40,22 +38,22 @@ namespace UnityEngine
 			axes [axis] = Mathf.Clamp (value, -1, 1);
 		}
 
+		public static void SetMousePosition (Vector3 position)
+		{
+			mouse = position;
+		}
+
+		// Fingers down on the screen from the next frame (phase Began, then Stationary) until the
+		// next call.
+		public static void SetTouches (params Vector3[] positions)
+		{
+			fingers = System.Array.ConvertAll (positions, p => new Touch { position = new Vector2 (p.x, p.y), phase = TouchPhase.Began });
+			fingersNew = true;
+		}
+
 		public static bool GetKey (KeyCode key) { return held.Contains (key); }
 
 		public static bool GetKeyDown (KeyCode key) { return down.Contains (key); }
-
-		public static bool GetKey (string name) { return GetKey (KeyFromName (name)); }
-
-		public static bool GetKeyDown (string name) { return GetKeyDown (KeyFromName (name)); }
-
-		static KeyCode KeyFromName (string name)
-		{
-			string n = name.Replace (" ", "");
-			if (n.Length == 1 && char.IsDigit (n [0]))
-				n = "Alpha" + n;
-			KeyCode key;
-			return Enum.TryParse (n, true, out key) ? key : KeyCode.None;
-		}
 
 		public static bool GetMouseButton (int button) { return GetKey (KeyCode.Mouse0 + button); }
 
@@ -63,12 +61,9 @@ namespace UnityEngine
 
 		public static bool anyKey { get { return held.Count > 0; } }
 
-		// No mouse or touch screen here.
-		public static Vector3 mousePosition { get { return Vector3.zero; } }
+		public static Vector3 mousePosition { get { return mouse; } }
 
-		public static Touch[] touches { get { return new Touch[0]; } }
-
-		public static Vector3 acceleration { get { return Vector3.zero; } }
+		public static Touch[] touches { get { return fingers; } }
 
 		// Set axes win; otherwise Unity's default keys drive them.
 		public static float GetAxisRaw (string axis)
@@ -87,6 +82,5 @@ namespace UnityEngine
 		{
 			return GetAxisRaw (axis);
 		}
-
 	}
 }
