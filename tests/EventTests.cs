@@ -23,7 +23,7 @@ namespace Tests
 			s.SetPrefs (Ready + "; i\teventSPEvent_Collect\t1000");
 			string gaps = string.Concat (Enumerable.Range (1, 8).Select (i => "; goto L1_GAP" + i + "; wait 0.1"));
 			string laps = Repeat ("goto Checkpoint2; wait 0.1; goto Checkpoint3; wait 0.1; goto Checkpoint4; wait 0.1; goto Checkpoint1; wait 0.1", 2);
-			string[] screens = s.Run (Play + "; wait 14" + Repeat ("goto Coin(Clone)", 10) + "; wait 120; show; wait 30" + gaps + "; wait 0.5; show; wait 34" + laps + "; wait 0.5; show; wait 9; show; wait 23; goto Crown(Clone); wait 120; show");
+			string[] screens = s.Run (Play + "; wait 20" + Repeat ("goto Coin(Clone); wait 0.05", 10) + "; wait 114; show; wait 30" + gaps + "; wait 0.5; show; wait 34" + laps + "; wait 0.5; show; wait 9; show; wait 23; goto Crown(Clone); wait 120; show");
 			string collected = Session.Label (screens [0], "infoMessageText").Replace ("Final score: ", "");
 			int collectReward = int.Parse (collected) / 100 * 1000;
 			Assert.Equal ("[80FF80]" + collected + "\\n[-]", Session.Label (screens [0], "Scoreboard/Scores"));

@@ -61,7 +61,7 @@ namespace Tests
 			// Handbrake (Space) while the steering button is held.
 			string[] screens = s.Run (Enter + "hold Vertical 1 3; press MobileControls OnPress_Right; hold Space 1 1.5; press MobileControls OnRelease_Right; show; wait 4; "
 				+ Tower + "wait 3.5; show; wait 6; " + Tower + "hold Vertical -1 2; show; wait 4; " + Tower + "hold Horizontal 1 1.8; show; wait 6; "
-				+ Tower + "wait 0.5; hold Vertical 1 1.3; wait 1.5; show; wait 4; show");
+				+ Tower + "wait 0.5; hold Vertical 1 1.3; wait 1.5; show; wait 4; show; wait 4; " + Tower + "wait 0.4; hold Vertical 1 0.8; show; wait 3; show");
 			Assert.StartsWith ("Drift", Session.Label (screens [0], "Ingame/Stunt"));
 			Assert.Contains ("Airtime 2.8s", screens [1]);
 			Assert.Contains ("Clean landing", screens [1]);
@@ -72,6 +72,9 @@ namespace Tests
 			Assert.Equal ("Clean landing", Session.Label (screens [4], "Ingame/Stunt"));
 			Assert.StartsWith ("Frontflip", Session.Label (screens [4], "Ingame/StuntTricks"));
 			Assert.StartsWith ("+", Session.Label (screens [5], "Ingame/Stunt"));
+			// Over-flipped onto the roof: the crash drops the combo and its text.
+			Assert.StartsWith ("Airtime", Session.Label (screens [6], "Ingame/Stunt"));
+			Assert.Null (Session.Label (screens [7], "Ingame/Stunt"));
 			// The drift and the jump are banked: more than a clean landing and 2.8 s of airtime.
 			Assert.True (int.Parse (s.Pref ("totalScoreInLevel0")) > 530);
 			Assert.True (Number (s, "totalDriftDistance") > 10);
@@ -149,17 +152,24 @@ namespace Tests
 		[Fact]
 		public void J29_TheHundredthHonkEarnsTheAchievementAndTheTankShoots ()
 		{
+			// In the menu a click on the own car honks, which switches its lights on.
 			Session s = new Session ();
+			s.SetPrefs (Ready + "; i\tcar0unlocked\t1");
+			string[] screens = s.Run ("wait 4; tap vehicle_hatchback(Clone); wait 0.2; where vehicle_hatchback(Clone)/lights");
+			Assert.Contains ("lights: active", screens [0]);
+			s = new Session ();
 			s.SetPrefs (Ready + "; i\ttotalHorns\t99");
-			string[] screens = s.Run (Enter + "key H; wait 1; show");
+			screens = s.Run (Enter + "key H; wait 1; show");
 			Assert.Equal ("Honk Honk", Session.Label (screens [0], "AchievementPopup/Title"));
 			Assert.Equal ("100", s.Pref ("totalHorns"));
 			Assert.Equal ("1", s.Pref ("ACH_HONK_100_TIMES"));
 			// The tank's horn button fires its gun (which must not throw before the honk counts).
 			s = new Session ();
 			s.SetPrefs ("i\tfinishedTutorial\t1; i\tfirstStartup\t1; i\tselectedCar\t25; i\tcar25unlocked\t1");
-			s.Run (Enter + "click Horn; wait 1", "IPhonePlayer");
+			screens = s.Run (Enter + "goto path1; wait 3; click Horn; wait 0.1; where Explosion(Clone)", "IPhonePlayer");
 			Assert.Equal ("1", s.Pref ("totalHorns"));
+			// Fired from the dealer's path at the dealer 80 m ahead: it explodes on the front of his car.
+			Assert.Contains ("Explosion(Clone): active, position 500.00 1.33 698.00", screens [0]);
 			Assert.DoesNotContain ("error:", s.Log);
 		}
 

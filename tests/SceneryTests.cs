@@ -51,8 +51,11 @@ namespace Tests
 			Assert.Contains ("scene 1 MainMenu", screens [2]);
 			s = new Session ();
 			s.SetPrefs (Ready);
-			screens = s.Run (Enter + "where UI Root/KeyboardHint", "IPhonePlayer");
+			screens = s.Run (Enter + "where UI Root/KeyboardHint; goto SpawnPoint4; wait 0.5; hold Vertical -1 5.5; where Cactus; wait 4; where Cactus", "IPhonePlayer");
 			Assert.Contains ("UI Root/KeyboardHint: inactive", screens [0]);
+			// Reversing into the cactus behind the spawn point knocks it away; 4 s later it is gone.
+			Assert.True (Where (screens, "Cactus") [0] [2] < 630);
+			Assert.Contains ("! no object Cactus", screens [0]);
 		}
 
 		[Fact]

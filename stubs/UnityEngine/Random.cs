@@ -5,21 +5,21 @@ namespace UnityEngine
 {
 	public static class Random
 	{
-		static int s_Seed = Environment.TickCount;
-		static System.Random s_Rng = new System.Random(s_Seed);
+		static int seedValue = Environment.TickCount;
+		static System.Random generator = new System.Random(seedValue);
 
 		public static int seed
 		{
-			get { return s_Seed; }
+			get { return seedValue; }
 			set
 			{
-				s_Seed = value;
-				s_Rng = new System.Random(value);
+				seedValue = value;
+				generator = new System.Random(value);
 			}
 		}
 
 		/// <summary>0..1, both ends included.</summary>
-		public static float value { get { return (float)(s_Rng.Next() / (double)(int.MaxValue - 1)); } }
+		public static float value { get { return (float)(generator.Next() / (double)(int.MaxValue - 1)); } }
 
 		/// <summary>min..max, both ends included.</summary>
 		public static float Range(float min, float max) { return min + (max - min) * value; }
@@ -30,8 +30,8 @@ namespace UnityEngine
 			if (min == max)
 				return min;
 			if (min < max)
-				return (int)(min + (long)(s_Rng.NextDouble() * ((long)max - min)));
-			return (int)(min - (long)(s_Rng.NextDouble() * ((long)min - max)));
+				return (int)(min + (long)(generator.NextDouble() * ((long)max - min)));
+			return (int)(min - (long)(generator.NextDouble() * ((long)min - max)));
 		}
 
 		public static Vector3 insideUnitSphere
