@@ -59,22 +59,28 @@ namespace Tests
 			Session s = new Session ();
 			s.SetPrefs (Ready);
 			// Handbrake (Space) while the steering button is held.
-			string[] screens = s.Run (Enter + "hold Vertical 1 3; press MobileControls OnPress_Right; hold Space 1 1.5; press MobileControls OnRelease_Right; show; wait 4; "
-				+ Tower + "wait 3.5; show; wait 6; " + Tower + "hold Vertical -1 2; show; wait 4; " + Tower + "hold Horizontal 1 1.8; show; wait 6; "
-				+ Tower + "wait 0.5; hold Vertical 1 1.3; wait 1.5; show; wait 4; show; wait 4; " + Tower + "wait 0.4; hold Vertical 1 0.8; show; wait 3; show");
-			Assert.StartsWith ("Drift", Session.Label (screens [0], "Ingame/Stunt"));
-			Assert.Contains ("Airtime 2.8s", screens [1]);
-			Assert.Contains ("Clean landing", screens [1]);
-			Assert.Equal ("Backflip", Session.Label (screens [2], "Ingame/Stunt"));
-			Assert.Equal ("180 Spin", Session.Label (screens [3], "Ingame/Stunt"));
+			const string Drift = "press MobileControls OnPress_Gass; press MobileControls OnPress_Right; hold Space 1 1.5; press MobileControls OnRelease_Right; press MobileControls OnRelease_Gass; ";
+			string[] screens = s.Run (Enter + Tower + "hold Vertical -1 1.3; wait 0.6; show; wait 1.7; " + Drift + "show; wait 4; show; goto SpawnPoint1; wait 1; "
+				+ "hold Vertical 1 3; press MobileControls OnPress_Right; hold Space 1 1.5; press MobileControls OnRelease_Right; show; wait 4; "
+				+ Tower + "wait 3; show; wait 6.5; " + Tower + "hold Horizontal 1 1.8; show; wait 6; "
+				+ Tower + "wait 0.5; hold Vertical 1 1.3; wait 1.1; show; wait 4.4; show; wait 4; " + Tower + "wait 0.4; hold Vertical 1 0.8; show; wait 3; show");
+			Assert.Equal ("Backflip", Session.Label (screens [0], "Ingame/Stunt"));
+			// The backflip lands on the front wheels and the box's nose: the car settles upright and
+			// drifts at once, the drift joins the flip's combo.
+			Assert.StartsWith ("Drift", Session.Label (screens [1], "Ingame/Stunt"));
+			Assert.EndsWith ("x 2", Session.Label (screens [2], "Ingame/StuntTricks"));
+			Assert.StartsWith ("Drift", Session.Label (screens [3], "Ingame/Stunt"));
+			Assert.Contains ("Airtime 2.8s", screens [4]);
+			Assert.Contains ("Clean landing", screens [4]);
+			Assert.Equal ("180 Spin", Session.Label (screens [5], "Ingame/Stunt"));
 			// A front flip landing nose first: the front wheels stop together, the car stays down
 			// and the sequence is banked.
-			Assert.Equal ("Clean landing", Session.Label (screens [4], "Ingame/Stunt"));
-			Assert.StartsWith ("Frontflip", Session.Label (screens [4], "Ingame/StuntTricks"));
-			Assert.StartsWith ("+", Session.Label (screens [5], "Ingame/Stunt"));
+			Assert.Equal ("Clean landing", Session.Label (screens [6], "Ingame/Stunt"));
+			Assert.StartsWith ("Frontflip", Session.Label (screens [6], "Ingame/StuntTricks"));
+			Assert.StartsWith ("+", Session.Label (screens [7], "Ingame/Stunt"));
 			// Over-flipped onto the roof: the crash drops the combo and its text.
-			Assert.StartsWith ("Airtime", Session.Label (screens [6], "Ingame/Stunt"));
-			Assert.Null (Session.Label (screens [7], "Ingame/Stunt"));
+			Assert.StartsWith ("Airtime", Session.Label (screens [8], "Ingame/Stunt"));
+			Assert.Null (Session.Label (screens [9], "Ingame/Stunt"));
 			// The drift and the jump are banked: more than a clean landing and 2.8 s of airtime.
 			Assert.True (int.Parse (s.Pref ("totalScoreInLevel0")) > 530);
 			Assert.True (Number (s, "totalDriftDistance") > 10);

@@ -114,6 +114,14 @@ namespace UnityEngine
 			linearVelocity = angularVelocity = Vector3.zero;
 		}
 
+		// How much an impulse along the direction at the point changes that point's speed along it:
+		// the inverse of the mass felt there.
+		internal float InverseMassAt (Vector3 point, Vector3 direction)
+		{
+			Vector3 arm = point - worldCenterOfMass;
+			return 1 / mass + Vector3.Dot (Vector3.Cross (ApplyInertia (Vector3.Cross (arm, direction), true), arm), direction);
+		}
+
 		// Torque to angular acceleration (divide) or back (multiply), about the local axes.
 		Vector3 ApplyInertia (Vector3 worldTorque, bool divide)
 		{
@@ -187,14 +195,17 @@ namespace UnityEngine
 		{
 			get
 			{
-				Transform t = transform;
-				Bounds b = new Bounds (t.TransformPoint (center), Vector3.zero);
-				for (int i = 0; i < 8; i++) {
-					Vector3 corner = new Vector3 ((i & 1) == 0 ? -0.5f : 0.5f, (i & 2) == 0 ? -0.5f : 0.5f, (i & 4) == 0 ? -0.5f : 0.5f);
-					b.Encapsulate (t.TransformPoint (center + Vector3.Scale (corner, size)));
-				}
+				Bounds b = new Bounds (transform.TransformPoint (center), Vector3.zero);
+				for (int i = 0; i < 8; i++)
+					b.Encapsulate (Corner (i));
 				return b;
 			}
+		}
+
+		internal Vector3 Corner (int i)
+		{
+			Vector3 corner = new Vector3 ((i & 1) == 0 ? -0.5f : 0.5f, (i & 2) == 0 ? -0.5f : 0.5f, (i & 4) == 0 ? -0.5f : 0.5f);
+			return transform.TransformPoint (center + Vector3.Scale (corner, size));
 		}
 	}
 
@@ -307,10 +318,28 @@ namespace UnityEngine
 			return body == null || body.isKinematic ? 0 : 1 / body.mass;
 		}
 
+		// Where two boxes touch: the middle of the box corners that lie in the overlap, else of the overlap.
+		static Vector3 TouchPoint (Collider a, Collider b, Bounds overlap)
+		{
+			Vector3 sum = Vector3.zero;
+			int count = 0;
+			foreach (Collider c in new[] { a, b }) {
+				BoxCollider box = c as BoxCollider;
+				for (int i = 0; box != null && i < 8; i++) {
+					Vector3 corner = box.Corner (i);
+					if (overlap.Contains (corner)) {
+						sum += corner;
+						count++;
+					}
+				}
+			}
+			return count == 0 ? overlap.center : sum / count;
+		}
+
 		// Overlapping boxes that are not triggers, at least one on an awake body that moves, are
 		// pushed apart along the axis they overlap least on (each as far as its mass lets it), and
-		// their velocities into each other are stopped as in one hit without bounce. Both get
-		// OnCollisionEnter, then OnCollisionStay while they keep touching.
+		// where they touch their speed into each other is stopped by one impulse without bounce, which
+		// turns a body as well. Both get OnCollisionEnter, then OnCollisionStay while they keep touching.
 		static void Collide ()
 		{
 			List<Collider> all = Colliders ().FindAll (c => !c.isTrigger);
@@ -335,17 +364,20 @@ namespace UnityEngine
 						continue;
 					Vector3 push = normal * (hi [axis] - lo [axis]) / (ia + ib);
 					Vector3 va = ra == null ? Vector3.zero : ra.velocity, vb = rb == null ? Vector3.zero : rb.velocity;
-					float closing = Vector3.Dot (va - vb, normal);
-					Vector3 stop = closing < 0 ? normal * -closing / (ia + ib) : Vector3.zero;
+					Vector3 point = TouchPoint (a, b, new Bounds ((lo + hi) / 2, hi - lo));
+					Vector3 pa = ia > 0 ? ra.GetPointVelocity (point) : va, pb = ib > 0 ? rb.GetPointVelocity (point) : vb;
+					float closing = Vector3.Dot (pa - pb, normal);
+					float felt = (ia > 0 ? ra.InverseMassAt (point, normal) : 0) + (ib > 0 ? rb.InverseMassAt (point, normal) : 0);
+					Vector3 stop = closing < 0 ? normal * -closing / felt : Vector3.zero;
 					if (ia > 0) {
 						ra.transform.position += push * ia;
-						ra.velocity += stop * ia;
+						ra.AddForceAtPosition (stop, point, ForceMode.Impulse);
 					}
 					if (ib > 0) {
 						rb.transform.position -= push * ib;
-						rb.velocity -= stop * ib;
+						rb.AddForceAtPosition (-stop, point, ForceMode.Impulse);
 					}
-					ContactPoint[] contact = { new ContactPoint { point = (lo + hi) / 2 } };
+					ContactPoint[] contact = { new ContactPoint { point = point } };
 					string message = colliding.Contains ((a, b)) ? "OnCollisionStay" : "OnCollisionEnter";
 					now.Add ((a, b));
 					Deliver (a, message, new Collision { collider = b, relativeVelocity = va - vb, contacts = contact });
