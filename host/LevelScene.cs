@@ -25,7 +25,7 @@ namespace Host
 			follow.script.enabled = follow.script2.enabled = false;
 			cam.AddComponent<CameraControl> ();
 
-			gui = O ("UI Root", null, new Vector3 (0, 10000, 0)).transform;
+			gui = O ("UIRoot", null, new Vector3 (0, 10000, 0)).transform;
 			GameObject manager = O ("GameManager");
 			manager.AddComponent<PhotonView> ().viewID = 1;
 			manager.AddComponent<GameManager> ();

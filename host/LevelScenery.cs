@@ -8,13 +8,13 @@ namespace Host
 {
 	public static class LevelScenery
 	{
-		static readonly Color[] FogColors = {
+		static readonly Color[] fogColors = {
 			new Color (0.7f, 0.75f, 0.8f), new Color (0.85f, 0.75f, 0.55f), new Color (0.6f, 0.7f, 0.8f), new Color (0.9f, 0.92f, 0.95f)
 		};
 
-		static GameObject O (string name, Vector3 position, Transform parent = null)
+		static GameObject O (string name, Vector3 position)
 		{
-			return Host.Build.Object (name, parent, position);
+			return Host.Build.Object (name, null, position);
 		}
 
 		// A shape of the given size at a world position.
@@ -76,7 +76,7 @@ namespace Host
 			ambient.clip = AudioClip.Create ("ambient", 30);
 			ambient.loop = true;
 			ambient.gameObject.AddComponent<SFXObject> ().soundIs3D = true;
-			O ("Fog", Vector3.zero).AddComponent<Fog> ().fogColor = FogColors [level - 1];
+			O ("Fog", Vector3.zero).AddComponent<Fog> ().fogColor = fogColors [level - 1];
 			GameObject winter = O ("WinterDecorations", new Vector3 (720, 0, 720));
 			LevelPrefabs.Shape ("Snowman", winter.transform, Color.white, new Vector3 (1.5f, 3, 1.5f));
 			winter.AddComponent<ChristmasEnabler> ();

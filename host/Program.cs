@@ -192,6 +192,7 @@ namespace Host
 			if (found.Length == 0)
 				throw new ArgumentException ("no object " + name);
 			foreach (GameObject go in found) {
+				// + 0f turns -0 into 0, which prints without a sign.
 				Vector3 p = go.transform.position, r = go.transform.eulerAngles;
 				AudioSource sound = go.GetComponent<AudioSource> ();
 				output.WriteLine (string.Format (CultureInfo.InvariantCulture, "{0}: {1}, position {2:0.00} {3:0.00} {4:0.00}, rotation {5:0.00} {6:0.00} {7:0.00}{8}",

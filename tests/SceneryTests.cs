@@ -26,7 +26,8 @@ namespace Tests
 			Session s = new Session ();
 			s.SetPrefs (Ready);
 			string[] screens = s.Run (Enter + "where Train; wait 5; where Train; wait 1; where Train; where Billboard; where Sign; where Arrow; where Main Camera; "
-				+ "where WinterDecorations; where UI Root/KeyboardHint; where AmbientSound; goto StuntTrigger; wait 0.5; where AmbientSound; show; hold Vertical 1 2; goto StuntTrigger; wait 0.5; hold Vertical 1 2; wait 5; "
+				+ "where WinterDecorations; where UIRoot/KeyboardHint; where AmbientSound; goto StuntTrigger; wait 0.5; where AmbientSound; hold Vertical -1 1; hold Space 1 1.5; wait 12; "
+				+ "hold Vertical 1 0.7; show; hold Vertical 1 0.8; show; goto StuntTrigger; wait 0.5; hold Vertical 1 2; wait 5; "
 				+ "goto SpawnPoint1; wait 1; key Escape; click Options; check Sound false; click Close; wait 1; show; where AmbientSound; goto LevelJump; wait 1");
 			string all = string.Join ("\n", screens);
 			// On towards the kill point, back to the spawn point, and on again.
@@ -39,20 +40,24 @@ namespace Tests
 				Assert.True (Math.Abs ((p [4] - yaw + 540) % 360 - 180) < 1, sign);
 			}
 			Assert.Contains ("WinterDecorations: inactive", all);
-			Assert.Contains ("UI Root/KeyboardHint: active", all);
+			Assert.Contains ("UIRoot/KeyboardHint: active", all);
+			// Put into the trigger, then 15 s later driven through it on the ground: the gap is
+			// shown and, right after the pass, done and its combo closed.
 			Assert.Contains ("[00C3FF]Street Sweeper[-]", Session.Label (screens [0], "Ingame/Stunt"));
-			// The second pass, within 15 s of the first, scored nothing.
-			Assert.Equal ("250/50,000", Session.Label (screens [1], "LevelProgress/Score"));
+			Assert.Null (Session.Label (screens [1], "Ingame/Stunt"));
+			Assert.Equal ("250", Session.Label (screens [1], "Ingame/SequenceScore"));
+			// The third pass, within 15 s of the second, scored nothing.
+			Assert.Equal ("500/50,000", Session.Label (screens [2], "LevelProgress/Score"));
 			// Playing near the camera, muted far from it, and muted near it with the sound off.
 			string[] sound = screens [0].Split ('\n').Where (l => l.StartsWith ("AmbientSound")).ToArray ();
 			Assert.EndsWith ("sound playing", sound [0]);
 			Assert.EndsWith ("sound muted", sound [1]);
-			Assert.EndsWith ("sound muted", screens [2].Split ('\n').First (l => l.StartsWith ("AmbientSound")));
-			Assert.Contains ("scene 1 MainMenu", screens [2]);
+			Assert.EndsWith ("sound muted", screens [3].Split ('\n').First (l => l.StartsWith ("AmbientSound")));
+			Assert.Contains ("scene 1 MainMenu", screens [3]);
 			s = new Session ();
 			s.SetPrefs (Ready);
-			screens = s.Run (Enter + "where UI Root/KeyboardHint; goto SpawnPoint4; wait 0.5; hold Vertical -1 5.5; where Cactus; wait 4; where Cactus", "IPhonePlayer");
-			Assert.Contains ("UI Root/KeyboardHint: inactive", screens [0]);
+			screens = s.Run (Enter + "where UIRoot/KeyboardHint; goto SpawnPoint4; wait 0.5; hold Vertical -1 5.5; where Cactus; wait 4; where Cactus", "IPhonePlayer");
+			Assert.Contains ("UIRoot/KeyboardHint: inactive", screens [0]);
 			// Reversing into the cactus behind the spawn point knocks it away; 4 s later it is gone.
 			Assert.True (Where (screens, "Cactus") [0] [2] < 630);
 			Assert.Contains ("! no object Cactus", screens [0]);

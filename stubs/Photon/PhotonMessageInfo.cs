@@ -1,5 +1,4 @@
 // Stand-in for the Photon multiplayer client: RPC message info and the view serialization stream
-using System.Collections.Generic;
 using UnityEngine;
 
 public class PhotonMessageInfo
@@ -16,23 +15,15 @@ public class PhotonMessageInfo
 	}
 }
 
+// With no server no view state is ever sent or received: the stream is always an empty one being read.
 public class PhotonStream
 {
-	readonly bool write;
-	readonly List<object> data = new List<object>();
-	int readIndex;
-
 	public bool isWriting
 	{
-		get { return write; }
+		get { return false; }
 	}
 
-	// Writes the value when writing; when reading, replaces it with the next value of the stream.
 	public void Serialize<T>(ref T value)
 	{
-		if (write)
-			data.Add(value);
-		else if (readIndex < data.Count)
-			value = (T)data[readIndex++];
 	}
 }

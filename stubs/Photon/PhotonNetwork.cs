@@ -154,7 +154,7 @@ public static class PhotonNetwork
 		if (attempt != connectAttempt || state != ConnectionState.Connecting)
 			yield break;
 		state = ConnectionState.Disconnected;
-		Debug.LogWarning("Connect to the " + region + " cloud failed: no server could be reached.");
+		Debug.LogWarning("connect: no " + region + " cloud server can be reached");
 		SendMonoMessage("OnFailedToConnectToPhoton");
 	}
 
@@ -193,7 +193,7 @@ public static class PhotonNetwork
 	{
 		if (!CanCallRoomOperation("JoinRoom"))
 			return false;
-		Debug.LogWarning("JoinRoom failed: room '" + roomName + "' does not exist.");
+		Debug.LogWarning("JoinRoom: no room " + roomName);
 		SendMonoMessage("OnPhotonJoinRoomFailed");
 		return true;
 	}

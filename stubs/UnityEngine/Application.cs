@@ -38,7 +38,6 @@ namespace UnityEngine
 
 		public static string srcValue { get { return ""; } }
 
-
 		public static NetworkReachability internetReachability
 		{
 			get { return NetworkReachability.ReachableViaLocalAreaNetwork; }

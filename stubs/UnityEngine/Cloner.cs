@@ -41,7 +41,6 @@ namespace UnityEngine
 		{
 			GameObject copy = new GameObject (source.name);
 			copy.tag = source.tag;
-			copy.layer = source.layer;
 			copy.activeFlag = source.activeFlag;
 			map [source] = copy;
 			foreach (Component c in source.components) {

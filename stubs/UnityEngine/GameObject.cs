@@ -18,7 +18,6 @@ namespace UnityEngine
 		internal bool keepOnLoad;
 		internal bool isPrefab;
 		public string tag = "Untagged";
-		public int layer;
 
 		public GameObject () : this ("New Game Object")
 		{
@@ -101,11 +100,6 @@ namespace UnityEngine
 		public T GetComponent<T> () where T : Component
 		{
 			return GetComponent (typeof(T)) as T;
-		}
-
-		public Component[] GetComponents (Type type)
-		{
-			return ToArray<Component> (Collect (type, false, false), type);
 		}
 
 		public T[] GetComponents<T> () where T : Component

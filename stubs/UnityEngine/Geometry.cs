@@ -17,11 +17,10 @@ namespace UnityEngine
 			this.height = height;
 		}
 
-		// Setting a min edge keeps the max edge where it is, as in Unity.
-		public float xMin { get { return x; } set { float max = xMax; x = value; width = max - x; } }
-		public float yMin { get { return y; } set { float max = yMax; y = value; height = max - y; } }
-		public float xMax { get { return x + width; } set { width = value - x; } }
-		public float yMax { get { return y + height; } set { height = value - y; } }
+		public float xMin { get { return x; } }
+		public float yMin { get { return y; } }
+		public float xMax { get { return x + width; } }
+		public float yMax { get { return y + height; } }
 	}
 
 	/// <summary>An axis-aligned box given by its center and half size (extents).</summary>
@@ -35,9 +34,9 @@ namespace UnityEngine
 
 		public Vector3 center { get; set; }
 		public Vector3 extents { get; set; }
-		public Vector3 size { get { return extents * 2f; } set { extents = value * 0.5f; } }
-		public Vector3 min { get { return center - extents; } set { SetMinMax(value, max); } }
-		public Vector3 max { get { return center + extents; } set { SetMinMax(min, value); } }
+		public Vector3 size { get { return extents * 2f; } }
+		public Vector3 min { get { return center - extents; } }
+		public Vector3 max { get { return center + extents; } }
 
 		public void SetMinMax(Vector3 min, Vector3 max)
 		{
@@ -75,6 +74,6 @@ namespace UnityEngine
 		}
 
 		public Vector3 origin { get; set; }
-		public Vector3 direction { get { return dir; } set { dir = value.normalized; } }
+		public Vector3 direction { get { return dir; } }
 	}
 }

@@ -209,12 +209,9 @@ namespace UnityEngine
 		}
 	}
 
-	// What a collision message tells one of the two: the other's collider, the speed of the hit
-	// (this body's velocity less the other's, before the hit) and the middle of the overlap.
+	// What a collision message tells the two: where they touch.
 	public class Collision
 	{
-		public Collider collider;
-		public Vector3 relativeVelocity;
 		public ContactPoint[] contacts;
 	}
 
@@ -360,12 +357,9 @@ namespace UnityEngine
 					Vector3 normal = Vector3.zero;
 					normal [axis] = ba.center [axis] > bb.center [axis] ? 1 : -1;
 					float ia = InverseMass (ra), ib = InverseMass (rb);
-					if (ia + ib == 0)
-						continue;
 					Vector3 push = normal * (hi [axis] - lo [axis]) / (ia + ib);
-					Vector3 va = ra == null ? Vector3.zero : ra.velocity, vb = rb == null ? Vector3.zero : rb.velocity;
 					Vector3 point = TouchPoint (a, b, new Bounds ((lo + hi) / 2, hi - lo));
-					Vector3 pa = ia > 0 ? ra.GetPointVelocity (point) : va, pb = ib > 0 ? rb.GetPointVelocity (point) : vb;
+					Vector3 pa = ra == null ? Vector3.zero : ra.GetPointVelocity (point), pb = rb == null ? Vector3.zero : rb.GetPointVelocity (point);
 					float closing = Vector3.Dot (pa - pb, normal);
 					float felt = (ia > 0 ? ra.InverseMassAt (point, normal) : 0) + (ib > 0 ? rb.InverseMassAt (point, normal) : 0);
 					Vector3 stop = closing < 0 ? normal * -closing / felt : Vector3.zero;
@@ -377,11 +371,11 @@ namespace UnityEngine
 						rb.transform.position -= push * ib;
 						rb.AddForceAtPosition (-stop, point, ForceMode.Impulse);
 					}
-					ContactPoint[] contact = { new ContactPoint { point = point } };
 					string message = colliding.Contains ((a, b)) ? "OnCollisionStay" : "OnCollisionEnter";
 					now.Add ((a, b));
-					Deliver (a, message, new Collision { collider = b, relativeVelocity = va - vb, contacts = contact });
-					Deliver (b, message, new Collision { collider = a, relativeVelocity = vb - va, contacts = contact });
+					Collision collision = new Collision { contacts = new[] { new ContactPoint { point = point } } };
+					Deliver (a, message, collision);
+					Deliver (b, message, collision);
 				}
 			colliding = now;
 		}

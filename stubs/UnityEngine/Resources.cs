@@ -41,9 +41,7 @@ namespace UnityEngine
 		{
 			List<Object> found = new List<Object> ();
 			foreach (GameObject go in Engine.LiveObjects ())
-				if (typeof(Component).IsAssignableFrom (type))
-					found.AddRange (go.GetComponents (type));
-				else if (type.IsInstanceOfType (go))
+				if (type.IsInstanceOfType (go))
 					found.Add (go);
 			return found.ToArray ();
 		}
