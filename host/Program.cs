@@ -192,9 +192,9 @@ namespace Host
 			if (found.Length == 0)
 				throw new ArgumentException ("no object " + name);
 			foreach (GameObject go in found) {
-				// + 0f turns -0 into 0, which prints without a sign.
 				Vector3 p = go.transform.position, r = go.transform.eulerAngles;
 				AudioSource sound = go.GetComponent<AudioSource> ();
+				// The rotation's + 0f turns -0 into 0, which prints without a sign.
 				output.WriteLine (string.Format (CultureInfo.InvariantCulture, "{0}: {1}, position {2:0.00} {3:0.00} {4:0.00}, rotation {5:0.00} {6:0.00} {7:0.00}{8}",
 					PathOf (go.transform), go.activeInHierarchy ? "active" : "inactive", p.x, p.y, p.z, r.x + 0f, r.y + 0f, r.z + 0f,
 					sound == null ? "" : sound.isPlaying ? (sound.mute ? ", sound muted" : ", sound playing") : ", sound stopped"));
