@@ -129,9 +129,10 @@ public class Garage : MonoBehaviour {
 	}
 	
 	void OnPress_SelectCar(){
-		// A car can only be taken out when it is owned and the player level meets the car's
-		// requirement; otherwise the press does nothing.
-		if( PlayerManager.SP.GetCarInfo().unlocked && PlayerManager.SP.GetPlayerLevel() >= PlayerManager.SP.GetCarInfo().levelNeeded ){
+		// A car can only be taken out when it is owned and either purchasable or the player level
+		// meets the car's requirement, as GarageGUI shows the select button; otherwise the press
+		// does nothing.
+		if( PlayerManager.SP.GetCarInfo().unlocked && ( PlayerManager.SP.GetCarInfo().canBePurchased || PlayerManager.SP.GetPlayerLevel() >= PlayerManager.SP.GetCarInfo().levelNeeded ) ){
 			
 			Tutorial.NextTut() ;
 			// The tutorial can be one step further on after a purchase, so it is advanced a second

@@ -392,7 +392,7 @@ public class MainMenuGUI : MonoBehaviour
   
 
     playerStats1.GetComponent<TweenAlpha>().Play(false);
-    playerStats2.GetComponent<TweenAlpha>().Play(true);
+    playerStats2.GetComponent<TweenAlpha>().Play(false);
 
   }
 
@@ -430,9 +430,9 @@ public class MainMenuGUI : MonoBehaviour
 	public void PlayFade(){
     if(LevelManager.SP.CanPlayLevel(PlayerManager.SP.selectedLevel)) {
       playFader.gameObject.SetActive(true);
-      // The scene index assumes that each playable level's scene comes right after this menu in
-      // the build order, in selectedLevel order. The garage is the very next scene.
-      StartCoroutine(SetLevelProgress(playLoadingLabel, Application.loadedLevel + 1 + PlayerManager.SP.selectedLevel));
+      // The scene index assumes that the playable levels' scenes follow the garage, the very next
+      // scene after this menu, in selectedLevel order, as MainMenu.PlayLevel loads them.
+      StartCoroutine(SetLevelProgress(playLoadingLabel, Application.loadedLevel + 2 + PlayerManager.SP.selectedLevel));
     }
 	}
 	

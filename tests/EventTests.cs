@@ -20,7 +20,7 @@ namespace Tests
 		public void J23_EventsRunInTurnWithScoreboardRewardWinsAndGoals ()
 		{
 			Session s = new Session ();
-			s.SetPrefs (Ready + "; i\teventSPEvent_Collect\t1000");
+			s.SetPrefs (Ready + "; i\teventSPEvent_Collect\t1000; i\tlifeTimeWins\t97");
 			string gaps = string.Concat (Enumerable.Range (1, 8).Select (i => "; goto L1_GAP" + i + "; wait 0.1"));
 			string laps = Repeat ("goto Checkpoint2; wait 0.1; goto Checkpoint3; wait 0.1; goto Checkpoint4; wait 0.1; goto Checkpoint1; wait 0.1", 2);
 			string[] screens = s.Run (Play + "; wait 20" + Repeat ("goto Coin(Clone); wait 0.05", 10) + "; wait 114; show; wait 30" + gaps + "; wait 0.5; show; wait 34" + laps + "; wait 0.5; show; wait 9; show; wait 23; goto Crown(Clone); wait 120; show");
@@ -38,7 +38,8 @@ namespace Tests
 			Assert.Equal ("+5,000", Session.Label (screens [4], "CashAddedText(Clone)"));
 			Assert.Equal ((15000 + collectReward + 5000 + 3000 + 5000).ToString (), s.Pref ("cash"));
 			Assert.Equal ("3", s.Pref ("eventsWonInLevel0"));
-			Assert.Equal ("3", s.Pref ("lifeTimeWins"));
+			Assert.Equal ("100", s.Pref ("lifeTimeWins"));
+			Assert.Equal ("1", s.Pref ("ACH_WIN_100_EVENTS"));
 			Assert.Equal ("925", s.Pref ("eventSPEvent_Collect"));
 			Assert.Equal ("115", s.Pref ("eventSPEvent_FindTheGap"));
 			Assert.Equal ("115", s.Pref ("eventSPEvent_Race"));

@@ -50,6 +50,11 @@ namespace Tests
 			Assert.StartsWith ("Compact", Session.Label (screens [0], "MainPanel/Car"));
 			Assert.StartsWith ("Hatchback", Session.Label (screens [1], "MainPanel/Car"));
 			Assert.Equal ("0", s.Pref ("selectedCar"));
+			// An owned car made purchasable is shown selectable above the player's level: Select takes it.
+			s = new Session ();
+			s.SetPrefs (Ready + "; i\tselectedCar\t5; i\tcar5unlocked\t1; i\tcar5purchasepossible\t1");
+			screens = s.Run ("wait 4; press MainMenu OnPress_Garage; wait 2; click GarageGUI/Select; wait 2; show");
+			Assert.StartsWith ("Coupe", Session.Label (screens [0], "MainPanel/Car"));
 		}
 	
 		[Fact]

@@ -1,5 +1,6 @@
 // The main menu's jobs (PLAN §8 J1-J7, J15-J18), run through the start.
 using System;
+using System.Linq;
 using Xunit;
 
 namespace Tests
@@ -88,7 +89,7 @@ namespace Tests
 		{
 			Session s = new Session ();
 			s.SetPrefs (Ready);
-			string[] screens = s.Run ("wait 4; press MainMenu OnPress_Play; wait 1; show; click Next; wait 1; where LevelPreview1; where LevelPreview2; show; key RightArrow; wait 1; key RightArrow; wait 1; key RightArrow; wait 1; show; key LeftArrow; wait 1; show; click Back; wait 1; press MainMenu OnPress_Play; wait 1; show");
+			string[] screens = s.Run ("wait 4; press MainMenu OnPress_Play; wait 1; show; click Next; wait 1; where LevelPreview1; where LevelPreview2; show; key RightArrow; wait 1; key RightArrow; wait 1; key RightArrow; wait 1; show; key LeftArrow; wait 1; show; click Back; wait 1; show; wait 10; show; wait 10; show; wait 10; show; press MainMenu OnPress_Play; wait 1; show");
 			Assert.Equal ("Level 1", Session.Label (screens [0], "LevelSelectPanel/LevelName1"));
 			Assert.Equal ("0/8", Session.Label (screens [0], "Completion/Gaps"));
 			Assert.Equal ("Level 2", Session.Label (screens [1], "LevelSelectPanel/LevelName2"));
@@ -98,7 +99,10 @@ namespace Tests
 			Assert.Contains ("LevelPreview2: active", screens [1]);
 			Assert.Equal ("Level 1", Session.Label (screens [2], "LevelSelectPanel/LevelName1"));
 			Assert.Equal ("Level 4", Session.Label (screens [3], "LevelSelectPanel/LevelName4"));
-			Assert.Equal ("Level 1", Session.Label (screens [4], "LevelSelectPanel/LevelName1"));
+			// Back on the main panel both ticker labels fade in again: the second one shows while it
+			// scrolls over the screen (about half of each 40 s round), whatever its random start.
+			Assert.Contains (screens.Skip (4).Take (4), screen => Session.Label (screen, "UIRoot/Stats2") != null);
+			Assert.Equal ("Level 1", Session.Label (screens [8], "LevelSelectPanel/LevelName1"));
 		}
 
 		[Fact]
