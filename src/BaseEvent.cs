@@ -32,7 +32,7 @@ public class BaseEvent : Photon.MonoBehaviour
     {
         if (PhotonNetwork.room != null && PhotonNetwork.room.playerCount <= 1)
         {
-            failedText = singlePfailedText;
+            singlePfailedText = failedText;
             singlePlayerGoal = PlayerPrefs.GetInt("eventSP" + GetEventName(), defaultTarget);
             if (targetChange > 0)
             {

@@ -48,7 +48,7 @@ public class EventGUI : MonoBehaviour {
 	void Awake()
 	{
 		SP = this;
-		// Starts collapsed so nothing is visible until a feedback or special message scales it in.
+		// Starts collapsed so nothing is visible until a feedback message scales it in.
 		feedbackText.transform.localScale = Vector3.zero;
 		infoMessageBackground = infoMessageBackgroundGO.transform.GetComponentInChildren<UISprite>();
 		
@@ -294,17 +294,18 @@ public class EventGUI : MonoBehaviour {
 
 	IEnumerator SpecialMessageRoutine(float textShowTime)
 	{	
-		feedbackText.transform.localScale = Vector3.zero;
+		specialMessageBackground.gameObject.SetActive(true);
+		specialMessageTopText.gameObject.SetActive(true);
+		specialMessageBotText.gameObject.SetActive(true);
 		
 		float fadeInTime = 0.25f;
 		
-		TweenScale ts = TweenScale.Begin(feedbackText.gameObject, fadeInTime, Vector3.one * 75);
-		ts.method = UITweener.Method.EaseOut;
 		yield return new WaitForSeconds(fadeInTime + textShowTime);
 
 		
-		ts = TweenScale.Begin(feedbackText.gameObject, fadeInTime, Vector3.one * 0.001f);
-		ts.method = UITweener.Method.EaseIn;
+		specialMessageBackground.gameObject.SetActive(false);
+		specialMessageTopText.gameObject.SetActive(false);
+		specialMessageBotText.gameObject.SetActive(false);
 		
 	}
 }

@@ -43,18 +43,19 @@ public class GapTrigger : MonoBehaviour {
 				if (lastTime > 0 && lastTime > Time.time - timeBetween) {
 					points = (int)(points*0.25f);
 				}
-				lastTime = Time.time;
 				
 				if(startingPoint == null) {					
 					// A standalone gap needs both a name and nonzero points to award anything.
 					if(gapName != string.Empty && gapPoints != 0) {
 						collider.GetComponent<VehicleStunting>().TriggerGap(gapName,points);
 						LevelManager.SP.HitGap(this);
+						lastTime = Time.time;
 					}
 				} else {
 					if(startingPoint.triggerList.Contains(collider.gameObject)) {
 						collider.GetComponent<VehicleStunting>().TriggerGap(gapName,points);
 						LevelManager.SP.HitGap(this);
+						lastTime = Time.time;
 					}
 				}
 			} else {
@@ -82,8 +83,8 @@ public class GapTrigger : MonoBehaviour {
 			//if a vehicle is currently about to take off check if we can add it to the list, slightly more lenient
 			foreach (KeyValuePair<GameObject,float> pair in aboutToTakeOff) {
 				if (!pair.Key.GetComponent<VehiclePhysics>().chassis.onGround) {
-					// This time check always passes because stored times are never in the future.
-					if (pair.Value < Time.time + 1) {							
+					// Only a vehicle seen grounded inside within the last second counts.
+					if (pair.Value > Time.time - 1) {							
 						triggerList.Add(pair.Key);
 					}
 					// Break right after Remove is required: changing the dictionary while still
@@ -98,6 +99,7 @@ public class GapTrigger : MonoBehaviour {
 	void OnTriggerExit(Collider collider) {
 		//we want to potentially readd the player after being on ground if were not able to be trigged on ground
 		triggerList.Remove(collider.gameObject);	
+		aboutToTakeOff.Remove(collider.gameObject);
 	}
 	
 	public void SetGapColor(Color col) {

@@ -132,6 +132,10 @@ public class NetworkRigidbody : Photon.MonoBehaviour
     // This only runs where the component is enabled, which is only on remote peers (server/clients).
     void FixedUpdate() 
     {		
+        // Nothing to play back before the first state arrives.
+        if (m_TimestampCount == 0)
+            return;
+
         // This is the target playback time of the rigid body
         double interpolationTime = PhotonNetwork.time - m_InterpolationBackTime;
 
@@ -177,6 +181,8 @@ public class NetworkRigidbody : Photon.MonoBehaviour
 			
 			// Calculate time delta
 			float delta = (float)(interpolationTime - latest.timestamp);
+			// Extrapolates no further than the limit, so a silent owner's copy stops there.
+			delta = Mathf.Min(delta, (float)m_ExtrapolationLimit);
 			// Calculate angle to rotate
 			float angle = delta * latest.angularVelocity.magnitude * Mathf.Rad2Deg;
 			// Turn towards destoination, extrapolate

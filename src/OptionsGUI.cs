@@ -117,8 +117,8 @@ public class OptionsGUI : MonoBehaviour {
 		OnPress_CloseOptions();
 		Application.LoadLevel(Application.loadedLevel);
 		// The reset runs two frames later so the reloaded labels exist and redraw with the new
-		// language's font.
-		StartCoroutine(DelayedOptionsReset());
+		// language's font; it runs on the persistent GUIUtils, which the reload keeps.
+		GUIUtils.SP.StartCoroutine(DelayedOptionsReset());
 	}
 	
 	System.Collections.IEnumerator DelayedOptionsReset() {
