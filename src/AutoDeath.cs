@@ -53,9 +53,9 @@ public class ShadyDealer : MonoBehaviour
         meshTrans.parent = graphicTransCopy;
         meshTrans.localPosition = Vector3.zero;
 
-        foreach (Transform child in transform)
+        for (int i = transform.childCount - 1; i >= 0; i--)
         {
-            child.parent = graphicTransCopy;
+            transform.GetChild(i).parent = graphicTransCopy;
         }
     }
 

@@ -64,7 +64,7 @@ public class Event_FindTheGap : BaseEvent
             }
             if (targetTrigger != null)
                 targetTrigger.SetGapColor(origColor);
-            EventEnd(null);
+            EventEnd(winner);
 
         }
     }

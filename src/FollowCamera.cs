@@ -149,8 +149,8 @@ public class FollowCamera : MonoBehaviour
 				behindRot *= Quaternion.Euler( 0, 0, physics.chassis.sideVelocity * 0.75f );
 			}
 
-			Quaternion rotStep2 = QuaternionSmooth( transform.rotation, behindRot, combo.positionSmoothing_Smooth * Time.fixedDeltaTime  );
-			Vector3 posStep2 = Vector3.Lerp( transform.position , behindPos, combo.rotationSmoothing_Smooth * Time.fixedDeltaTime  );
+			Quaternion rotStep2 = QuaternionSmooth( transform.rotation, behindRot, combo.rotationSmoothing_Smooth * Time.fixedDeltaTime  );
+			Vector3 posStep2 = Vector3.Lerp( transform.position , behindPos, combo.positionSmoothing_Smooth * Time.fixedDeltaTime  );
 
 			// For resetTime seconds (3 after a reset) only the follow pose is used and lerpValue
 			// is held.

@@ -145,7 +145,7 @@ public class FreeCreditsGUI : MonoBehaviour
 	
 	private void OnPress_WatchFollowMINEVEL()
 	{
-		MINEVELAnalyticsLayer.TrackEvent("game.freecreditssocial", "socialcategory", "twitterEVTENIX");
+		MINEVELAnalyticsLayer.TrackEvent("game.freecreditssocial", "socialcategory", "twitterMINEVEL");
 		GetFreeCredits("4", "https://social.example/studio", reward_Twitter);
 	}
 	

@@ -156,9 +156,8 @@ public class GUIUtils : MonoBehaviour
             return;
         }
 
-        // ClickedSteam stores a click count, so clickedSteam is true only when that count is
-        // exactly 1.
-        bool clickedSteam = PlayerPrefs.GetInt("ClickedSteam", 0) == 1;
+        // ClickedSteam stores a click count, so clickedSteam is true once it has been clicked.
+        bool clickedSteam = PlayerPrefs.GetInt("ClickedSteam", 0) >= 1;
         int clickedSteamCount = PlayerPrefs.GetInt("ClickedSteam", 0);
         // Defaults to 1, so a player with no stored value counts as already shown at level 1.
         bool alreadyShownAtCurrentLevel = PlayerPrefs.GetInt("ShownSteamAtLevel", 1) == PlayerManager.SP.GetPlayerLevel();
@@ -198,6 +197,7 @@ public class GUIUtils : MonoBehaviour
     public void ShowPopupYesNo(string title, string message, string buttonTitleYes, string buttonNo, Action<bool> callback)
     {
         popupRoot.SetActive(true);
+        steamImage.SetActive(false);
 
         buttonLabelYes.text = buttonTitleYes;
         buttonLabelNo.text = buttonNo;

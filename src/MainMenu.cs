@@ -414,8 +414,9 @@ public class MainMenu : MonoBehaviour {
 		
 		string pName = MainMenuGUI.SP.friendNameInput.text ;
 		// The result arrives through OnUpdatedFriendList, which clears waitingForFriendList and
-		// ends the wait below.
-		PhotonNetwork.FindFriends(new string[]{pName}) ;
+		// ends the wait below; a refused request sends none.
+		if( !PhotonNetwork.FindFriends(new string[]{pName}) )
+			waitingForFriendList = false ;
 		
 		while( waitingForFriendList )
 			yield return 0 ;

@@ -35,6 +35,7 @@ public class PlayerNameTextFollow : MonoBehaviour {
             skip = !skip;
             return;
         }
+        skip = true;
 
         // The text is rewritten only when the highlight state changes; [ff4500] is an NGUI colour
         // tag.

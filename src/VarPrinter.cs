@@ -27,9 +27,9 @@ public class VarPrinter : MonoBehaviour {
 
     void Start()
     {
-        // In the editor the component is disabled and its text cleared, so Update never runs
-        // there.
-        if (Application.isEditor)
+        // Outside the editor, before the object is destroyed, the component is disabled and its
+        // text cleared, so nothing is shown there.
+        if (!Application.isEditor)
         {
             this.enabled = false;
             this.guiText.text = string.Empty;
