@@ -1,4 +1,4 @@
-// The level's jobs (PLAN §8 J23, J27, J30-J32, J34), run through the start.
+// The level's jobs, run through the start.
 using System.Linq;
 using Xunit;
 
@@ -17,7 +17,7 @@ namespace Tests
 		// The events come in turn: Collect at 20 s, each next one 30 s after the last one's end.
 		// Collect is lost (its goal is set out of reach), the other three are won.
 		[Fact]
-		public void J23_EventsRunInTurnWithScoreboardRewardWinsAndGoals ()
+		public void EventsRunInTurnWithScoreboardRewardWinsAndGoals ()
 		{
 			Session s = new Session ();
 			s.SetPrefs (Ready + "; i\teventSPEvent_Collect\t1000; i\tlifeTimeWins\t97");
@@ -50,7 +50,7 @@ namespace Tests
 		// and it pays nothing. The race after it is stopped by the shady dealer: its goal stays.
 		// The editor's Return key ends the running event, or starts the next one, at once.
 		[Fact]
-		public void J23_FindTheGapRunOutOfTimeIsALossAndAForcedStopKeepsTheGoal ()
+		public void FindTheGapRunOutOfTimeIsALossAndAForcedStopKeepsTheGoal ()
 		{
 			Session s = new Session ();
 			s.SetPrefs (Ready + "; i\teventSPEvent_FindTheGap\t30");
@@ -65,7 +65,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J27_InGameMenuShowsProgressAndLeadsToOptionsGarageAndMenu ()
+		public void InGameMenuShowsProgressAndLeadsToOptionsGarageAndMenu ()
 		{
 			Session s = new Session ();
 			s.SetPrefs (Ready + "; i\tgapsHitInLevel0\t3");
@@ -87,7 +87,7 @@ namespace Tests
 		// Five gaps found, both events won and the score reached: the sixth gap crosses 90%, the
 		// seventh no new 10% step, the eighth completes the level.
 		[Fact]
-		public void J30_ProgressFeedbackCompletionAndNextLevelOpens ()
+		public void ProgressFeedbackCompletionAndNextLevelOpens ()
 		{
 			Session s = new Session ();
 			s.SetPrefs (Ready + "; i\tgapsHitInLevel0\t5; i\teventsWonInLevel0\t2; i\ttotalScoreInLevel0\t50000; i\tL1_GAP1\t1; i\tL1_GAP2\t1; i\tL1_GAP3\t1; i\tL1_GAP4\t1; i\tL1_GAP5\t1");
@@ -102,7 +102,7 @@ namespace Tests
 
 		// A lost race costs $1,000 and the dealer comes back; the race after it is won.
 		[Fact]
-		public void J31_ShadyDealerOfferCountdownLossCostsWinUnlocksTheCar ()
+		public void ShadyDealerOfferCountdownLossCostsWinUnlocksTheCar ()
 		{
 			Session s = new Session ();
 			s.SetPrefs (Ready);
@@ -122,7 +122,7 @@ namespace Tests
 		// Offline (the stand-in has no server) the level runs in a local room of one: the player's
 		// own car, name, wins and level on the scoreboard, and an "Offline" row.
 		[Fact]
-		public void J32_OfflineRoomShowsTheOwnPlayerOnTheScoreboard ()
+		public void OfflineRoomShowsTheOwnPlayerOnTheScoreboard ()
 		{
 			Session s = new Session ();
 			string prefs = Ready + "; s\tplayerName\tAlice; i\tselectedCar\t0";
@@ -140,7 +140,7 @@ namespace Tests
 
 		// Q is held while R, C, L, K or A goes down.
 		[Fact]
-		public void J34_CreditsDebugKeysResetAndEditorCheats ()
+		public void CreditsDebugKeysResetAndEditorCheats ()
 		{
 			Session s = new Session ();
 			s.SetPrefs (Ready + "; i\tcash\t5000");

@@ -1,4 +1,4 @@
-// The garage, shop, free credits and options jobs (PLAN §8 J8-J14), run through the start.
+// The garage, shop, free credits and options jobs, run through the start.
 using System.IO;
 using Xunit;
 
@@ -9,7 +9,7 @@ namespace Tests
 		const string Ready = "i\tfinishedTutorial\t1; i\tfirstStartup\t1; i\tselectedCar\t1";
 
 		[Fact]
-		public void J8_GarageBrowsesWithWrapStatsAndLockTexts ()
+		public void GarageBrowsesWithWrapStatsAndLockTexts ()
 		{
 			Session s = new Session ();
 			s.SetPrefs (Ready);
@@ -26,7 +26,7 @@ namespace Tests
 
 		// The Mac player sells cash too: its shop has the cash tab only.
 		[Fact]
-		public void J9_J10_BuyPaysAndSavesMaxOutRaisesStatsTooLittleCashRefuses ()
+		public void BuyPaysAndSavesMaxOutRaisesStatsTooLittleCashRefuses ()
 		{
 			Session s = new Session ();
 			s.SetPrefs (Ready);
@@ -42,7 +42,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J11_SelectReturnsWithTheCarAndBackRestoresTheEntryCar ()
+		public void SelectReturnsWithTheCarAndBackRestoresTheEntryCar ()
 		{
 			Session s = new Session ();
 			s.SetPrefs (Ready);
@@ -58,7 +58,7 @@ namespace Tests
 		}
 	
 		[Fact]
-		public void J13_FreeCreditTaskOpensLinkPaysOnceAfterFiveSecondsAndShowsDone ()
+		public void FreeCreditTaskOpensLinkPaysOnceAfterFiveSecondsAndShowsDone ()
 		{
 			Session s = new Session ();
 			s.SetPrefs (Ready);
@@ -79,7 +79,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J14_OptionsSaveTogglesNameRegionAndLanguageReloadsMenu ()
+		public void OptionsSaveTogglesNameRegionAndLanguageReloadsMenu ()
 		{
 			Session s = new Session ();
 			s.SetPrefs (Ready);
@@ -94,7 +94,7 @@ namespace Tests
 
 		// The only test that runs the game inside the test process: it alone may grant a purchase.
 		[Fact]
-		public void J12_ShopTabsBuyStaysUnpaidOnlyAGrantedPurchasePays ()
+		public void ShopTabsBuyStaysUnpaidOnlyAGrantedPurchasePays ()
 		{
 			Session s = new Session ();
 			s.SetPrefs (Ready);

@@ -1,4 +1,4 @@
-// Driving in a level (PLAN §8 J19-J22, J24-J26, J28, J29, J33), run through the start.
+// Driving in a level, run through the start.
 using System.Globalization;
 using System.IO;
 using Xunit;
@@ -18,7 +18,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J19_EnterALevelSpawnsTheCarAndGoesOfflineIntoItsOwnRoom ()
+		public void EnterALevelSpawnsTheCarAndGoesOfflineIntoItsOwnRoom ()
 		{
 			Session s = new Session ();
 			s.SetPrefs (Ready);
@@ -34,7 +34,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J20_KeysAndOnScreenButtonsDriveAndRaiseTheCountersAndAStuckCarRespawns ()
+		public void KeysAndOnScreenButtonsDriveAndRaiseTheCountersAndAStuckCarRespawns ()
 		{
 			Session s = new Session ();
 			s.SetPrefs (Ready);
@@ -54,7 +54,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J21_DriftAJumpWithItsLandingAFlipAndASpinAreShownAndScored ()
+		public void DriftAJumpWithItsLandingAFlipAndASpinAreShownAndScored ()
 		{
 			Session s = new Session ();
 			s.SetPrefs (Ready);
@@ -87,7 +87,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J22_AnAirbornePassScoresAndSavesTheGapAGroundedOneDoesNot ()
+		public void AnAirbornePassScoresAndSavesTheGapAGroundedOneDoesNot ()
 		{
 			Session s = new Session ();
 			s.SetPrefs (Ready);
@@ -102,7 +102,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J24_PickupCrateGivesFiveHundred ()
+		public void PickupCrateGivesFiveHundred ()
 		{
 			Session s = new Session ();
 			s.SetPrefs (Ready);
@@ -113,7 +113,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J25_DrivingRaisesAStatLevelAndTheCarLevelWithFeedback ()
+		public void DrivingRaisesAStatLevelAndTheCarLevelWithFeedback ()
 		{
 			Session s = new Session ();
 			// Acceleration just short of level 2, the other stats at 2: car level 1 until it levels up.
@@ -127,7 +127,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J26_PlayerLevelUpAnnouncesTheNewCarOnTheGarageButton ()
+		public void PlayerLevelUpAnnouncesTheNewCarOnTheGarageButton ()
 		{
 			Session s = new Session ();
 			// Cars 0-2 owned, car 0 one acceleration level short of maxed: maxing it makes player
@@ -144,7 +144,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J28_DeathZoneRespawnsTheCarAndEarnsLeftLevel ()
+		public void DeathZoneRespawnsTheCarAndEarnsLeftLevel ()
 		{
 			Session s = new Session ();
 			s.SetPrefs (Ready);
@@ -156,7 +156,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J29_TheHundredthHonkEarnsTheAchievementAndTheTankShoots ()
+		public void TheHundredthHonkEarnsTheAchievementAndTheTankShoots ()
 		{
 			// In the menu a click on the own car honks, which switches its lights on.
 			Session s = new Session ();
@@ -180,7 +180,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J33_F5WritesAScreenshotInTheWorkingFolder ()
+		public void F5WritesAScreenshotInTheWorkingFolder ()
 		{
 			Session s = new Session ();
 			s.SetPrefs (Ready);

@@ -1,4 +1,4 @@
-// The main menu's jobs (PLAN §8 J1-J7, J15-J18), run through the start.
+// The main menu's jobs, run through the start.
 using System;
 using System.Linq;
 using Xunit;
@@ -15,7 +15,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J1_FirstStartShowsWelcomeThenMenuWithNewProfile ()
+		public void FirstStartShowsWelcomeThenMenuWithNewProfile ()
 		{
 			Session s = new Session ();
 			string[] screens = s.Run ("scene; wait 4; show; click Continue; wait 1; show");
@@ -26,7 +26,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J2_WelcomeKeepsLongNameIgnoresShortOneAndStartsTutorial ()
+		public void WelcomeKeepsLongNameIgnoresShortOneAndStartsTutorial ()
 		{
 			Session s = new Session ();
 			string[] screens = s.Run ("wait 4; type NameInput B; click Continue; wait 1; show; press MainMenu OnPress_OpenOptions; wait 1; show");
@@ -37,7 +37,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J3_TutorialLeadsFromMenuThroughGarageAndLevelSelectIntoTheGame ()
+		public void TutorialLeadsFromMenuThroughGarageAndLevelSelectIntoTheGame ()
 		{
 			Session s = new Session ();
 			string[] screens = s.Run ("wait 4; click Continue; press MainMenu OnPress_Garage; wait 2; show; click GarageGUI/Buy; wait 1; show; click GarageGUI/Select; wait 3; show; press MainMenu OnPress_Play; wait 1; click PlayLevel; wait 10; show; click TutorialOK; wait 1; show");
@@ -51,7 +51,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J4_DailyRewardOnceADayAndClockSetBackClearsCash ()
+		public void DailyRewardOnceADayAndClockSetBackClearsCash ()
 		{
 			Session s = new Session ();
 			s.SetPrefs (Ready + "; i\tlastDay\t" + (Today () - 1));
@@ -68,7 +68,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J5_MainMenuFiguresFollowTheProfile ()
+		public void MainMenuFiguresFollowTheProfile ()
 		{
 			Session s = new Session ();
 			string prefs = Ready + "; i\tfirstStartup\t1; i\tselectedCar\t0";
@@ -85,7 +85,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J6_LevelSelectBrowsesWithWrapAndLockedLevelFallsBack ()
+		public void LevelSelectBrowsesWithWrapAndLockedLevelFallsBack ()
 		{
 			Session s = new Session ();
 			s.SetPrefs (Ready);
@@ -106,7 +106,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J7_PlayLevelFadesAndLoadsTheLevel ()
+		public void PlayLevelFadesAndLoadsTheLevel ()
 		{
 			Session s = new Session ();
 			s.SetPrefs (Ready);
@@ -115,7 +115,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J15_AchievementsPopupCountsEarnedOnes ()
+		public void AchievementsPopupCountsEarnedOnes ()
 		{
 			Session s = new Session ();
 			s.SetPrefs (Ready + "; i\tACH_HONK_100_TIMES\t1");
@@ -124,7 +124,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J16_LeaderboardTabsSwitch ()
+		public void LeaderboardTabsSwitch ()
 		{
 			Session s = new Session ();
 			s.SetPrefs (Ready);
@@ -135,7 +135,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J17_CreditsLinksAndQuit ()
+		public void CreditsLinksAndQuit ()
 		{
 			Session s = new Session ();
 			s.SetPrefs (Ready);
@@ -146,7 +146,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J18_FriendJoinHiddenOfflineAndUnknownFriendNotFound ()
+		public void FriendJoinHiddenOfflineAndUnknownFriendNotFound ()
 		{
 			Session s = new Session ();
 			s.SetPrefs (Ready);

@@ -1,4 +1,4 @@
-// The level's scenery and the debug tools (PLAN §8 J35, J36), run through the start.
+// The level's scenery and the debug tools, run through the start.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -21,7 +21,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J35_TrainStuntTriggerSignsSoundWinterHintAndLevelJump ()
+		public void TrainStuntTriggerSignsSoundWinterHintAndLevelJump ()
 		{
 			Session s = new Session ();
 			s.SetPrefs (Ready);
@@ -64,7 +64,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J36_EditorFpsCounterHidesWithF7OnScreenLogAndMouseLookCamera ()
+		public void EditorFpsCounterHidesWithF7OnScreenLogAndMouseLookCamera ()
 		{
 			Session s = new Session ();
 			s.SetPrefs (Ready);
