@@ -166,14 +166,14 @@ public class Achievements : MonoBehaviour
         CheckAchievement(Achievement.COLLECT_10_CARS, total >= 10);
         CheckAchievement(Achievement.COLLECT_20_CARS, total >= 20);
         CheckAchievement(Achievement.COLLECT_30_CARS, total >= 30);
-        bool x = true;
+        bool allSpecialCarsUnlocked = true;
         // Cars 25-29 must all be unlocked. The cars list must hold at least 30 entries.
         for (int i = 25; i <= 29; i++)
         {
             if (!PlayerManager.SP.cars[i].unlocked)
-                x = false;
+                allSpecialCarsUnlocked = false;
         }
-        CheckAchievement(Achievement.GET_SPECIAL_CARS, x);
+        CheckAchievement(Achievement.GET_SPECIAL_CARS, allSpecialCarsUnlocked);
     }
 
     public void CheckLevelComplete(int level, float levelProgress)
