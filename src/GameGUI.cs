@@ -122,7 +122,7 @@ public class GameGUI : MonoBehaviour {
 			// until then.
 			float fulfilled = ((float)achieved) / target;
 			int r = fulfilled <= 0.5f ? 255 : (int)(255.0f * (1.0f - fulfilled) * 2.0f);
-			int g = fulfilled <= 0.5f ? (int)((float)fulfilled * 2.0f * 255.0f) : 255;
+			int g = fulfilled <= 0.5f ? (int)(fulfilled * 2.0f * 255.0f) : 255;
 			if (fulfilled > 0.5f) {
 				completionRingsFound.color = new Color(r / 255f, g / 255f, 0, 1);
 			}
@@ -132,7 +132,7 @@ public class GameGUI : MonoBehaviour {
 			completionEvents.text = achieved + "/" + target;
 			fulfilled = ((float)achieved) / target;
 			r = fulfilled <= 0.5f ? 255 : (int)(255.0f * (1.0f - fulfilled) * 2.0f);
-			g = fulfilled <= 0.5f ? (int)((float)fulfilled * 2.0f * 255.0f) : 255;
+			g = fulfilled <= 0.5f ? (int)(fulfilled * 2.0f * 255.0f) : 255;
 			if (fulfilled > 0.5f) {
 				completionEvents.color = new Color(r / 255f, g / 255f, 0, 1);
 			}
@@ -142,7 +142,7 @@ public class GameGUI : MonoBehaviour {
 			completionScore.text = achieved.ToString("N0") + "/" + target.ToString("N0");
 			fulfilled = ((float)achieved) / target;
 			r = fulfilled <= 0.5f ? 255 : (int)(255.0f * (1.0f - fulfilled) * 2.0f);
-			g = fulfilled <= 0.5f ? (int)((float)fulfilled * 2.0f * 255.0f) : 255;
+			g = fulfilled <= 0.5f ? (int)(fulfilled * 2.0f * 255.0f) : 255;
 			if (fulfilled > 0.5f) {
 				completionScore.color = new Color(r / 255f, g / 255f, 0, 1);
 			}
