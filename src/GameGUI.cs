@@ -219,7 +219,7 @@ public class GameGUI : MonoBehaviour {
             playerLevelText.text = Language.Get("PLAYER_LEVEL", "Game") + ": " + PlayerManager.SP.GetPlayerLevel();
             carProgressText.text = Language.Get("CAR_PROGRESS", "Game") + ": " + cLevel;
 
-            if ((bool)GameManager.SP.GetPlayer()) {
+            if (GameManager.SP.GetPlayer()) {
                 // The bar shows progress inside the current tenth: 0.37 gives 0.7. At level 10 the
                 // remainder is 0, so it is forced to 1 to show a full bar.
                 float fLevel = (GameUtils.GetCarLevel() * 10) % 1.0f;
