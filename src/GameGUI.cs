@@ -398,13 +398,13 @@ public class GameGUI : MonoBehaviour {
 	}
 
 	public void AddCashFeedback(int amount) {
-		Transform obj = (Transform)Instantiate(cashAddedPrefab);
-		obj.parent = cashAddedContainer;
-		obj.transform.localPosition = Vector3.zero;
-		obj.transform.localRotation = Quaternion.identity;
-		obj.transform.localScale = Vector3.one * 50;
+		Transform cashAdded = (Transform)Instantiate(cashAddedPrefab);
+		cashAdded.parent = cashAddedContainer;
+		cashAdded.transform.localPosition = Vector3.zero;
+		cashAdded.transform.localRotation = Quaternion.identity;
+		cashAdded.transform.localScale = Vector3.one * 50;
 
-		obj.GetComponent<UILabel>().text = "+" + amount.ToString("N0");
+		cashAdded.GetComponent<UILabel>().text = "+" + amount.ToString("N0");
 	}
 
 	public void ShowNextLevelButton() {
