@@ -149,7 +149,7 @@ public class GameGUI : MonoBehaviour {
 
 			// Only world indexes below 3 get the completion prompt, so the last world shows an
 			// empty line.
-			if (worldIndex + 1 < 4) {
+			if (worldIndex + 1 < LevelManager.numLevels) {
 				completeThis.text = Language.Get("LEVEL_COMPLETETHIS", "MainMenu");
 			} else {
 				completeThis.text = string.Empty;

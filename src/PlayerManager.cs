@@ -400,7 +400,7 @@ public class PlayerManager : MonoBehaviour {
 		float levelProgress = 0;
 		// Only the first four level indices are checked. If all are locked, numLevels is 0 and the
 		// average becomes NaN.
-		for(int i=0;i<4;i++){
+		for(int i=0;i<LevelManager.numLevels;i++){
 			bool isLocked = LevelManager.SP.IsLevelLockedForPlatform(i);
 			if(!isLocked){
 				levelProgress += LevelManager.SP.GetLevelProgress(i);
