@@ -590,8 +590,8 @@ public class MainMenuGUI : MonoBehaviour
 	/// <summary>
 	/// The first count is written before the slash, and the second after it.
 	/// </summary>
-	public void SetAchievementTitle(int locked, int unlocked) {
-		achievementsTitle.text = Language.Get("MAINMENU_ACHIEVEMENTS", "MainMenu")+" "+locked+"/"+unlocked;
+	public void SetAchievementTitle(int unlocked, int total) {
+		achievementsTitle.text = Language.Get("MAINMENU_ACHIEVEMENTS", "MainMenu")+" "+unlocked+"/"+total;
 	}
 	#endregion
 	
