@@ -236,13 +236,13 @@ public class MainMenu : MonoBehaviour {
 		if (Application.srcValue != string.Empty) CurDom = CurDom.Replace(Application.srcValue, string.Empty);
 		
 		//// append analytics
-		string ad3EVar = "?utm_medium=brandedgames_external&utm_campaign=crashdrive2&utm_source=" + CurDom + "&utm_content=add_to_your_site";
+		string analyticsQuery = "?utm_medium=brandedgames_external&utm_campaign=crashdrive2&utm_source=" + CurDom + "&utm_content=add_to_your_site";
 		
 		//// inject appropriate vanity URL
 		if (GameUtils.buildSettings.winterEdition) {
-			GameUtils.OpenURL ("http://publishers.portal.example/games/crash-drive-2-christmas/" + ad3EVar);
+			GameUtils.OpenURL ("http://publishers.portal.example/games/crash-drive-2-christmas/" + analyticsQuery);
 		} else {
-			GameUtils.OpenURL ("http://publishers.portal.example/games/crash-drive-2/" + ad3EVar);
+			GameUtils.OpenURL ("http://publishers.portal.example/games/crash-drive-2/" + analyticsQuery);
 		}
 	}
 	
