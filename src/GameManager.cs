@@ -658,13 +658,13 @@ public class GameManager : Photon.MonoBehaviour
 		if (car == null)
 			return;
 		spawningCarID = viewID;
-		GameObject go2 = (GameObject)Instantiate (car, new Vector3 (0, -1000, 0), Quaternion.identity);
-		AssignNewCarViewID (go2, viewID);
+		GameObject playerCar = (GameObject)Instantiate (car, new Vector3 (0, -1000, 0), Quaternion.identity);
+		AssignNewCarViewID (playerCar, viewID);
 		spawningCarID = -1;
 		if (playerCars.ContainsKey (info.sender))
-			playerCars [info.sender] = go2;
+			playerCars [info.sender] = playerCar;
 		else
-			playerCars.Add (info.sender, go2);
+			playerCars.Add (info.sender, playerCar);
 		allPlayers = GameObject.FindGameObjectsWithTag ("Player");
 	}
 	
