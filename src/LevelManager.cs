@@ -241,8 +241,8 @@ public class LevelManager : MonoBehaviour {
 		{
 			// The next-level button only appears if the next level has never been played and this
 			// is not the last level.
-			bool justPlayed = PlayerPrefs.GetInt("PlayedLevel"+(currentLevel+1),0) == 1;
-			if(!justPlayed && currentLevel+1 != numLevels)
+			bool nextLevelPlayed = PlayerPrefs.GetInt("PlayedLevel"+(currentLevel+1),0) == 1;
+			if(!nextLevelPlayed && currentLevel+1 != numLevels)
 			{
 				//Show next button
 				if(!(Application.isWebPlayer && Application.loadedLevel >= 4))
