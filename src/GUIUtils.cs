@@ -47,18 +47,18 @@ public class GUIUtils : MonoBehaviour
         }
     }
 
-    public void Disable(MonoBehaviour go, float time)
+    public void Disable(MonoBehaviour behaviour, float time)
     {
-        StartCoroutine(DisableRoutine(go, time));
+        StartCoroutine(DisableRoutine(behaviour, time));
     }
 
-    IEnumerator DisableRoutine(MonoBehaviour go, float time)
+    IEnumerator DisableRoutine(MonoBehaviour behaviour, float time)
     {
         yield return new WaitForSeconds(time);
 
-        if (go != null)
+        if (behaviour != null)
         {
-            go.enabled = false;
+            behaviour.enabled = false;
         }
     }
 
