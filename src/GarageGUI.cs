@@ -191,8 +191,8 @@ public class GarageGUI : MonoBehaviour {
 				tmpStatus.text = Language.Get("GARAGE_UNLOCKSHADY", "Garage");
 			}
 		} else if(!isAvailable) {
-			int level = info.levelNeeded - PlayerManager.SP.GetPlayerLevel();
-			tmpStatus.text = Language.Get("GARAGE_NEEDLEVEL3", "Garage") + " " + info.levelNeeded + " " + Language.Get("GARAGE_NEEDLEVEL4", "Garage") + " " + level + " " + Language.Get("GARAGE_NEEDLEVEL5", "Garage");
+			int levelsToGo = info.levelNeeded - PlayerManager.SP.GetPlayerLevel();
+			tmpStatus.text = Language.Get("GARAGE_NEEDLEVEL3", "Garage") + " " + info.levelNeeded + " " + Language.Get("GARAGE_NEEDLEVEL4", "Garage") + " " + levelsToGo + " " + Language.Get("GARAGE_NEEDLEVEL5", "Garage");
 		}
 		// An owned, available car always ends with an empty status line, overriding the lock
 		// messages above.
