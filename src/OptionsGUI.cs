@@ -140,7 +140,7 @@ public class OptionsGUI : MonoBehaviour {
 			return;
 		}
 		
-		CloudServerRegion temp = PingCloudRegions.closestRegion;
+		CloudServerRegion previousRegion = PingCloudRegions.closestRegion;
 		
 		if (newS == "EU") {
 			PingCloudRegions.closestRegion = CloudServerRegion.EU;
@@ -150,7 +150,7 @@ public class OptionsGUI : MonoBehaviour {
 			PingCloudRegions.closestRegion = CloudServerRegion.US;
 		}
 		
-		if (temp != PingCloudRegions.closestRegion) {
+		if (previousRegion != PingCloudRegions.closestRegion) {
 			PingCloudRegions.OverrideRegion(PingCloudRegions.closestRegion);
 			
 			if (PhotonNetwork.connected) {
@@ -184,9 +184,9 @@ public class OptionsGUI : MonoBehaviour {
 		}
 	}
 	
-	string LangFullToCode(string code) {
+	string LangFullToCode(string fullName) {
 		foreach(KeyValuePair<string,string> entry in GetLangData()) {
-			if(entry.Value == code) {
+			if(entry.Value == fullName) {
 				return entry.Key;
 			}
 		}
