@@ -229,7 +229,7 @@ public class LevelSelectGUI : MonoBehaviour
             }
 
             // Only levels 0 to 2 show the "complete this" text.
-            if (lvl + 1 < 4)
+            if (lvl + 1 < GameInfo.levelCount)
                 completeThis.text = Language.Get("LEVEL_COMPLETETHIS", "MainMenu");
             else
                 completeThis.text = string.Empty;
