@@ -149,10 +149,10 @@ public class VehicleStatsModifier : Photon.MonoBehaviour {
 		handling = GameUtils.GetLevelFromCounter(handlingCounter,PlayerManager.XPPerLevel,PlayerManager.XPMultiplyPerLevel);
 		boost = GameUtils.GetLevelFromCounter(boostCounter,PlayerManager.XPPerLevel,PlayerManager.XPMultiplyPerLevel);
 		//clamp all the levels
-		topspeed = Mathf.Clamp(topspeed, 0, 10);
-		acceleration = Mathf.Clamp(acceleration, 0, 10);
-		handling = Mathf.Clamp(handling, 0, 10);
-		boost = Mathf.Clamp(boost, 0, 10);
+		topspeed = Mathf.Clamp(topspeed, 0, GameUtils.maxLevel);
+		acceleration = Mathf.Clamp(acceleration, 0, GameUtils.maxLevel);
+		handling = Mathf.Clamp(handling, 0, GameUtils.maxLevel);
+		boost = Mathf.Clamp(boost, 0, GameUtils.maxLevel);
 	}
 	
 	void UpdatePrevVars(){
