@@ -54,12 +54,12 @@ public class PlayerController : Photon.MonoBehaviour
 		// Name labels appear only over cars owned by someone else.
 		if( !photonView.isMine && photonView.owner != null )
 		{
-			GameObject part = (GameObject)Instantiate( Resources.Load( "PlayerNameText" ) );
-			part.GetComponentInChildren<UILabel>().text = photonView.owner.name;
-			part.transform.parent = GameGUI.SP.playerNamesContainer.transform;
-			part.transform.localPosition = Vector3.zero;
-			part.transform.localRotation = Quaternion.identity;
-			part.GetComponent<PlayerNameTextFollow>().SetTarget( transform, photonView.owner );
+			GameObject nameText = (GameObject)Instantiate( Resources.Load( "PlayerNameText" ) );
+			nameText.GetComponentInChildren<UILabel>().text = photonView.owner.name;
+			nameText.transform.parent = GameGUI.SP.playerNamesContainer.transform;
+			nameText.transform.localPosition = Vector3.zero;
+			nameText.transform.localRotation = Quaternion.identity;
+			nameText.GetComponent<PlayerNameTextFollow>().SetTarget( transform, photonView.owner );
 		}
 	}
 	
