@@ -53,7 +53,7 @@ public class CameraControl : MonoBehaviour {
         {
             return;
         }
-        DoCOntrols();
+        DoControls();
 	}
 
     void FixedUpdate()
@@ -63,10 +63,10 @@ public class CameraControl : MonoBehaviour {
             return;
         }
 
-        DoCOntrols();
+        DoControls();
     }
 
-    void DoCOntrols()
+    void DoControls()
     {
         float rotationX = transform.localEulerAngles.y + Input.GetAxis("Mouse X") * 100 * Time.deltaTime;
         rotationY += Input.GetAxis("Mouse Y") * 100 * Time.deltaTime;
