@@ -31,11 +31,11 @@ public class SpawnPersistents : MonoBehaviour {
             persistent = (GameObject)Resources.Load("Persistents", typeof(GameObject));
         }
 
-        GameObject persistent1 = (GameObject)Instantiate(persistent);
+        GameObject persistentInstance = (GameObject)Instantiate(persistent);
 
         // Named after the scene it was first created in.
-        persistent1.name = "Persistents" + Application.loadedLevelName;
-        DontDestroyOnLoad(persistent1);
+        persistentInstance.name = "Persistents" + Application.loadedLevelName;
+        DontDestroyOnLoad(persistentInstance);
         Destroy(this);
     }
 }
