@@ -62,11 +62,11 @@ public class TutorialGUI : MonoBehaviour {
         }
     }
 	
-	public void ChangeTutorialWindow(int poxX, int posY, string text, string action, GameObject window){
+	public void ChangeTutorialWindow(int posX, int posY, string text, string action, GameObject window){
 		window.SetActive(true);
 		// Starts the window fully transparent and fades it in over 0.1 s at the end.
 		window.GetComponent<UIPanel>().alpha = 0;
-		window.transform.localPosition = new Vector3(poxX, posY, tutWindow.transform.localPosition.z);		
+		window.transform.localPosition = new Vector3(posX, posY, tutWindow.transform.localPosition.z);		
 		
 		if(window != endWindoww){
 			// The step count shown uses Ingame's enum value as the total number of steps.
