@@ -128,17 +128,17 @@ public class MobileGUI : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Projects the world bounds corners to screen pixels; names are swapped, so the min corner
-	/// ends up in topright and width and height stay positive.
+	/// Projects the world bounds corners to screen pixels; the min corner ends up in
+	/// bottomleft, so width and height stay positive.
 	/// </summary>
 	static Rect BoundsToScreenRect(Camera cam, Bounds bounds) {
-		Vector3 bottomleft = bounds.center + bounds.extents;
-		Vector3 topright = bounds.center - bounds.extents;
+		Vector3 topright = bounds.center + bounds.extents;
+		Vector3 bottomleft = bounds.center - bounds.extents;
 		
-		bottomleft = cam.WorldToScreenPoint(bottomleft);
 		topright = cam.WorldToScreenPoint(topright);
+		bottomleft = cam.WorldToScreenPoint(bottomleft);
 	
-		return new Rect(topright.x,topright.y,bottomleft.x - topright.x, bottomleft.y - topright.y);
+		return new Rect(bottomleft.x,bottomleft.y,topright.x - bottomleft.x, topright.y - bottomleft.y);
 	}
 	
 	/// <summary>
