@@ -64,7 +64,7 @@ public class PlayerNameTextFollow : MonoBehaviour {
         }
 
         // X scales to the GUI width, Y to a fixed height of 1536.
-        Vector3 gPos = new Vector3(viewportPos.x * GUIUtils.GetGUIWidth(), (viewportPos.y * 1536), 0f);
+        Vector3 gPos = new Vector3(viewportPos.x * GUIUtils.GetGUIWidth(), (viewportPos.y * GUIUtils.GUIHeight), 0f);
         transform.localPosition = gPos + pixelOffset;
 
         Vector3 dir = mainCam.transform.position - targetPosition;

@@ -17,7 +17,7 @@ public class WidgetStretch : MonoBehaviour
 		float ratio = (float)Screen.width / (float)Screen.height;
 		// Width is 1536 units per unit of aspect ratio, e.g. 16:9 gives about 2730.7 times
 		// extraMultiplier; height is left unchanged.
-		t.x = 1536*ratio*extraMultiplier;
+		t.x = GUIUtils.GUIHeight*ratio*extraMultiplier;
 		transform.localScale = t;
 	}
 }
